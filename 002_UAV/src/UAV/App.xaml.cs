@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Speech;
+using System.Speech.Synthesis;
+using System.Diagnostics;
+using UAV.Settings;
+using UAV.Airports.Models;
+using log4net;
+using UAV.Voice;
+using System.Media;
+using System.Net;
+
+namespace UAV
+{
+    public class Constants
+    {
+        public const string UPDATER_EXE_NAME = "AutoUpdate.exe";
+        public const string ReleaseConfigFileName = "ReleaseList.xml";
+        public const string REMOTE_UPDATER_VERSION_FILE = "UpdaterVerson.txt";
+        public const string UPDATE_URL = "http://203.0.113.10:8081/";
+        public static void Update()
+        {
+            var autoUpdateExeFile = string.Format("{0}{1}", AppDomain.CurrentDomain.BaseDirectory, UPDATER_EXE_NAME);
+            var localVersion = string.Empty;
+
+            if (File.Exists(autoUpdateExeFile))
+            {
+                var fileVersionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(autoUpdateExeFile);
+                localVersion = string.Format("{0}.{1}.{2}.{3}", fileVersionInfo.FileMajorPart, fileVersionInfo.FileMinorPart, fileVersionInfo.FileBuildPart, fileVersionInfo.FilePrivatePart);
+            }
+
+            var latestVersion = getLatestVersion();
+
+            if (localVersion == latestVersion || string.IsNullOrEmpty(latestVersion))
+            {
+                return;
+            }
+            try
+            {
+                var webClient = new WebClient();
+                webClient.DownloadFile(new Uri(string.Format("{0}/{1}", UPDATE_URL, UPDATER_EXE_NAME)), autoUpdateExeFile);
+            }
+            catch
+            {
+               
+            }
+        }
+        private static string getLatestVersion()
+        {
+            var remoteUpdaterVersionFile = string.Format("{0}/{1}", UPDATE_URL, REMOTE_UPDATER_VERSION_FILE);
+            return "";
+        }
+    }
+}
