@@ -134,7 +134,7 @@ namespace AerialSurveyAreaGenerator
                                     {
                                         if (IsPointInPolygon(polygon, i, j))
                                         {
-                                            var tt = srtm.getAltitude(ref tmp, minLat + i * latrange / num_x, minLng + j * lngrange / num_y, 0);
+                                            var tt = srtm.getAltitude(out tmp, minLat + i * latrange / num_x, minLng + j * lngrange / num_y, 0);
                                             if (tt == srtm.tiletype.valid)
                                             {
                                                 if (tmp != 65535d && tmp != -32768d)

@@ -1,4 +1,3 @@
-using UAV.KeyholeMarkupLanguage;
 namespace UAV
 {
     /// <summary>

@@ -4,15 +4,46 @@ using System.Windows;
 using System.Speech;
 using System.Speech.Synthesis;
 using System.Diagnostics;
-using UAV.Settings;
-using UAV.Airports.Models;
 using log4net;
-using UAV.Voice;
 using System.Media;
 using System.Net;
 
 namespace UAV
 {
+    /// <summary>
+    /// The WPF application object; its resources hold the styles the views and the map menu use.
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+
+    /// <summary>
+    /// Starts the station: the application context, its context menu and the borderless main window.
+    /// </summary>
+    public static class Program
+    {
+        public static DateTime starttime;
+
+        [STAThread]
+        public static void Main()
+        {
+            starttime = DateTime.Now;
+            App app = new App();
+            app.InitializeComponent();
+
+            CDynamicApp cdapp = new CDynamicApp();
+            // mainWin, run by the WinWPF setter, already reads the menu's toggles.
+            cdapp.cMenuWpf = new UAV_Class.CContextMenuWPF();
+            cdapp.cMenuWpf.SetMenu();
+
+            Window window = new Window();
+            window.Title = "UAV";
+            window.Content = cdapp.UsrMain;
+            cdapp.WinWPF = window;
+            app.Run(window);
+        }
+    }
+
     public class Constants
     {
         public const string UPDATER_EXE_NAME = "AutoUpdate.exe";

@@ -7,12 +7,8 @@ using UAV.Helpers;
 using BSE.Windows.Forms;
 using UAV.UAV_Ctrl;
 using UAV.Utilities;
-using UAV.Actuators;
 using log4net;
 using System.Collections.Generic;
-using UAV.AircraftDatas;
-using UAV.Network;
-using UAV.Controls.WPF;
 using System.Collections.Concurrent;
 using System.Media;
 

@@ -5,26 +5,15 @@ using System.IO.Ports;
 using System.Windows.Forms;
 using System.Windows.Controls;
 using UAV.Comms;
-using UAV.Sensors;
 using System.Collections.Concurrent;
-using UAV.Models.FieldAndLine;
 using WpfMap;
-using UAV.Utilities.Data.Recorder;
-using UAV.Utilities.JSON;
-using UAV.Utilities.Octave;
-using MissionPlanner.Servo;
 using YLScsDrawing.Drawing3d;
 using System.Windows;
-using UAV.Controls.Controls;
 using System.Linq;
-using UAV.Messages;
 using log4net;
-using MissionPlanner.Utilities;
-using UAV.Models;
 using GMap.NET;
 using System.Speech.Synthesis;
 using UAV.UAV_Ctrl;
-using UAV.Models.AerialSurvey;
 using Transitions;
 
 namespace UAV {

@@ -43,7 +43,7 @@ namespace UAV
                 // If the user declines, or the point is out of range, a leftover selection of 2 in
                 // lookAfterTakeoff is reset to 0 and the start point goes back to 4.
                 if (System.CustomMessageBox.Show(
-                     Resources.TextAskResumeMission, Resources.TextResumeMission,
+                     Properties.Resources.TextAskResumeMission, Properties.Resources.TextResumeMission,
                      System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
                 {
                     // The resume point is sent first, because the safe-action change below assumes
@@ -302,7 +302,7 @@ namespace UAV
                 // Any failure keeps the exception for the debug view and shows one generic error
                 // message.
                 CustomMessageBox.DebugException = ex1;
-                CustomMessageBox.Show(Resources.TextLogrouteError, Resources.TextError);
+                CustomMessageBox.Show(Properties.Resources.TextLogrouteError, Properties.Resources.TextError);
             }
         }
 
@@ -401,7 +401,7 @@ namespace UAV
             {
                 log.Info("Cleanup logfiles fail:"+Strings.ErrorClosingLogFile + exp1.Message);
                 CustomMessageBox.DebugException = exp1;
-                CustomMessageBox.Show(Resources.TextCloseLogError, Resources.TextError);
+                CustomMessageBox.Show(Properties.Resources.TextCloseLogError, Properties.Resources.TextError);
             }
             // The handles are cleared even if closing failed, so the next session never writes to
             // a stale stream.
@@ -544,7 +544,7 @@ namespace UAV
                     {
                         // A missing simulator executable is reported, but connecting still goes on
                         // and will fail if nothing listens.
-                        CustomMessageBox.Show(Resources.TextNoSim, Resources.TextError);
+                        CustomMessageBox.Show(Properties.Resources.TextNoSim, Properties.Resources.TextError);
                     }
 
                 }
@@ -601,7 +601,7 @@ namespace UAV
                         {
                             if (!CommsSerialScan.foundport)
                             {
-                                System.CustomMessageBox.Show(Resources.TextNotDectectProphet, Resources.TextError);
+                                System.CustomMessageBox.Show(Properties.Resources.TextNotDectectProphet, Properties.Resources.TextError);
                                 // No device found ends the connect without going through the
                                 // failure handler.
                                 return;
@@ -700,20 +700,20 @@ namespace UAV
                             {
                                 // Setting the ID needs an autopilot restart, so the connection is
                                 // dropped.
-                                throw new Exception(Resources.TextAutopilotRestart);
+                                throw new Exception(Properties.Resources.TextAutopilotRestart);
                             }
                             else if (setFmuIdWindows.success == true)
                             {
                                 fmuid = getFumIdEncoded(sl, false);
                                 if (string.IsNullOrWhiteSpace(fmuid))
                                 {
-                                    throw new Exception(Resources.TextGetFmuIdFailReconnect);
+                                    throw new Exception(Properties.Resources.TextGetFmuIdFailReconnect);
                                 }
                             }
                             else
                             {
                                 fmuid = "P2FZ00000000";
-                                throw new Exception(Resources.TextSetFmuIdFail);
+                                throw new Exception(Properties.Resources.TextSetFmuIdFail);
                             }
 
                         }
@@ -721,8 +721,8 @@ namespace UAV
                     else
                     {
                         fmuid = "P2FZ00000000";
-                        CustomMessageBox.Show(Resources.TextGetFmuIdFail, Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                        throw new Exception(Resources.TextGetFmuIdFail);
+                        CustomMessageBox.Show(Properties.Resources.TextGetFmuIdFail, Properties.Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        throw new Exception(Properties.Resources.TextGetFmuIdFail);
                     }
 
                     // Feature panels follow the ID prefix; the simulator turns all of them on.
@@ -760,7 +760,7 @@ namespace UAV
                         versionMatchInfo = CheckIsGcsAndFirmwareVersionMatch();
                         if (versionMatchInfo > 0)
                         {
-                            CustomMessageBox.Show(string.Format(Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version) + "," + Resources.TextUpdateGCS, Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            CustomMessageBox.Show(string.Format(Properties.Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version) + "," + Properties.Resources.TextUpdateGCS, Properties.Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
 
                         }
@@ -779,7 +779,7 @@ namespace UAV
                                     {
                                         // Only the first file in the Firmware folder is used.
                                         Firmware firmware = Firmware.ProcessFirmware(fileInfo[0].FullName, 1);
-                                        if (System.Windows.Forms.DialogResult.OK == System.CustomMessageBox.Show(Resources.TextAskUpFirm, CStaticApp.ProductName))
+                                        if (System.Windows.Forms.DialogResult.OK == System.CustomMessageBox.Show(Properties.Resources.TextAskUpFirm, CStaticApp.ProductName))
                                         {
                                             try
                                             {
@@ -809,10 +809,10 @@ namespace UAV
 
                                 }
                             }
-                            System.CustomMessageBox.Show(string.Format(Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version)+","+ Resources.TextUpdateFirmware, Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            System.CustomMessageBox.Show(string.Format(Properties.Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version)+","+ Properties.Resources.TextUpdateFirmware, Properties.Resources.TextError, MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                             // Throwing here disconnects, so a mismatched firmware is never used.
-                            throw new Exception(string.Format(Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version));
+                            throw new Exception(string.Format(Properties.Resources.TextVersionNotCompatibleFmt, CStaticApp.UAVGCSVersion, CStaticApp.comPort.MAV.cs.firmware_version));
                         }
 
 
@@ -898,7 +898,7 @@ namespace UAV
 
                             if (Enumerable.Count(receiveBuffer) <= 0)
                             {
-                                CustomMessageBox.Show(Resources.TextGetAutopilotStatusFailReconnect);
+                                CustomMessageBox.Show(Properties.Resources.TextGetAutopilotStatusFailReconnect);
                                 throw new Exception("getHeartBeat fail");
                             }
                                 
@@ -917,10 +917,10 @@ namespace UAV
                             {
                                 DialogResult dr1 =
                                 UAVMessageBox.CBoxs.ShowMessageComWithTwoButtons(
-                                        Resources.TextAskSyncWay,
-                                        Resources.TextSyncMission,
+                                        Properties.Resources.TextAskSyncWay,
+                                        Properties.Resources.TextSyncMission,
                                         MessageBoxIcon.None,
-                                        new string[] { Resources.TextDownloadFromProphet, Resources.TextUploadToProphet },
+                                        new string[] { Properties.Resources.TextDownloadFromProphet, Properties.Resources.TextUploadToProphet },
                                         new DialogResult[] { DialogResult.Yes, DialogResult.No });
 
                                 // A result of 0 from a closed dialog counts as download, so the
@@ -983,7 +983,7 @@ namespace UAV
                     OnConnecting = false;
 
                     CustomMessageBox.DebugException = ex;
-                    CustomMessageBox.Show(Resources.TextConnectFail);
+                    CustomMessageBox.Show(Properties.Resources.TextConnectFail);
                 }
             }
         }
@@ -1024,7 +1024,7 @@ namespace UAV
                 new CommsSerialScan().ScanUI();
                 if (!CommsSerialScan.foundport)
                 {
-                    System.CustomMessageBox.Show(Resources.TextNotDectectProphet, Resources.TextError);
+                    System.CustomMessageBox.Show(Properties.Resources.TextNotDectectProphet, Properties.Resources.TextError);
                     return;
                 }
 
@@ -1075,7 +1075,7 @@ namespace UAV
                 OnConnecting = false;
 
                 CustomMessageBox.DebugException = ex;
-                CustomMessageBox.Show(Resources.TextConnectFail);
+                CustomMessageBox.Show(Properties.Resources.TextConnectFail);
             }
         }
 

@@ -61,10 +61,10 @@ namespace UAV
                 }
                 // Any outcome whose message does not start with "error" counts as success. The
                 // retry loop runs only on errors and only while the user answers Yes.
-                if (frmProgressReporter.doWorkArgs.Message == null || !frmProgressReporter.doWorkArgs.Message.StartsWith("error"))
+                if (frmProgressReporter.doWorkArgs.Message == null || !((string)frmProgressReporter.doWorkArgs.Message).StartsWith("error"))
                     return CStaticApp.IsConnected;
 
-                CustomMessageBox.DebugException = new Exception(frmProgressReporter.doWorkArgs.Message);
+                CustomMessageBox.DebugException = new Exception((string)frmProgressReporter.doWorkArgs.Message);
                 result = CustomMessageBox.Show(Properties.Resources.TextAskUploadFail, Properties.Resources.TextError, MessageBoxButtons.YesNo, MessageBoxIcon.Error);
             }
             while (result == DialogResult.Yes);
@@ -299,7 +299,7 @@ namespace UAV
                 log.Info(ex.Message + ex.StackTrace);
                 // A message the code already set is kept. Any other exception is reported as a
                 // timeout or other error, so that BUT_write still sees an "error" prefix.
-                if (e.Message == null || !e.Message.StartsWith("error"))
+                if (e.Message == null || !((string)e.Message).StartsWith("error"))
                 {
                     e.Message = "error:time out or others";
                 }

@@ -9,12 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using UAV.Comms;
 using UAV.Controls;
-using UAV.Fence;
-using UAV.Kernel;
-using UAV.Logs;
-using UAV.MessageBox;
 using UAV.Utilities;
-using UAV.UAVResources;
 using UAV.valrelio;
 
 namespace UAV

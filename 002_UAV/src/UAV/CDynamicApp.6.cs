@@ -1,5 +1,4 @@
 using BSE.Windows.Forms;
-using ExifLibrary;
 using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsPresentation;
@@ -15,13 +14,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using UAV.Log;
 using UAV.Properties;
-using UAV.UAV_BLL;
 using UAV.UAV_Class;
-using UAV.UAV_Context;
 using UAV.UAV_Ctrl;
-using UAV.UAV_Definition;
 using UAV.Utilities;
-using UAVResources;
 
 namespace UAV
 {
@@ -59,10 +54,10 @@ namespace UAV
         {
             if (!CStaticApp.IsConnected)
             {
-                CustomMessageBox.Show(Resources.TextPleaseConnectFirst);
+                CustomMessageBox.Show(Properties.Resources.TextPleaseConnectFirst);
                 return;
             }
-            if (CustomMessageBox.Show(Resources.TextClickPlaneLoc, Resources.TextMapOffset, System.Windows.Forms.MessageBoxButtons.OKCancel) ==
+            if (CustomMessageBox.Show(Properties.Resources.TextClickPlaneLoc, Properties.Resources.TextMapOffset, System.Windows.Forms.MessageBoxButtons.OKCancel) ==
                 System.Windows.Forms.DialogResult.OK)
             {
                 Map.showCorrectMapControl();
@@ -115,14 +110,14 @@ namespace UAV
         {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
             {
-                CustomMessageBox.Show(Resources.TextPleaseConnectFirst);
+                CustomMessageBox.Show(Properties.Resources.TextPleaseConnectFirst);
                 return;
             }
             // linkqualitygcs 0 is treated as a lost signal. Settings windows are not opened then,
             // even though the port is open.
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0)
             {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return;
             }
             // Any earlier settings window is closed first, so only one instance is ever open.
@@ -142,12 +137,12 @@ namespace UAV
         {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
             {
-                CustomMessageBox.Show(Resources.TextPleaseConnectFirst);
+                CustomMessageBox.Show(Properties.Resources.TextPleaseConnectFirst);
                 return;
             }
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0)
             {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return;
             }
             if (paramSettingWin != null)
@@ -469,7 +464,7 @@ namespace UAV
             }
             catch (Exception)
             {
-                CustomMessageBox.Show(Resources.TextExecmdFailed, Resources.TextError, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                CustomMessageBox.Show(Properties.Resources.TextExecmdFailed, Properties.Resources.TextError, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
 
@@ -485,12 +480,12 @@ namespace UAV
             }
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0)
             {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return;
             }
             if (LineList.Count == 0)
             {
-                CustomMessageBox.ShowError(Resources.TextNoMissionOperationCancelled);
+                CustomMessageBox.ShowError(Properties.Resources.TextNoMissionOperationCancelled);
                 return;
             }
 
@@ -505,7 +500,7 @@ namespace UAV
             // rejected; numbers at or below it are sent as they are.
             if (LineList.Count < wpNumber)
             {
-                CustomMessageBox.ShowError(Resources.TextGotoWaypointError);
+                CustomMessageBox.ShowError(Properties.Resources.TextGotoWaypointError);
                 return;
             }
             try
@@ -516,7 +511,7 @@ namespace UAV
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 0 ||
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 1)
                 {
-                    CustomMessageBox.ShowError(Resources.TextTakeoffNotCompletedOperationInvalid);
+                    CustomMessageBox.ShowError(Properties.Resources.TextTakeoffNotCompletedOperationInvalid);
                     return;
                 }
                 // Mission indices sit 3 above the waypoint numbers the user picks, so waypoint 1
@@ -526,7 +521,7 @@ namespace UAV
             }
             catch (Exception ex)
             {
-                CustomMessageBox.Show(Resources.TextExecmdFailed, Resources.TextError, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                CustomMessageBox.Show(Properties.Resources.TextExecmdFailed, Properties.Resources.TextError, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
             }
         }
 
@@ -600,12 +595,12 @@ namespace UAV
         {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
             {
-                CustomMessageBox.Show(Resources.TextPleaseConnectFirst);
+                CustomMessageBox.Show(Properties.Resources.TextPleaseConnectFirst);
                 return;
             }
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0)
             {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return;
             }
             if (podControlWin == null)
@@ -820,18 +815,18 @@ namespace UAV
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 4)
                 {
                     Map.cmd_button2_start_restart_mission.IsActive = false;
-                    Map.cmd_button2_start_restart_mission.UserText = Resources.TextStartMissin;
+                    Map.cmd_button2_start_restart_mission.UserText = Properties.Resources.TextStartMissin;
                 }
                 else if (CStaticApp.comPort.MAV.cs.currentWPIndex > 4 && CStaticApp.comPort.MAV.cs.currentWPIndex < CStaticApp.comPort.MAV.cs.total_wps)
                 {
                     //switch to restart mission, if only palne is flying and it has passed takeoff point
                     Map.cmd_button2_start_restart_mission.IsActive = true;
-                    Map.cmd_button2_start_restart_mission.UserText = Resources.TextRestartMission;
+                    Map.cmd_button2_start_restart_mission.UserText = Properties.Resources.TextRestartMission;
                 }
                 else
                 {
                     Map.cmd_button2_start_restart_mission.IsActive = true;
-                    Map.cmd_button2_start_restart_mission.UserText = Resources.TextStartMissin;
+                    Map.cmd_button2_start_restart_mission.UserText = Properties.Resources.TextStartMissin;
                 }
 
                 #endregion 航线为空时“开始任务”快捷按钮不可操作
@@ -847,12 +842,12 @@ namespace UAV
                     )
                 {
                     Map.cmd_button5_loiter_resumeMission.IsActive = false;
-                    Map.cmd_button5_loiter_resumeMission.UserText = Resources.TextLoiterAtCurrentPoint;
+                    Map.cmd_button5_loiter_resumeMission.UserText = Properties.Resources.TextLoiterAtCurrentPoint;
                 }
                 else
                 {
                     Map.cmd_button5_loiter_resumeMission.IsActive = true;
-                    Map.cmd_button5_loiter_resumeMission.UserText = Resources.TextLoiterAtCurrentPoint;
+                    Map.cmd_button5_loiter_resumeMission.UserText = Properties.Resources.TextLoiterAtCurrentPoint;
                 }
 
                 #endregion 飞行器接收到新航线时“航线继续”快捷按钮可操作
@@ -869,12 +864,12 @@ namespace UAV
                     || CStaticApp.comPort.MAV.cs.currentWPIndex == 65533)
                 {
                     Map.cmd_button1_resumeMission.IsActive = false;
-                    Map.cmd_button1_resumeMission.UserText = Resources.TextResumeMission;
+                    Map.cmd_button1_resumeMission.UserText = Properties.Resources.TextResumeMission;
                 }
                 else
                 {
                     Map.cmd_button1_resumeMission.IsActive = true;
-                    Map.cmd_button1_resumeMission.UserText = Resources.TextResumeMission;
+                    Map.cmd_button1_resumeMission.UserText = Properties.Resources.TextResumeMission;
                 }
 
                 #endregion 飞行器未上锁或航线为空时“航线重试”快捷按钮不可操作
@@ -884,7 +879,7 @@ namespace UAV
                 if (CStaticApp.comPort.MAV.cs.armed == true)
                 {
                     Map.cmd_button6_check_arm_disarm.IsActive = true;
-                    Map.cmd_button6_check_arm_disarm.UserText = Resources.TextDisarmed;
+                    Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextDisarmed;
                 }
                 else
                 {
@@ -895,26 +890,26 @@ namespace UAV
                         // labels. Any other value disables the button and shows an error.
                         if (CStaticApp.comPort.MAV.cs.takeoffmode <= 0) //未设置落点
                         {
-                            Map.cmd_button6_check_arm_disarm.UserText = Resources.TextSetLandPoint;
+                            Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextSetLandPoint;
                         }
                         else if (CStaticApp.comPort.MAV.cs.takeoffmode == 1) //落点确认，光电、雷达、区别降落
                         {
-                            Map.cmd_button6_check_arm_disarm.UserText = Resources.TextArmed1;
+                            Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextArmed1;
                         }
                         else if (CStaticApp.comPort.MAV.cs.takeoffmode == 2) //落点确认通知光电、雷达、区别降落
                         {
-                            Map.cmd_button6_check_arm_disarm.UserText = Resources.TextArmed2;
+                            Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextArmed2;
                         }
                         else
                         {
                             Map.cmd_button6_check_arm_disarm.IsActive = false;
-                            Map.cmd_button6_check_arm_disarm.UserText = Resources.TextError;
+                            Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextError;
                         }
                     }
                     else
                     {
                         //未进行自检，因此显示自检快捷按钮 
-                        Map.cmd_button6_check_arm_disarm.UserText = Resources.TextCheck;
+                        Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextCheck;
                     }
                 }
 
@@ -929,12 +924,12 @@ namespace UAV
                     )
                 {
                     Map.cmd_button7_land.IsActive = false;
-                    Map.cmd_button7_land.UserText = Resources.TextReturnLand;
+                    Map.cmd_button7_land.UserText = Properties.Resources.TextReturnLand;
                 }
                 else if (CStaticApp.comPort.MAV.cs.currentWPIndex == 3 && CStaticApp.comPort.MAV.cs.armed == true && CStaticApp.comPort.MAV.cs.vertical_landing == true)
                 { //飞行器已经接收到“返航并降落”指令，正在执行降落制动
                     Map.cmd_button7_land.IsActive = false;
-                    Map.cmd_button7_land.UserText = Resources.TextAbortLanding;
+                    Map.cmd_button7_land.UserText = Properties.Resources.TextAbortLanding;
                 }
                 else if (CStaticApp.comPort.MAV.cs.currentWPIndex == 65534 //正在执行自动降落前的缓冲动作
                     || CStaticApp.comPort.MAV.cs.currentWPIndex == 3) //正在执行自动降落
@@ -942,18 +937,18 @@ namespace UAV
                     if (CStaticApp.comPort.MAV.cs.armed == true)
                     {
                         Map.cmd_button7_land.IsActive = true;
-                        Map.cmd_button7_land.UserText = Resources.TextAbortLanding;
+                        Map.cmd_button7_land.UserText = Properties.Resources.TextAbortLanding;
                     }
                     else
                     {
                         Map.cmd_button7_land.IsActive = true;
-                        Map.cmd_button7_land.UserText = Resources.TextReturnLand;
+                        Map.cmd_button7_land.UserText = Properties.Resources.TextReturnLand;
                     }
                 }
                 else
                 {
                     Map.cmd_button7_land.IsActive = true;
-                    Map.cmd_button7_land.UserText = Resources.TextReturnLand;
+                    Map.cmd_button7_land.UserText = Properties.Resources.TextReturnLand;
                 }
 
                 #endregion 飞行器降落相关快捷按钮状态
@@ -961,18 +956,18 @@ namespace UAV
             else
             {
                 Map.cmd_button2_start_restart_mission.IsActive = false;
-                Map.cmd_button2_start_restart_mission.UserText = Resources.TextStartMissin;
+                Map.cmd_button2_start_restart_mission.UserText = Properties.Resources.TextStartMissin;
                 Map.cmd_button3_gotoStartPoint.IsActive = false;
                 Map.cmd_button1_resumeMission.IsActive = false;
-                Map.cmd_button1_resumeMission.UserText = Resources.TextResumeMission;
+                Map.cmd_button1_resumeMission.UserText = Properties.Resources.TextResumeMission;
                 Map.cmd_button5_loiter_resumeMission.IsActive = false;
-                Map.cmd_button5_loiter_resumeMission.UserText = Resources.TextLoiterAtCurrentPoint;
+                Map.cmd_button5_loiter_resumeMission.UserText = Properties.Resources.TextLoiterAtCurrentPoint;
                 // While disconnected, the arm/check button stays clickable with the check label.
                 // Every other quick button is disabled.
                 Map.cmd_button6_check_arm_disarm.IsActive = true;
-                Map.cmd_button6_check_arm_disarm.UserText = Resources.TextCheck;
+                Map.cmd_button6_check_arm_disarm.UserText = Properties.Resources.TextCheck;
                 Map.cmd_button7_land.IsActive = false;
-                Map.cmd_button7_land.UserText = Resources.TextReturnLand;
+                Map.cmd_button7_land.UserText = Properties.Resources.TextReturnLand;
             }
         }
 
@@ -1009,7 +1004,7 @@ namespace UAV
         /// </summary>
         public void RemoveAllWayPointinLineListAndWayPointList()
         {
-            ShowMapMask(Resources.TextRemovingPoints);
+            ShowMapMask(Properties.Resources.TextRemovingPoints);
             // Waypoints are removed from the end until the list is empty. DoEvents lets the mask
             // and map repaint between removals.
             while (Map.Mission.wayPointList.Count > 0)
@@ -1027,7 +1022,7 @@ namespace UAV
         /// </summary>
         public void RemoveAllWayPointAndLineGroupListCtl()
         {
-            ShowMapMask(Resources.TextRemovingPoints);
+            ShowMapMask(Properties.Resources.TextRemovingPoints);
             int lineSize = CStaticApp.cdapp.LineList.Count;
             // Walks LineList from the last item down so that removals cannot shift the lower
             // indices still to be visited. lineSize is read once before the loop.

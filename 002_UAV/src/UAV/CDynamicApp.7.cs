@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UAV.Core;
-using UAV.Models;
+using ModelsM;
 using WpfMap;
-using ModelsM = UAV.Models.Model;
-using Line = UAV.Models.Model.Line;
 using UAV.valrelio;
 using GMap.NET;
 using UAV.UAV_Ctrl;
@@ -290,7 +287,7 @@ namespace UAV {
         /// </summary>
         public Line InsertLineList(Line line) {
             Line newLine = new Line(line);
-            LineList.ForEach(x => { if (x.id >= newLine.id) x.id += 1; });
+            foreach (var x in LineList) { if (x.id >= newLine.id) x.id += 1; }
             LineList.Insert(newLine.id - 1, newLine);
             LineGroupViewModule module = new LineGroupViewModule(newLine);
             LineGroupListCtl.InsertItem(newLine.id, module);
@@ -299,7 +296,7 @@ namespace UAV {
 
         public Line InsertLineListBack(Line line) {
             Line newLine = new Line(line);
-            LineList.ForEach(x => { if (x.id >= newLine.id) x.id += 1; });
+            foreach (var x in LineList) { if (x.id >= newLine.id) x.id += 1; }
             LineList.Insert(newLine.id - 1, newLine);
             LineGroupViewModule module = new LineGroupViewModule(newLine);
             LineGroupListCtl.InsertItem(newLine.id, module);
@@ -329,7 +326,7 @@ namespace UAV {
             newLine.lineType = type;
             newLine.task = taskVar;
             newLine.altcontrol = altcontrolVar;
-            LineList.ForEach(x => { if (x.id >= id) x.id += 1; });
+            foreach (var x in LineList) { if (x.id >= id) x.id += 1; }
             LineList.Insert(id - 1, newLine);
             LineGroupViewModule module = new LineGroupViewModule(newLine);
             LineGroupListCtl.InsertItem(id, module);
@@ -350,7 +347,7 @@ namespace UAV {
                 // Sets the port's giveComport flag before the mission transfer starts.
                 CStaticApp.comPort.giveComport = true;
                 log.Info("Getting WP #");
-                ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(0, Resources.TextGettingWaypointCount);
+                ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(0, Properties.Resources.TextGettingWaypointCount);
                 int cmdcount = port.getWPCount();
                 // With a count of 0 the loop is skipped, and an empty mission then replaces the
                 // current one.
@@ -362,11 +359,11 @@ namespace UAV {
                         throw new Exception("Cancel Requested");
                     }
                     log.Info("Getting WP" + a);
-                    ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(a * 100 / cmdcount, Resources.TextRecceivingWaypoints + a);
+                    ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(a * 100 / cmdcount, Properties.Resources.TextRecceivingWaypoints + a);
                     points.Add(port.getWP(a));
                 }
                 port.setWPACK();
-                ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(100, Resources.TextComplete);
+                ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(100, Properties.Resources.TextComplete);
                 // Reads landing and camera parameters before the points are applied.
                 // addWPsfromPlane depends on this order.
                 getOtherParams(sender, e, passdata);
@@ -387,11 +384,11 @@ namespace UAV {
         /// getOtherParams have succeeded.
         /// </summary>
         public void addWPsfromPlane(List<Locationwp> wp_list, object sender, ProgressWorkerEventArgs e, object passdata = null) => winWPF.Dispatcher.Invoke(() => { //share the same thread for dispatcher access
-            if (sender != null) ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(0, Resources.TextRemovingPoints);
+            if (sender != null) ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(0, Properties.Resources.TextRemovingPoints);
             RemoveAllWayPointinLineListAndWayPointList();
 
             for (double a = 0; a < wp_list.Count; a++) {
-                if (sender != null) ((ProgressReporterDialogue)sender).UpdateProgressAndStatus((int)(100 * (a + 1) / wp_list.Count), Resources.TextRemovingPoints);
+                if (sender != null) ((ProgressReporterDialogue)sender).UpdateProgressAndStatus((int)(100 * (a + 1) / wp_list.Count), Properties.Resources.TextRemovingPoints);
                 // Keeps the window responsive during a long rebuild, since this loop runs on the
                 // UI thread.
                 System.Windows.Forms.Application.DoEvents();
@@ -542,7 +539,7 @@ namespace UAV {
             // A link quality of 0 means nothing would arrive, so the user is told and the upload
             // is refused.
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0) {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return false;
             }
             // A positive id is a 1-based list position sent at sequence position + 3. For example,
@@ -600,12 +597,12 @@ namespace UAV {
                 result = CStaticApp.comPort.setWP(temp, (ushort)(id1 > 0 ? id + 4 : -id - 4), (MAVLink.MAV_FRAME)LineList[id].hightType);//上传
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
-                CustomMessageBox.Show(Resources.TextUpWpFail);
+                CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
                 return false;
             }
             if (result != MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED) {
                 CustomMessageBox.DebugException = new Exception("Upload wps failed " + LineList[id].id.ToString() + " " + Enum.Parse(typeof(MAVLink.MAV_MISSION_RESULT), result.ToString())?.ToString());
-                CustomMessageBox.Show(Resources.TextUpWpFail);
+                CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
                 return false;
             }
             return true;
@@ -626,7 +623,7 @@ namespace UAV {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
                 return true;
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0) {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return false;
             }
             Locationwp item = new Locationwp();
@@ -651,7 +648,7 @@ namespace UAV {
                 ans = CStaticApp.comPort.setWP(item, 2, (MAVLink.MAV_FRAME)startLine.hightType);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
-                CustomMessageBox.Show(Resources.TextUpWpFail);
+                CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
                 return false;
             }
             if (ans != MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
@@ -669,7 +666,7 @@ namespace UAV {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
                 return true;
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0) {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return false;
             }
             // Only sent while armed. When disarmed it returns false without any message.
@@ -705,7 +702,7 @@ namespace UAV {
                 ans = CStaticApp.comPort.setWP(item, 65532, (MAVLink.MAV_FRAME)mapControl1.Mission.loiterPointInfo.LoiterPointLine.hightType, 3);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
-                CustomMessageBox.Show(Resources.TextUpWpFail);
+                CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
                 return false;
             }
             if (ans != MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
@@ -723,7 +720,7 @@ namespace UAV {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
                 return true;
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0) {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return false;
             }
             Locationwp item = new Locationwp();
@@ -756,7 +753,7 @@ namespace UAV {
                 ans = CStaticApp.comPort.setWP(item, 3, (MAVLink.MAV_FRAME)landLine.hightType);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
-                CustomMessageBox.Show(Resources.TextUpWpFail);
+                CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
                 return false;
             }
             if (ans != MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
@@ -772,14 +769,14 @@ namespace UAV {
             if (!CStaticApp.comPort.BaseStream.IsOpen)
                 return true;
             if (CStaticApp.comPort.MAV.cs.linkqualitygcs == 0) {
-                CustomMessageBox.Show(Resources.TextProphetSignalLost);
+                CustomMessageBox.Show(Properties.Resources.TextProphetSignalLost);
                 return false;
             }
             // An exception from sending is shown as an error and returned as false.
             try {
                 return send_parachutee_height(landLine.parachuteeHeight);
             } catch {
-                CustomMessageBox.ShowError(Resources.TextSetParachuteeHeightError);
+                CustomMessageBox.ShowError(Properties.Resources.TextSetParachuteeHeightError);
                 return false;
             }
         }

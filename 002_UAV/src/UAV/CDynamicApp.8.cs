@@ -1,16 +1,13 @@
 using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsPresentation;
-using MAVLink;
+using static MAVLink;
 using log4net;
-using PropertyChanged;
 using System;
 using System.Collections.Generic;
 using UAV.Utilities;
 using ModelsM;
 using UAV.UAV_Ctrl;
-using MSetting = UAV.Settings;
-using GlobalMemory = UAV.Settings.GlobalMemory;
 using System.Windows.Forms;
 using Transitions;
 using UAV.valrelio;

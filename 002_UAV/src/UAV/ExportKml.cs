@@ -94,7 +94,7 @@ namespace UAV
                 System.CustomMessageBox.Show(Properties.Resources.TextLandPointNoAltKml);
                 return null;
             }
-            foreach (UAV.ModelsM.Line line in CStaticApp.cdapp.LineList)
+            foreach (ModelsM.Line line in CStaticApp.cdapp.LineList)
             {
                 KmlCirclePoint kc = new KmlCirclePoint();
                 kc.ChangeAltitudeMode = line.altitude;

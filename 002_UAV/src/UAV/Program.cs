@@ -16,11 +16,7 @@ using UAV.Utilities;
 using System.Windows;
 using System.Collections.Generic;
 using System.Xml.Linq;
-using UAV.Controls.PreFlight;
-using UAV.Base;
-using UAV.Log.Inspection;
 using System.Speech.Synthesis;
-using System.Reactive.Linq;
 
 namespace UAV
 {
@@ -39,7 +35,7 @@ namespace UAV
             {
                 return;
             }
-            if (lastHistoryItem.operationObject == OperationHistory.OperationObject.WayPoint)
+            if (lastHistoryItem.operationObject == OperationHistory.OperationObject.Waypoint)
             {
                 switch (lastHistoryItem.operationType)
                 {
@@ -51,7 +47,7 @@ namespace UAV
                         // The point is taken out of the local list before the map marker, with the
                         // same id, so both drop the same point.
                         DelPoint(line.id);
-                        Map.removceWayPoint(line.id);
+                        Map.Mission.removeWayPoint(line.id);
                         if (upload)
                         {
                             // If the deletion cannot be sent, Redo(false) re-applies the step just
@@ -189,7 +185,7 @@ namespace UAV
             {
                 return;
             }
-            if (lastHistoryItem.operationObject == OperationHistory.OperationObject.WayPoint)
+            if (lastHistoryItem.operationObject == OperationHistory.OperationObject.Waypoint)
             {
                 switch (lastHistoryItem.operationType)
                 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using GMap.NET;
-using UAV.KeyholeMarkupLanguage;
+using UAV.Utilities;
 using UAV.Properties;
 using UAV.UAV_Ctrl;
 
@@ -146,7 +146,7 @@ namespace UAV
                         // New line set: rebuilds all sample points and resets counters.
                         if (_list != list_origin_point)
                         {
-                            UpdateStatus(String.Format("{0}({1}%)", Resources.TextGettingElevationData, 0));
+                            UpdateStatus(String.Format("{0}({1}%)", Properties.Resources.TextGettingElevationData, 0));
                             OnsurveySrtmStart();
                             //全部的数据
                             sum = 0;
@@ -321,9 +321,9 @@ namespace UAV
                             // Integer percent of points without data; below 1 % it reports plain
                             // completion.
                             if (countNoAlt * 100 / sum > 0)
-                                UpdateStatus(String.Format("{0}({1}% {2})", Resources.TextGetElevatioDataComplete, countNoAlt * 100 / sum, Resources.TextWithNoElevationData));
+                                UpdateStatus(String.Format("{0}({1}% {2})", Properties.Resources.TextGetElevatioDataComplete, countNoAlt * 100 / sum, Properties.Resources.TextWithNoElevationData));
                             else
-                                UpdateStatus(String.Format("{0}", Resources.TextGetElevatioDataComplete));
+                                UpdateStatus(String.Format("{0}", Properties.Resources.TextGetElevatioDataComplete));
 
                             OnSurveySrtmComplete(terrain_height, min_dist, max_dist, avg_dist, average_terrain_alt);
 
@@ -334,7 +334,7 @@ namespace UAV
                         {
                             if (DateTime.Now > lastUpdate.AddSeconds(1))
                             {
-                                UpdateStatus(String.Format("{0}({1}%)", Resources.TextGettingElevationData, countindex * 100 / sum));
+                                UpdateStatus(String.Format("{0}({1}%)", Properties.Resources.TextGettingElevationData, countindex * 100 / sum));
                             }
                         }
                     }
@@ -342,14 +342,14 @@ namespace UAV
                     {
                         // After completion the same status is repeated on every poll.
                         if (countNoAlt * 100 / sum > 0)
-                            UpdateStatus(String.Format("{0}({1}% {2})", Resources.TextGetElevatioDataComplete, countNoAlt * 100 / sum, Resources.TextWithNoElevationData));
+                            UpdateStatus(String.Format("{0}({1}% {2})", Properties.Resources.TextGetElevatioDataComplete, countNoAlt * 100 / sum, Properties.Resources.TextWithNoElevationData));
                         else
-                            UpdateStatus(String.Format("{0}", Resources.TextGetElevatioDataComplete));
+                            UpdateStatus(String.Format("{0}", Properties.Resources.TextGetElevatioDataComplete));
                     }
                 }
                 catch (Exception ex)
                 {
-                    UpdateStatus(Resources.TextGetEleDatErr);//"无法获取高程数据");
+                    UpdateStatus(Properties.Resources.TextGetEleDatErr);//"无法获取高程数据");
                 }
             }
 

@@ -1,4 +1,3 @@
-using CDynamicApp;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,3 @@
-using MissionPlanner;
-using MissionPlanner.Maps;
 using System;
 using WpfMap.Marker;
 

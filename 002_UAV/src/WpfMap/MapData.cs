@@ -5,7 +5,6 @@ using log4net;
 using System.Reflection;
 using System;
 using System.Windows.Shapes;
-using ModelsM = UAV.Models;
 using System.Windows;
 using System.Xml.Serialization;
 using System.ComponentModel;

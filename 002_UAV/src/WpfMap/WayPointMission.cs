@@ -16,7 +16,6 @@ using WpfMap.Marker;
 using System.Globalization;
 using UAV.Utilities;
 using System.Drawing;
-using ProjNet;
 using System.Data.SqlTypes;
 
 namespace WpfMap

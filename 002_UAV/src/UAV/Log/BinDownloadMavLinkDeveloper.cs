@@ -1,5 +1,4 @@
 using BSE.Windows.Forms;
-using ICSharpCode.SharpZipLib.Tar;
 using UAV.Controls;
 using log4net;
 using Microsoft.Win32;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Shapes;
 using MessageBox = System.CustomMessageBox;
-using MAVLink;
+using static MAVLink;
 
 namespace UAV.UAV_Ctrl
 {

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ModelsM;
-using UAV.Models;
 
 using System.ComponentModel;
 using UAV.Comms;

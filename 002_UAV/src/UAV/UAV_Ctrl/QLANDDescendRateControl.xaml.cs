@@ -1,4 +1,4 @@
-using MAVLink;
+using static MAVLink;
 using MessageBox = System.CustomMessageBox;
 using System;
 

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Media;
 using UAV.Properties;
-using StaticPublic;
 using global::System.Diagnostics;
 using global::System.Windows.Controls;
 

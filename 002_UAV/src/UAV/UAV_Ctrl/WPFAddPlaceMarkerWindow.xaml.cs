@@ -2,7 +2,6 @@ using System;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Input;
-using StaticPublic;
 
 namespace UAV.UAV_Ctrl
 {

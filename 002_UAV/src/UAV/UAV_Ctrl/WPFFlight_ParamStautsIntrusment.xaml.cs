@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using UAV.Kernel;
 
 namespace UAV.UAV_Ctrl
 {

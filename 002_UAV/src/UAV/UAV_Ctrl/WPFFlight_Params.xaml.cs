@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using UAV.Comms;
 using UAV.Controls;
-using UAV.Kernel;
-using UAV.Models;
 using UAV.Properties;
 using UAV.Utilities;
 

@@ -7,10 +7,7 @@ using System.Windows.Shapes;
 using System.Windows.Controls;
 using UAV.Controls;
 using System.Windows.Forms;
-using UAV.Protocol;
-using UAV.Service;
 using UAV.Properties;
-using UAV.Tools;
 
 namespace UAV.UAV_Ctrl
 {

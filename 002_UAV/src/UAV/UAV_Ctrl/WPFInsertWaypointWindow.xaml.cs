@@ -1,4 +1,3 @@
-using UAV.Models;
 using System.Windows.Media;
 using System.Windows;
 using System.Windows.Input;

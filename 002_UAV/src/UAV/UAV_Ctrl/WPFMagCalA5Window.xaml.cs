@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using UAV.Comms;
 using UAV.Helpers;
-using UAV.FirmwareUpLoader;
 
 namespace UAV.UAV_Ctrl
 {

@@ -6,12 +6,10 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using UAV;
 using UAV.Controls;
-using UAV_Ctrl;
 using MessageBox = System.CustomMessageBox;
 using DialogResult = System.Windows.Forms.DialogResult;
 using UAV.MD5;
 using System.Collections.Generic;
-using UAV.Resource;
 
 namespace UAV.UAV_Ctrl
 {

@@ -1,4 +1,3 @@
-using MissionPlanner;
 using System;
 using System.Media;
 using System.Windows;

@@ -16,7 +16,6 @@ using System.Windows.Media;
 using UAV.Controls;
 using UAV.Properties;
 using System.Windows.Forms;
-using static UAV.UAV_Ctrl.WPFTransparentWindow;
 
 namespace UAV.UAV_Ctrl
 {

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using UAV.Pilot.Plugins;
 
 namespace UAV.UAV_Ctrl
 {

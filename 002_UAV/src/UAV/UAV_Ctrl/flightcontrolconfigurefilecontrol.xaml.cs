@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using MissionPlanner;
 using System.Windows.Forms;
 using UAV.Controls;
 using UAV.MD5;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
-using MissionPlanner;
 using System.Windows;
 using System.Windows.Forms;
 

@@ -6,14 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.IO;
-using MissionPlanner.Controls.MainSwitcher;
-using MissionPlanner;
-using MissionPlanner.Controls;
 using log4net;
 using System.Windows.Threading;
 using System.Threading;
-using MissionPlanner.GCSViews;
-using MissionPlanner.Log;
 
 namespace UAV.UAV_Ctrl
 {

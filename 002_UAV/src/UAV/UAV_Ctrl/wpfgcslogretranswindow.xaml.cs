@@ -4,20 +4,13 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using UAV;
-using UAV.Agreement;
 using System.Media;
-using UAV.Controls.Map;
-using UAV.Agreement.UAV;
 using UAV.Controls;
 using System.Windows.Input;
-using UAV.Controls.FlightData;
 using System.Timers;
 using System.Collections.Concurrent;
-using UAV.AircraftComponent;
-using UAV.Helpers.Configs;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
-using UAV.Controls.Keys;
 /***
  * 日志转发窗体
  * 

@@ -3,10 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using MissionPlanner.Controls.MainSwitcher;
-using MissionPlanner.GCSViews;
-using MissionPlanner;
-using MissionPlanner.Controls;
 using log4net;
 
 namespace UAV.UAV_Ctrl

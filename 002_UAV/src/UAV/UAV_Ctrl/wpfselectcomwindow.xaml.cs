@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using System.CustomMessageBox;
 using System.Windows.Forms;
 using System.IO.Ports;
 using UAV.Comms;
@@ -119,7 +118,7 @@ namespace UAV.UAV_Ctrl
 
         private void ComboBox_Drop(object sender, System.Windows.DragEventArgs e)
         {
-            string[] portNames = SerialPort.GetPortNames();
+            string[] portNames = UAV.Comms.SerialPort.GetPortNames();
             foreach (string portName in portNames)
             {
                 cb_coms.Items.Add(portName);
@@ -138,7 +137,7 @@ namespace UAV.UAV_Ctrl
             // Items are cleared first so the list shows only the ports present when the drop-down
             // opens, and unplugged ports drop out.
             cb_coms.Items.Clear();
-            string[] portNames = SerialPort.GetPortNames();
+            string[] portNames = UAV.Comms.SerialPort.GetPortNames();
             foreach (string portName in portNames)
             {
                 cb_coms.Items.Add(new ComboBoxItem { Content = portName });

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.CodeDom;
 using System.ComponentModel;
 using GMap.NET;
-using System.CustomControls;
 
 namespace WpfMap.Marker
 {

@@ -1,8 +1,8 @@
 using System.Windows;
+using System;
 using System.Windows.Controls;
 using System.Windows.Input;
 using GMap.NET.WindowsPresentation;
-using System.CustomControls;
 using UAV;
 using GMap.NET;
 

@@ -2,9 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
-using System.CustomControls;
 using UAV;
-using Microsoft.Expression.Shapes;
 
 namespace WpfMap.Marker
 {

@@ -9,7 +9,6 @@ using GMap.NET.WindowsPresentation;
 using GMap.NET;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
-using Microsoft.Expression.Shapes;
 
 
 namespace WpfMap.Marker

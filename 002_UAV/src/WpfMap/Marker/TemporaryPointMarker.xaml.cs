@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
-using System.CustomControls;
 using UAV;
 using System.ComponentModel;
-using Microsoft.Expression.Shapes;
 
 namespace WpfMap.Marker
 {

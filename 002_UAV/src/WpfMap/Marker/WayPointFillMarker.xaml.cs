@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
-using System.CustomControls;
 using UAV;
 using System.ComponentModel;
 
