@@ -52,9 +52,8 @@ namespace AerialSurveyAreaGenerator
         public Dictionary<int, ElevationLayer> Generate(List<PointLatLng> bounder, int flyalt,int scaler = 3, double carrythreshold = 0.3)
         {
             double tmp = 0;
-            // The polygon is stored by reference before validation, so IsEqualToLastBounder sees
-            // later changes the caller makes to the same list.
-            LastBounder = bounder;
+            // A copy is kept, so later in-place edits of the caller's list count as a new polygon.
+            LastBounder = bounder == null ? null : new List<PointLatLng>(bounder);
             ElevationLayers = new Dictionary<int, ElevationLayer>();
             if (bounder == null || bounder.Count < 3)
             {

@@ -20,7 +20,7 @@ public class ApiTest
 
       APIFCData fcData;
       //正式服务
-      fcData = ApiServer.GetFCDataFromServerByPost("http://www.flightservice.example/UAVServer/api/FcDataApi.aspx", postData);
+      fcData = ApiServer.GetFCDataFromServerByPost(System.Configuration.ConfigurationManager.AppSettings["FlightServiceUrl"] ?? "http://www.flightservice.example/UAVServer/api/FcDataApi.aspx", postData);
       return fcData;
     }
     catch (Exception)

@@ -23,9 +23,14 @@ namespace UAV.Comms
         {
             lock (locker)
             {
-                // Indices are left untouched, so after shrinking below ridx or widx they can point
-                // past the end of the array.
-                Array.Resize(ref loopbuffer, newsize);
+                // Unread bytes move, unwrapped, to the start of the new array; a smaller array keeps
+                // the newest of them.
+                byte[] data = new byte[Used];
+                Read(data, 0, data.Length);
+                loopbuffer = new byte[newsize];
+                ridx = 0;
+                widx = 0;
+                Write(data, 0, data.Length);
             }
         }
 

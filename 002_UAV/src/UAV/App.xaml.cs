@@ -49,7 +49,7 @@ namespace UAV
         public const string UPDATER_EXE_NAME = "AutoUpdate.exe";
         public const string ReleaseConfigFileName = "ReleaseList.xml";
         public const string REMOTE_UPDATER_VERSION_FILE = "UpdaterVerson.txt";
-        public const string UPDATE_URL = "http://203.0.113.10:8081/";
+        public static string UPDATE_URL => System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"] ?? "http://203.0.113.10:8081/";
         public static void Update()
         {
             var autoUpdateExeFile = string.Format("{0}{1}", AppDomain.CurrentDomain.BaseDirectory, UPDATER_EXE_NAME);

@@ -633,6 +633,11 @@ namespace UAV
         }
         private void WinWPFKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
+            if (System.Windows.Input.Keyboard.Modifiers == System.Windows.Input.ModifierKeys.Control && (e.Key == System.Windows.Input.Key.Z || e.Key == System.Windows.Input.Key.Y))
+            {
+                CStaticApp.CallFuncParams(e.Key == System.Windows.Input.Key.Z ? "KeyUndo" : "KeyRedo", true);
+                return;
+            }
             // Only the first matching branch runs per key event, so holding two unrelated keys
             // triggers only the earlier one in this chain.
             if (podControlWin != null)
@@ -715,18 +720,14 @@ namespace UAV
         {
             if (podControlWin != null)
             {
-                // IsKeyUp is true for any key not currently held. This fires when any one of the
-                // four is up, including while another direction key is still down.
-                if (System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.W) ||
-                    System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.S) ||
-                    System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.A) ||
+                if (System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.W) &&
+                    System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.S) &&
+                    System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.A) &&
                     System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.D))
                 {
                     podControlWin.interface_stop();
                 }
-                // Zoom follows the same rule: the view stops changing when either E or Q is not
-                // held.
-                if (System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.E) || System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.Q))
+                if (System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.E) && System.Windows.Input.Keyboard.IsKeyUp(System.Windows.Input.Key.Q))
                 {
                     podControlWin.interface_focus_view_stop();
                 }

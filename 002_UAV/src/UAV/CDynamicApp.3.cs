@@ -96,8 +96,8 @@ namespace UAV
         public void logroute(bool write, string file)
         {
             // Version number written under "#Version"; change it together with the row layouts
-            // below.
-            int version = 6;
+            // below. Version 7 files carry the waypoint command in column 1.
+            int version = 7;
             try
             {
 
@@ -173,9 +173,9 @@ namespace UAV
                         // -----land
                         param_1 = 0;
                         param_2 = 0;
-                        // The land row adds parachuteeheightType at bit 11, above the bits the
-                        // start row uses.
-                        param_3 = landLine.parachuteeheightType << 11 | landLine.altcontrol << 10 | landLine.task << 8
+                        // The land row adds parachuteeheightType at bit 11 and
+                        // landingLoiterPointHeightType at bit 13, above the bits the start row uses.
+                        param_3 = landLine.landingLoiterPointHeightType << 13 | landLine.parachuteeheightType << 11 | landLine.altcontrol << 10 | landLine.task << 8
                                        | landLine.lineType << 7 | landLine.action << 4
                                        | landLine.autoNext | landLine.hightType << 3
                                        | landLine.altitude << 1;
@@ -241,10 +241,7 @@ namespace UAV
                         | LineList[a].altitude << 1;
                     float param_4 = LineList[a].direction == 0 ? -LineList[a].radius : LineList[a].radius;
 
-                    byte type = 0;
-                    // An id name not in MAV_CMD throws here, which reaches the outer catch and
-                    // abandons the rest of the file.
-                    type = (byte)(MAVLink.MAV_CMD)Enum.Parse(typeof(MAVLink.MAV_CMD), LineList[a].id.ToString());
+                    byte type = (byte)LineList[a].commandID;
 
                     sw.Write((a + 1));
                     sw.Write("\t" + type.ToString());

@@ -152,7 +152,7 @@ namespace UAV
                 Start.p1 = startLine.takeoffAngle * 100;
                 Start.p2 = startLine.takeoffHeight;
                 Start.p3 = (startLine.altcontrol << 10) | (startLine.task << 8) | (startLine.lineType << 7) |
-                           (startLine.action << 4) | (startLine.autoNext) | (startLine.hightType << 3) | (0 << 1);
+                           (startLine.action << 4) | (startLine.autoNext) | (startLine.hightType << 3) | (startLine.altitude << 1);
                 Start.p4 = startLine.direction == 1 ? startLine.radius : -startLine.radius;
 
                 ans = port.setWP(Start, 2, (MAV_FRAME)startLine.hightType, 0, 1);

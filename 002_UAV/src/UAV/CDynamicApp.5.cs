@@ -200,10 +200,7 @@ namespace UAV
                             // = 0 and p5 = 3.
                             p4 = command < 0 ? 0 : 1;
                             p5 = command < 0 ? -command : command;
-                            // Since version is at least 6, this branch depends only on the row
-                            // having 11 or more columns. A row with exactly 11 columns still reads
-                            // words[11] and throws.
-                            if (version >= 2 && words.Length >= 11)
+                            if (version >= 2 && words.Length >= 12)
                             {
                                 p2 = (int)double.Parse(words[10]);
                                 p3 = (int)double.Parse(words[11]);
@@ -248,9 +245,7 @@ namespace UAV
                             double bearing = double.Parse(words[2]);
                             Map.changeLandingLoiterPoint(bearing);
                             landLine.landingLoiterPointBearing = bearing;
-                            // Six columns pass this check, yet words[6] is still read, so such a
-                            // row throws.
-                            if (words.Length > 5)
+                            if (words.Length > 6)
                             {
                                 int radius = Math.Abs((int)double.Parse(words[3]));
                                 landLine.landingLoiterPointRadius = radius;
@@ -295,9 +290,7 @@ namespace UAV
                             p7 = (param & 1024) >> 10;
                             p8 = command < 0 ? 0 : 1;
                             p9 = command < 0 ? -command : command;
-                            // Since version is at least 6 after the header check, this is 0 unless
-                            // a body Version section set 3 to 5.
-                            if (version == 3 || version == 4 || version == 5)
+                            if (version >= 3)
                             {
                                p1_th = (int)double.Parse(words[3]);
                             }
@@ -305,7 +298,7 @@ namespace UAV
                             {
                                 p1_th=0;
                             }
-                            ModelsM.Line l = AddLineList(point.Lat.ToString(), point.Lng.ToString(), p1, 16, p9, p8, p3, p2, b1, p4, float_p1, p1_th, p5, p6, p7);
+                            ModelsM.Line l = AddLineList(point.Lat.ToString(), point.Lng.ToString(), p1, version >= 7 ? (int)double.Parse(words[1]) : 16, p9, p8, p3, p2, b1, p4, float_p1, p1_th, p5, p6, p7);
                             mapControl1.addWayPoint(point, l, command < 0 ? -command : command, command < 0 ? -1 : 1, p1, float_p1,p1_th,p5,l.hightType,p6,p7);
                             // Keeps the UI responsive while many points are added one at a time.
                             System.Windows.Forms.Application.DoEvents();
@@ -340,8 +333,6 @@ namespace UAV
                         
                         // Which layout is used depends on both the version and the column count. A
                         // count that matches no branch leaves the area's parameters unchanged.
-                        // Versions 6 and above match no branch here, so this section has no effect
-                        // for them.
                         if (version < 0)
                         {
                             if (tmp.Length == 4)
@@ -429,7 +420,7 @@ namespace UAV
                                 aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]), int.Parse(tmp[18]), (AerialSurveyAreaInfo.SurveyImageType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyImageType), tmp[19]), (WpfMap.WayPoint.WAYPOINTTYPE)Enum.Parse(typeof(WpfMap.WayPoint.WAYPOINTTYPE), tmp[20]), 10);
                             }
                         }
-                        else if (version == 5)
+                        else if (version >= 5)
                         {
                             if (tmp.Length == 22)
                             {
@@ -484,9 +475,6 @@ namespace UAV
                         // as it is.
                         if (tmp.Length == 18)
                         {
-                            // This parses every column once before SetParms does, so a bad value
-                            // throws here first.
-                            Console.WriteLine("array.Length："+ double.Parse(tmp[0]) +","+ double.Parse(tmp[1]) + "," + int.Parse(tmp[2])+"," + double.Parse(tmp[3]) + "," + double.Parse(tmp[4]) + "," + int.Parse(tmp[5]) + "," + int.Parse(tmp[6]) + "," + double.Parse(tmp[7])+"," + double.Parse(tmp[8]) + "," + double.Parse(tmp[9]) + "," + double.Parse(tmp[10]) + "," + int.Parse(tmp[11]) + "," + int.Parse(tmp[12]) + "," + int.Parse(tmp[13]) + "," + int.Parse(tmp[14]) + "," + int.Parse(tmp[15]) + "," + int.Parse(tmp[16]) + "," + int.Parse(tmp[17]));
                             spi.SetParms(new PointLatLng(double.Parse(tmp[0]), double.Parse(tmp[1])), int.Parse(tmp[2]), double.Parse(tmp[3]), double.Parse(tmp[4]), double.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), double.Parse(tmp[8]), double.Parse(tmp[9]), double.Parse(tmp[10]), double.Parse(tmp[11]), int.Parse(tmp[12]), int.Parse(tmp[13]), int.Parse(tmp[14]), int.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]));    
                         }
                     }

@@ -77,7 +77,7 @@ namespace UAV {
             //改变列表
             LineGroupListCtl.ChangeItem(id, lat, lng, alt, commandID, radius, direction,
                 hightType, altitude, autoNext, action,
-                photoDist, minAngular, type);
+                photoDist, minAngular, type, taskVar, altcontrolVar);
         }
         /// <summary>
         /// Copies every field into the existing entry, so the object reference held in LineList
@@ -110,7 +110,7 @@ namespace UAV {
             LineGroupListCtl.ChangeItem(
                 line.id, line.lat, line.lng, line.hight, line.commandID,
                  line.radius, line.direction, line.hightType, line.altitude,
-                line.autoNext, line.action, line.photoDist);
+                line.autoNext, line.action, line.photoDist, line.minAngular, line.lineType, line.task, line.altcontrol);
         }
         /// <summary>
         /// Returns null when no entry has this id.
@@ -172,11 +172,12 @@ namespace UAV {
             startLine.takeoffAngle = takeoffAngle;
             startLine.altcontrol = altcontrol;
             startLine.task = task;
+            startLine.lineType = type;
             startPointUserControlRef.changeStartLine(lat, lng, alt, commandID, radius, direction, hightType, altitude, autoNext, action, takeoffHeight, takeoffAngle, altcontrol);
         }
 
         public void changeStartLine(StartLine line) {
-            changeStartLine(line.lat, line.lng, line.hight, line.commandID, line.radius, line.direction, line.hightType, line.altitude, line.autoNext, line.action, line.takeoffHeight, line.takeoffAngle, line.task, line.altcontrol);
+            changeStartLine(line.lat, line.lng, line.hight, line.commandID, line.radius, line.direction, line.hightType, line.altitude, line.autoNext, line.action, line.takeoffHeight, line.takeoffAngle, line.task, line.altcontrol, 0, line.lineType);
         }
 
         public void changeLandLine(string lat, string lng, int alt, int commandID,
@@ -416,7 +417,7 @@ namespace UAV {
                     // example, p1 = 3000 gives an angle of 30.
                     int takeoffAngle = (int)(item.p1 / 100);
 
-                    changeStartLine(point.Lat.ToString("0.0000000"), point.Lng.ToString("0.0000000"), altitude, 16, radius, direction, autoNext, altitude2, hightType, action, takeoffHeight, takeoffAngle, task, altcontrol);
+                    changeStartLine(point.Lat.ToString("0.0000000"), point.Lng.ToString("0.0000000"), altitude, 16, radius, direction, autoNext, altitude2, hightType, action, takeoffHeight, takeoffAngle, task, altcontrol, 0, lineType);
                     Map.changeStartPointInfo(point.Lat, point.Lng, radius, direction == 1 ? 1 : -1, altitude);
                 }
                 //home

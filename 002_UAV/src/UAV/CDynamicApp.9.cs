@@ -731,9 +731,7 @@ namespace UAV
         /// </summary>
         private void ExportGcsFlightLog()
         {
-            // The path is relative to the current working directory, not to the executable's
-            // folder.
-            string flightLogDir = @".\\" + "logs";
+            string flightLogDir = CStaticApp.LogDir;
             if (!Directory.Exists(flightLogDir))
             {
                 CustomMessageBox.Show(UAV.Properties.Resources.TextNoGcsFlightLog, double.NaN, System.Windows.Forms.DialogResult.None);

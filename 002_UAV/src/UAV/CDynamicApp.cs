@@ -240,6 +240,7 @@ namespace UAV
             // Init is called from the constructor. Calling it again throws in SetCallFunc and
             // would attach the collection and property handlers twice.
             SetCallFunc();
+            SetFucnParams();
 
             LineList.CollectionChanged += LineList_CollectionChanged;
             this.landLine.PropertyChanged += landLine_PropertyChanged;
@@ -404,6 +405,7 @@ namespace UAV
                 CStaticApp.DictFuncParams = new Dictionary<string, Action<object[]>>();
             }
             CStaticApp.DictFuncParams.Add("KeyUndo",this.KeyUndo);
+            CStaticApp.DictFuncParams.Add("KeyRedo",this.KeyRedo);
         }
 
         /// <summary>

@@ -585,9 +585,7 @@ namespace UAV
             cspH.ChangeAltitudeMode = 2;// 比较高度
             cspH.Radius = CStaticApp.cdapp.Map.Mission.homeInfo.LandingLoiterPointRadius;
             cspH.Direction = CStaticApp.cdapp.Map.Mission.homeInfo.Direction;
-            // The landing loiter altitude is fixed at 50, relative to home or absolute depending
-            // on landLine.hightType.
-            cspH.Alt = (CStaticApp.cdapp.landLine.hightType == 0) ? 50 + homeAlt : 50;
+            cspH.Alt = (CStaticApp.cdapp.landLine.hightType == 0) ? CStaticApp.cdapp.landLine.landingLoiterPointHeight + homeAlt : CStaticApp.cdapp.landLine.landingLoiterPointHeight;
             cspH.Point = CStaticApp.cdapp.Map.Mission.homeInfo.LandingLoiterPointPosition;
 
             // CS Home点

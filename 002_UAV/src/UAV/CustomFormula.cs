@@ -53,9 +53,8 @@ namespace UAV
             cp.ReferencedAssemblies.Add("mscorlib.dll");
             cp.ReferencedAssemblies.Add("System.dll");
             cp.ReferencedAssemblies.Add("System.Windows.Forms.dll");
-            cp.ReferencedAssemblies.Add(System.Windows.Forms.Application.ExecutablePath);
-            cp.ReferencedAssemblies.Add("MAVLink.dll");
-            cp.ReferencedAssemblies.Add("");
+            // The formula's "using UAV" (and the MAVLink class) resolve from this assembly.
+            cp.ReferencedAssemblies.Add(typeof(CodeGen).Assembly.Location);
             return cp;
         }
         public static CompilerResults CompileCode(CodeDomProvider compiler, CompilerParameters parms, string source)
@@ -86,7 +85,7 @@ namespace UAV
                 bool isMathFunction = _mathMembersMap[match.Value.ToUpper()] != null;
                 if (!seen.Contains(match.Value) && (isMathFunction))
                 {
-                    eval = eval.Replace(match.Value, "Math." + _mathMembersMap[match.Value.ToUpper()]);
+                    eval = Regex.Replace(eval, @"(?<![\w.])" + match.Value + @"\b", "Math." + _mathMembersMap[match.Value.ToUpper()]);
                 }
                 seen.Add(match.Value);
             }

@@ -28,9 +28,9 @@ namespace UAV {
             // leaves a partial chain from an earlier call.
             FinalAreas.Clear();
             if (OriginAreas == null || OriginAreas.Count <= 1) {
-                // With zero or one area, FinalAreas becomes the same list instance as OriginAreas,
-                // not a copy.
-                FinalAreas = OriginAreas;
+                // With zero or one area, FinalAreas is a copy of OriginAreas.
+                if (OriginAreas != null)
+                    FinalAreas.AddRange(OriginAreas);
                 return;
             }
             // disTmp[i, j] is the distance from area i's start to area j's end; the diagonal stays

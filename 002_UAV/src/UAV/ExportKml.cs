@@ -89,7 +89,7 @@ namespace UAV
                 System.CustomMessageBox.Show(Properties.Resources.TextGetLandPointAltFailed);
                 return null;
             }
-            else if (altsourcea == srtm.tiletype.invalid)
+            else if (altsourcea != srtm.tiletype.valid && altsourcea != srtm.tiletype.ocean)
             {
                 System.CustomMessageBox.Show(Properties.Resources.TextLandPointNoAltKml);
                 return null;
@@ -250,7 +250,7 @@ namespace UAV
             }
             else
             {
-                CirclePlacemark.Add(CalCircleRoute(kc.Point, kc.Radius, kc.Alt, kc2.Alt, kc.StartBearing, kc.EndBearing, kc.Direction, kc2.WaypointType, kc2.MinAngular));
+                CirclePlacemark.Add(CalCircleRoute(kc.Point, kc.Radius, kc.Alt, kc2.Alt, kc.StartBearing, kc.EndBearing, kc.Direction, kc.WaypointType, kc.MinAngular));
             }
              
 
@@ -319,7 +319,7 @@ namespace UAV
 
                 if (kc.Alt == kc2.Alt || kc2.ChangeAltitudeMode == 0 || kc2.ChangeAltitudeMode == 1 || (kc2.ChangeAltitudeMode == 2 && kc2.Alt > kc.Alt))
                 {
-                    if (kc2.Alt == kc3.Alt || kc3.ChangeAltitudeMode == 0 || (kc3.ChangeAltitudeMode == 2 && kc3.Alt < kc.Alt))
+                    if (kc2.Alt == kc3.Alt || kc3.ChangeAltitudeMode == 0 || (kc3.ChangeAltitudeMode == 2 && kc3.Alt < kc2.Alt))
                     {
                         CirclePlacemark.Add(CalCircleRoute(kc2.Point, kc2.Radius, kc2.Alt, kc2.Alt, kc2.StartBearing, kc2.EndBearing, kc2.Direction, kc2.WaypointType, kc2.MinAngular));
                     }
@@ -537,14 +537,18 @@ namespace UAV
                 }
                 else
                 {
-                    // Level circle: the arc runs from the entry bearing to the exit bearing plus
-                    // MinAngular, measured in degrees before conversion. The result is not
-                    // normalised, so a negative span gives only the closing point below.
-                    rangreq = endBearing - startBearing + minAngular;
+                    // Level circle: the arc runs from the entry bearing to the exit bearing in the
+                    // flight direction, plus MinAngular, measured in degrees before conversion.
+                    rangreq = endBearing - startBearing;
                     if (direction == -1)
                     {
                         rangreq = -rangreq;
                     }
+                    while (rangreq < 0)
+                    {
+                        rangreq += 360;
+                    }
+                    rangreq += minAngular;
 
                     rangreq = rangreq * 0.017453292384743690;//转化为弧度
                 }

@@ -157,9 +157,7 @@ namespace UAV
                         }
                         if (upload)
                         {
-                            // The home and landing data are sent through updateStart, the same
-                            // call the start point uses.
-                            bool res = updateStart();
+                            bool res = updateHome();
                             if (!res)
                             {
                                 //重新上传失败恢复
@@ -281,8 +279,6 @@ namespace UAV
             {
                 switch (lastHistoryItem.operationType)
                 {
-                    // Unlike the other branches, a home-point redo never sends anything, so the
-                    // upload flag is ignored here and a failure cannot be rolled back.
                     case OperationHistory.OperationType.CHANGE:
                         UAV.valrelio.LandLine homeline = (UAV.valrelio.LandLine)lastHistoryItem.newHistory;
                         changeLandLine(homeline);
@@ -298,6 +294,11 @@ namespace UAV
                         }
                         // The home path is drawn a second time after the start-point path.
                         Map.Mission.homeInfo.reDrawPath();
+                        if (upload && !updateHome())
+                        {
+                            //重新上传失败恢复
+                            Undo(false);
+                        }
                         break;
                     default:
                         break;

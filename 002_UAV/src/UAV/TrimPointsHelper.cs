@@ -193,8 +193,6 @@ namespace UAV
                         for (int j = begin; j < end; j++)
                         {
                             Point pt_j = new Point(glist[j].X, glist[j].Y);
-                            // The circle test compares squared distance against an unsquared
-                            // radius.
                             if (CheckPointInCircle(pt_j, pt, thr_pixel) || CheckPointInCircle(pt_j, pt2, thr_pixel))
                             {
                                 continue;
@@ -237,7 +235,7 @@ namespace UAV
 
                     // The loop's i++ then starts the next segment at end - 1, the last point that
                     // was kept.
-                    i = end - 1;
+                    i = end - 2;
                 }
 
             }
@@ -348,7 +346,7 @@ namespace UAV
                         pllist.Add(list[end - 1]);
                     }
 
-                    i = end - 1;
+                    i = end - 2;
                 }
 
             }
@@ -373,7 +371,7 @@ namespace UAV
 
         static bool CheckPointInCircle(Point point, Point center, double radius)
         {
-            return (point.X - center.X) * (point.X - center.X) + (point.Y - center.Y) * (point.Y - center.Y) <= radius;
+            return (point.X - center.X) * (point.X - center.X) + (point.Y - center.Y) * (point.Y - center.Y) <= radius * radius;
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace UAV
         public const string UPDATER_EXE_NAME = "AutoUpdate.exe";
         public const string ReleaseConfigFileName = "ReleaseList.xml";
         public const string REMOTE_UPDATER_VERSION_FILE = "UpdaterVerson.txt";
-        public const string UPDATE_URL = "http://203.0.113.10:8081/";
+        public static readonly string UPDATE_URL = System.Configuration.ConfigurationManager.AppSettings["UpdateUrl"] ?? "http://203.0.113.10:8081/";
         public bool updateAfterDownload;
         public bool downloadSuccess = false;
         public UAV.Utilities.Firmware fw = new UAV.Utilities.Firmware();
@@ -67,17 +67,17 @@ namespace UAV
         }
         void setFirmwarePath()
         {
-            string fwDir = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "Firmware";
+            string fwDir = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + "firmware";
             if (Directory.Exists(fwDir)&&!CheckRTKVersion)
             {
                 DirectoryInfo root = new DirectoryInfo(fwDir);
-                FileInfo[] files = root.GetFiles("AIRBRAIN*.bin");
+                FileInfo[] files = root.GetFiles("UAV_*.bin");
                 if (files.Length != 0)
                 {
                     Array.Sort(files, new CDynamicApp.MyDateSorter());
                     String n = files[files.Length - 1].Name;
-                    label2.Text = "文件名：" + n + "\n固件版本：" + n.Substring(6).Substring(0, n.Length - 10);
-                    txtFirmware.Text = files[0].FullName;
+                    label2.Text = "文件名：" + n + "\n固件版本：" + n.Substring(4, n.Length - 8);
+                    txtFirmware.Text = files[files.Length - 1].FullName;
                 }
             }
         }
@@ -108,8 +108,8 @@ namespace UAV
                     try
                     {
                         //删除旧版本
-                        string[] files = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "firmware");
-                        if (files.Length != 0 && !files[0].EndsWith(".tmp"))
+                        string[] files = Directory.GetFiles(Application.StartupPath + Path.DirectorySeparatorChar + "firmware", "UAV_*.bin");
+                        if (files.Length != 0)
                             File.Delete(files[0]);
                         //重命名和改后缀
                         string fwFileTmp = Application.StartupPath + Path.DirectorySeparatorChar + "firmware"+Path.DirectorySeparatorChar+ "firmware.tmp";
@@ -166,7 +166,7 @@ namespace UAV
             {
                 while (true)
                 {
-                    if (ping.Send("203.0.113.10", 1000).Status == IPStatus.Success)
+                    if (ping.Send(System.Configuration.ConfigurationManager.AppSettings["UpdatePingHost"] ?? "203.0.113.10", 1000).Status == IPStatus.Success)
                     {
                         string newVersion = checkIsHaveNewVersion();
                         if (newVersion != null)
@@ -282,7 +282,7 @@ namespace UAV
         }
         private string checkIsHaveNewVersion()
         {
-            string REMOTE_FIRMWARE_VERSION_FILE = "http://203.0.113.10:8081/UAV_firmware/firmware_version.txt";
+            string REMOTE_FIRMWARE_VERSION_FILE = UPDATE_URL + "UAV_firmware/firmware_version.txt";
             string firmwarePath = System.Windows.Forms.Application.StartupPath + "\\firmware";
             string path = Path.GetDirectoryName(firmwarePath);
             //如果目录不存在

@@ -50,8 +50,8 @@ namespace UAV
     }
     class UpdateHelper
     {
-        readonly static string SERVER = "http://203.0.113.10:8080/";
-        readonly static string UPDATE_PATH = SERVER + "download/";
+        static string SERVER => System.Configuration.ConfigurationManager.AppSettings["ReleaseServer"] ?? "http://203.0.113.10:8080/";
+        static string UPDATE_PATH => SERVER + "download/";
 
         public const string UPDATER_EXE_NAME = "AutoUpdate.exe";
 
@@ -68,7 +68,7 @@ namespace UAV
         //----------主程序自动更新用到的函数---------------
         public static bool CheckForNewGcsVersion(out string version, out string discription, out string producttype)
         {
-            string loacalReleaseFile = System.Windows.Forms.Application.StartupPath + Path.DirectorySeparatorChar + ReleaseConfigFileName;
+            string loacalReleaseFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ReleaseConfigFileName);
 
             if (!File.Exists(loacalReleaseFile))
             {
@@ -97,7 +97,7 @@ namespace UAV
             discription = remoteRelease.UpdateDescription;
             producttype = remoteRelease.ProductType;
 
-            string configFile = string.Format("{0}\\{1}", System.Windows.Forms.Application.StartupPath, ReleaseConfigFileName);
+            string configFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ReleaseConfigFileName);
 
             if (!File.Exists(configFile))
             {

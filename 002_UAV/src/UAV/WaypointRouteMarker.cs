@@ -4,6 +4,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
+using UAV.Mission.Models;
 
 namespace UAV
 {

@@ -88,7 +88,7 @@ namespace WpfMap
         /*      home点与圆距离      */
         double landingLoiterPointDistance = 400;
 
-        public double LandingLoiterPointDistance { get { return landingLoiterPointDistance; } set { landingLoiterPointDistance = value; Llpm.GMarker.Position = getLandingLoiterPointPosition(); OnPropertyChanged("landingLoiterPointDistance"); } }
+        public double LandingLoiterPointDistance { get { return landingLoiterPointDistance; } set { landingLoiterPointDistance = value; Llpm.GMarker.Position = getLandingLoiterPointPosition(); OnPropertyChanged("LandingLoiterPointDistance"); } }
         
 
         PointLatLng landingLoiterPointPosition;

@@ -39,7 +39,7 @@ namespace WpfMap
             }
         }
 
-        public UAV.Models.Line LoiterPointLine { get => loiterPointLine; set => loiterPointLine = value; }
+        public ModelsM.Line LoiterPointLine { get => loiterPointLine; set => loiterPointLine = value; }
         /// <summary>
         /// ID
         /// </summary>
@@ -210,7 +210,7 @@ namespace WpfMap
 
         public LoiterPointInfo(MapControl m)
         {
-            this.loiterPointLine = new UAV.Models.Line();
+            this.loiterPointLine = new ModelsM.Line();
             this.radius = this.loiterPointLine.radius =100;
             this.position = m.mapControlBase.Position;
             this.loiterPointLine.lat = m.mapControlBase.Position.Lat.ToString();
@@ -257,7 +257,7 @@ namespace WpfMap
             }
         }
 
-        public UAV.Models.Line StartLine { get => startLine; set => startLine = value; }
+        public ModelsM.Line StartLine { get => startLine; set => startLine = value; }
         /// <summary>
         /// ID
         /// </summary>
@@ -473,7 +473,7 @@ namespace WpfMap
         /// <param name="al"></param>
         public StartPointInfo(MapControl m, PointLatLng pll, double r=70, Int32 dir = 1,Int32 al=100)
         {
-            this.startLine = new UAV.Models.Line();
+            this.startLine = new ModelsM.Line();
             map = m;
             position = pll;
             radius = r;
@@ -537,7 +537,7 @@ namespace WpfMap
             }
         }
 
-        public UAV.Models.Line TemporaryPointLine { get => temporaryPointLine; set => temporaryPointLine = value; }
+        public ModelsM.Line TemporaryPointLine { get => temporaryPointLine; set => temporaryPointLine = value; }
         /// <summary>
         /// ID
         /// </summary>
@@ -729,7 +729,7 @@ namespace WpfMap
         /// <param name="m">Mapcontrol</param>
         public TemporaryPointInfo(MapControl m)
         {
-            this.temporaryPointLine = new UAV.Models.Line();
+            this.temporaryPointLine = new ModelsM.Line();
             map = m;
             this.startAngle = 0;
             this.endAngle = 360;

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using UAVMessageBox.Properties;
+using UAV;
 
 namespace UAVMessageBox
 {
@@ -232,12 +233,13 @@ namespace UAVMessageBox
 
         private void TextBlock_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            ToClose(false);
+            SetBottomColor(((TextBlock)sender).Name, colorBottomActived);
         }
 
         private void TextBlock_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ToClose(true);
+            // A click on a label answers as its rectangle does.
+            ReturnResult((Shape)FindName(((TextBlock)sender).Name.Replace("txt", "prr")));
         }
 
         /// <summary>
@@ -372,6 +374,8 @@ namespace UAVMessageBox
         /// </summary>
         public void SetButtonsResult(System.Windows.Forms.DialogResult[] buttonResult)
         {
+            // Without a third result the middle rectangle has no Tag and must not be clicked.
+            this.prrSkip.IsHitTestVisible = buttonResult != null && buttonResult.Length > 2;
             if (buttonResult != null && buttonResult.Length >= 2)
             {
                 if (buttonResult.Length > 2)

@@ -1850,7 +1850,7 @@ namespace UAV.Log
                     Array.Resize(ref index.format, 16);
 
                     index.labels = Encoding.ASCII.GetBytes("TimeUS,GPSTime,GPSWeek,Lat,Lng,Alt,RelAlt,Roll,Pitch,Yaw");
-                    Array.Resize(ref index.format, 64);
+                    Array.Resize(ref index.labels, 64);
 
                     index.length = (byte)(utcTimeFormat ? 41 : 39);
                     index.name = new byte[] { (byte)'C', (byte)'A', (byte)'M', 0 };
@@ -2077,7 +2077,7 @@ namespace UAV.Log
 
         private void btn_seletepos_Click(object sender, EventArgs e)
         {
-            OpenFileDialog dialog = new OpenFileDialog();
+            System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
             var ds = dialog.ShowDialog();
             if (ds == DialogResult.OK) {
                 // Output goes to the folder of the chosen file.
@@ -2141,6 +2141,7 @@ namespace UAV.Log
                     sizekb = itemmm.size / 1024.0;
                     dr["sizekb"] = string.Format("{0:0.00}KB", sizekb);
                     dt.Rows.Add(dr);
+                    genchkcombo(itemmm.id);
                 }
                 if (this.IsHandleCreated && !this.IsDisposed)
                     this.Invoke((MethodInvoker)(() =>

@@ -50,6 +50,7 @@ namespace UAV.UAV_Class
                 string.Format("map#{0}",UAV.Properties.Resources.TextMap),
                 string.Format("SaveMapControl#{0}",UAV.Properties.Resources.TextSaveMap),
                 string.Format("CorrectMapLocation#{0}",UAV.Properties.Resources.TextMapOffset),
+                string.Format("TerrainMap#{0}",UAV.Properties.Resources.TextUseTerrain),
                 string.Format("SearchLocation#{0}",UAV.Properties.Resources.TextSearchLocation),
                 "|#|",
                 string.Format("ImportKml#{0}",UAV.Properties.Resources.TextImportKml),
@@ -94,8 +95,6 @@ namespace UAV.UAV_Class
             SetMenuItem();
             AddItemMap();
             AddItemCorrectMap();
-            // A "TerrainMap" item is not in the list built above, so AddItemTerrainMap finds
-            // nothing and adds nothing unless ItemTexts supplies one.
             AddItemTerrainMap();
             AddItemDownloadLog();
             AddItemSystemSettings();

@@ -135,8 +135,8 @@ namespace UAV.UAV_Class
     /// </summary>
     class MavlinkServerForward
     {
-        private string ServerName = "203.0.113.3";
-        private int ServerPort = 1111;
+        private string ServerName = System.Configuration.ConfigurationManager.AppSettings["MavlinkForwardHost"] ?? "203.0.113.3";
+        private int ServerPort = int.Parse(System.Configuration.ConfigurationManager.AppSettings["MavlinkForwardPort"] ?? "1111");
 
         private bool run = false;
         MAVLinkInterface mine = new MAVLinkInterface();

@@ -1,3 +1,4 @@
+using System;
 using System.Windows;
 
 namespace UAV.UAV_Ctrl

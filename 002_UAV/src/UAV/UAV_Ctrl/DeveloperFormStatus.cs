@@ -224,7 +224,7 @@ namespace UAV.UAV_Ctrl
 
         public void UpdateView(PropertyInfo[]props, BindingSource source)
         {
-
+            source.ResetBindings(false);
         }
     }
 

@@ -311,6 +311,7 @@ namespace UAV.UAV_Ctrl
             if (batt_volt_mult == -1)
             {
                 CustomMessageBox.Show(UAV.Properties.Resources.TextGetOldBatteryParamsFail, UAV.Properties.Resources.TextError);
+                return;
             }
             // A zero multiplier would stay zero under the ratio below, so it is reset to 1
             // instead.
@@ -340,6 +341,7 @@ namespace UAV.UAV_Ctrl
             if (batt_volt_mult2 == -1)
             {
                 CustomMessageBox.Show(UAV.Properties.Resources.TextGetOldBatteryParamsFail, UAV.Properties.Resources.TextError);
+                return;
             }
             if (batt_volt_mult2 == 0)
             {

@@ -163,7 +163,7 @@ namespace UAV.UAV_Ctrl
         public List<string> GetRequiredParams()
         {
             List<string> list = new List<string>();
-            List<MyUpDownButton> children_control = this.GetChildObjects<MyUpDownButton>(grid_root, typeof(MyUpDownButton));
+            List<WPFUpDownSameSideBtn> children_control = this.GetChildObjects<WPFUpDownSameSideBtn>(grid_root, typeof(WPFUpDownSameSideBtn));
             foreach (var item in children_control)
             {
                 if (item.Tag != null && item.Tag is string && item.Tag.ToString() == item.Tag.ToString().ToUpper())

@@ -154,8 +154,8 @@ namespace UAV.UAV_Ctrl
         public List<string> GetRequiredParams()
         {
             List<string> name = new List<string>();
-            List<MyUpDownButton> objlist = GetChildObjects<MyUpDownButton>(grid_root, typeof(MyUpDownButton));
-            foreach (MyUpDownButton objbtn in objlist)
+            List<WPFUpDownSameSideBtn> objlist = GetChildObjects<WPFUpDownSameSideBtn>(grid_root, typeof(WPFUpDownSameSideBtn));
+            foreach (WPFUpDownSameSideBtn objbtn in objlist)
             {
                 // Only string tags already in upper case count as parameter names.
                 if (objbtn.Tag != null && objbtn.Tag is string && (string)objbtn.Tag == ((string)objbtn.Tag).ToUpper())

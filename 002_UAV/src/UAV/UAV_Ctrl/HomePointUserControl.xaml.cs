@@ -19,6 +19,41 @@ namespace UAV.UAV_Ctrl
             InitializeComponent();
             this.DataContext = this.SourceData;
 
+            // The view model's handlers take RoutedEventArgs while the input controls raise
+            // EventHandler events, so they are forwarded here.
+            landingPointHeader.MouseLeftButtonUp += sourceData.OnLandingPointHeaderClick;
+            landingLoiterPointHeader.MouseLeftButtonUp += sourceData.OnLandingLoiterPointHeaderClick;
+            landingSettingHeader.MouseLeftButtonUp += sourceData.OnLandingSettingHeaderClick;
+            btn_locate.Click += sourceData.OnIconLocateClick;
+            cbb_heightType.SelectionChanged += sourceData.OnHeightTypeChanged;
+            cbb_direction.SelectionChanged += sourceData.OnDirectionChanged;
+            cbb_altitude.SelectionChanged += sourceData.OnAltitudeChanged;
+            cbb_loiter_heightType.SelectionChanged += sourceData.OnLandingLoiterPointHeightTypeChanged;
+            cbb_parachute_heightType.SelectionChanged += sourceData.OnParachuteeHeightTypeChanged;
+            tb_lat.ValueChanged += (s, e) => sourceData.OnLatValueChanged(s, (RoutedEventArgs)e);
+            tb_lat.ValueLostFocus += sourceData.OnLatLostFocus;
+            tb_lng.ValueChanged += (s, e) => sourceData.OnLngValueChanged(s, (RoutedEventArgs)e);
+            tb_lng.ValueLostFocus += sourceData.OnLngLostFocus;
+            udb_height.ValueChanged += (s, e) => sourceData.OnHeightValueChanged(s, (RoutedEventArgs)e);
+            udb_height.ValueLostFocus += sourceData.OnHeightValueLostFocus;
+            udb_radius.ValueChanged += (s, e) => sourceData.OnRadiusValueChanged(s, (RoutedEventArgs)e);
+            udb_radius.ValueGotFocus += sourceData.OnRadiusValueGotFocus;
+            udb_radius.ValueLostFocus += sourceData.OnRadiusValueLostFocus;
+            tb_loiter_lat.ValueChanged += (s, e) => sourceData.OnLandingLoiterPointLatValueChanged(s, (RoutedEventArgs)e);
+            tb_loiter_lat.ValueLostFocus += sourceData.OnLandingLoiterPointLatLostFocus;
+            tb_loiter_lng.ValueChanged += (s, e) => sourceData.OnLandingLoiterPointLngValueChanged(s, (RoutedEventArgs)e);
+            tb_loiter_lng.ValueLostFocus += sourceData.OnLandingLoiterPointLngLostFocus;
+            udb_loiter_height.ValueChanged += (s, e) => sourceData.OnLandingLoiterPointHeightValueChanged(s, (RoutedEventArgs)e);
+            udb_loiter_height.ValueLostFocus += sourceData.OnLandingLoiterPointHeightValueLostFocus;
+            udb_loiter_radius.ValueChanged += (s, e) => sourceData.OnLandingLoiterPointRadiusValueChanged(s, (RoutedEventArgs)e);
+            udb_loiter_radius.ValueGotFocus += sourceData.OnLandingLoiterPointRadiusValueGotFocus;
+            udb_loiter_radius.ValueLostFocus += sourceData.OnLandingLoiterPointRadiusValueLostFocus;
+            udb_loiter_distance.ValueChanged += (s, e) => sourceData.OnLandingLoiterPointDistanceValueChanged(s, (RoutedEventArgs)e);
+            udb_loiter_distance.ValueLostFocus += sourceData.OnLandingLoiterPointDistanceValueLostFocus;
+            udb_parachute_height.ValueChanged += (s, e) => sourceData.OnParachuteeHeightValueChanged(s, (RoutedEventArgs)e);
+            udb_parachute_height.ValueLostFocus += sourceData.OnParachuteeHeightValueLostFocus;
+            udb_approach_speed.ValueChanged += (s, e) => sourceData.OnLandApprochSpeedValueChanged(s, (RoutedEventArgs)e);
+            udb_approach_speed.ValueLostFocus += sourceData.OnLandApprochSpeedValueLostFocus;
         }
         /// <summary>
         /// Assigning a new value does not update DataContext. Bindings keep the old object while

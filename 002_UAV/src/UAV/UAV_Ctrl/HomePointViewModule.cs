@@ -313,7 +313,7 @@ namespace UAV.UAV_Ctrl{
             }
             set{
                 isLandingLoiterSelected = value;
-                OnPropertyChanged("IsLandingLoiterSelected");
+                OnPropertyChanged("IsLandingLoiterPointSelected");
             }
         }
 
@@ -971,7 +971,7 @@ namespace UAV.UAV_Ctrl{
             {
                 double lat = LandingLoiterPointLat;
                 line.landingLoiterPointLat = LandingLoiterPointLat.ToString("0.0000000");
-                CStaticApp.cdapp.Map.Mission.homeInfo.Position = new GMap.NET.PointLatLng(double.Parse(line.landingLoiterPointLat), double.Parse(pLine.landingLoiterPointLng));
+                CStaticApp.cdapp.Map.Mission.homeInfo.LandingLoiterPointPosition = new GMap.NET.PointLatLng(double.Parse(line.landingLoiterPointLat), double.Parse(pLine.landingLoiterPointLng));
                 CStaticApp.cdapp.Map.Mission.homeInfo.reDrawPath();
             }
             catch (Exception) {
@@ -987,7 +987,7 @@ namespace UAV.UAV_Ctrl{
             {
                 double lng = LandingLoiterPointLng;
                 line.landingLoiterPointLng = LandingLoiterPointLng.ToString("0.0000000");
-                CStaticApp.cdapp.Map.Mission.homeInfo.Position = new GMap.NET.PointLatLng(double.Parse(pLine.landingLoiterPointLat), double.Parse(line.landingLoiterPointLng));
+                CStaticApp.cdapp.Map.Mission.homeInfo.LandingLoiterPointPosition = new GMap.NET.PointLatLng(double.Parse(pLine.landingLoiterPointLat), double.Parse(line.landingLoiterPointLng));
                 CStaticApp.cdapp.Map.Mission.homeInfo.reDrawPath();
             }
             catch (Exception) {

@@ -65,7 +65,7 @@ namespace UAV.UAV_Ctrl
         /// <param name="bDialogResult"></param>
         private void ToClose(bool bDialogResult)
         {
-            CStaticApp.cdapp.Map.measureControl.HideMeasureControl();
+            this.Visibility = System.Windows.Visibility.Hidden;
         }
         private void PartiallyRoundedRectangle_MouseEnter(object sender, MouseEventArgs e)
         {

@@ -807,7 +807,6 @@ namespace UAV.UAV_Ctrl
             {
                 return;
             }
-            this.pLine.autoNext = line.autoNext;
             /// operation
             oldLine = new Line(pLine);
             this.pLine.autoNext = anext;

@@ -27,6 +27,24 @@ namespace UAV.UAV_Ctrl
             InitializeComponent();
 
             this.DataContext = this.SourceData;
+
+            // The view model's handlers take RoutedEventArgs while the input controls raise
+            // EventHandler events, so they are forwarded here.
+            header.MouseLeftButtonUp += sourceData.OnHeaderClick;
+            btn_locate.Click += sourceData.OnIconLocateClick;
+            btn_loiter_do.ClickEvent += sourceData.OnLoiterDo;
+            cbb_heightType.SelectionChanged += sourceData.OnHeightTypeChanged;
+            cbb_direction.SelectionChanged += sourceData.OnDirectionChanged;
+            cbb_altitude.SelectionChanged += sourceData.OnAltitudeChanged;
+            tb_lat.ValueChanged += (s, e) => sourceData.OnLatValueChanged(s, (RoutedEventArgs)e);
+            tb_lat.ValueLostFocus += sourceData.OnLatLostFocus;
+            tb_lng.ValueChanged += (s, e) => sourceData.OnLngValueChanged(s, (RoutedEventArgs)e);
+            tb_lng.ValueLostFocus += sourceData.OnLngLostFocus;
+            udb_height.ValueChanged += (s, e) => sourceData.OnHeightValueChanged(s, (RoutedEventArgs)e);
+            udb_height.ValueLostFocus += sourceData.OnHeightValueLostFocus;
+            udb_radius.ValueChanged += (s, e) => sourceData.OnRadiusValueChanged(s, (RoutedEventArgs)e);
+            udb_radius.ValueGotFocus += sourceData.OnRadiusValueGotFocus;
+            udb_radius.ValueLostFocus += sourceData.OnRadiusValueLostFocus;
         }
         public void init(Line l)
         {

@@ -52,7 +52,15 @@ namespace UAV.UAV_Ctrl
         /// <summary>
         /// 标记值依赖属性。
         /// </summary>
-        public static readonly DependencyProperty ValueDependency = DependencyProperty.Register("Value", typeof(double), typeof(MyNumbericTextbox));
+        public static readonly DependencyProperty ValueDependency = DependencyProperty.Register("Value", typeof(double), typeof(MyNumbericTextbox), new PropertyMetadata(0.0, OnValueChanged));
+        //代码或绑定设置的数值写入文本；输入中的文本已表达该值时不改写
+        private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            MyNumbericTextbox box = (MyNumbericTextbox)d;
+            double shown;
+            if (!double.TryParse(box.tb_content.Text, out shown) || shown != (double)e.NewValue)
+                box.tb_content.Text = ((double)e.NewValue).ToString(box.formatText);
+        }
         /// <summary>
         /// 表达格式文本。
         /// </summary>

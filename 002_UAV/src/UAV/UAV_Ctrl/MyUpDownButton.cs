@@ -89,7 +89,15 @@ namespace UAV.UAV_Ctrl
         /// <summary>
         /// 标记值依赖属性。
         /// </summary>
-        public static readonly DependencyProperty ValueDependency = DependencyProperty.Register("Value", typeof(double), typeof(MyUpDownButton));
+        public static readonly DependencyProperty ValueDependency = DependencyProperty.Register("Value", typeof(double), typeof(MyUpDownButton), new PropertyMetadata(0.0, OnValueChanged));
+        //代码或绑定设置的数值写入"数值 后缀"文本；输入中的文本已表达该值时不改写
+        private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            MyUpDownButton b = (MyUpDownButton)d;
+            double shown;
+            if (!double.TryParse(b.tb_content.Text.Split(' ')[0], out shown) || shown != (double)e.NewValue)
+                b.tb_content.Text = ((double)e.NewValue).ToString(b.formatText) + " " + b.suffix;
+        }
         /// <summary>
         /// 文本数值。
         /// </summary>

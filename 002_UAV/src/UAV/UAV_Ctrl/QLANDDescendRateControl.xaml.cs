@@ -166,13 +166,11 @@ namespace UAV.UAV_Ctrl
             CStaticApp.cdapp.doShortCmd(MAV_SHORT_CMD.VERTICAL_RIGHT, false);
         }
 
-        private void btn_continueMission_ClickEvent(object sender, MouseButtonEventArgs e)
+        private void btn_continueMission_ClickEvent(object sender, RoutedEventArgs e)
         {
             try
             {
-                // The mode name is passed exactly as written and must match a name setMode
-                // accepts.
-                CStaticApp.comPort.setMode("全自动模式|Auto");
+                CStaticApp.cdapp.setAuto();
             }
             catch (Exception ex)
             {

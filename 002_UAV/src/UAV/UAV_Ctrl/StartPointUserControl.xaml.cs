@@ -424,7 +424,6 @@ namespace UAV.UAV_Ctrl {
             if (pLine.autoNext == newAutoNext)
                 return;
 
-            pLine.autoNext = line.autoNext;
             oldLine = new valrelio.StartLine(pLine);
             pLine.autoNext = newAutoNext;
 

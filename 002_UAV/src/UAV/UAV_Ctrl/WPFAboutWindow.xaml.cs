@@ -164,6 +164,7 @@ namespace UAV.UAV_Ctrl
                     {
                         tb_text_avail_mile.Visibility = Visibility.Visible;
                         float FINAL_MILE = CStaticApp.comPort.GetParam("FINAL_MILE");
+                        tb_avail_mile.Text = ((FINAL_MILE - FLY_DISTANCE) / 1000).ToString("0.00km");
                     }
                 }
                 catch (Exception)

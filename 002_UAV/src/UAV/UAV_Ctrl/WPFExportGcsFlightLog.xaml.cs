@@ -54,9 +54,8 @@ namespace UAV.UAV_Ctrl
             this.ShowInTaskbar = false;
             this.ImgClose.Source = CStaticApp.WPFImageFromName("Message_close_nor", ".png");
 
-            // Relative to the current working directory, not the executable's folder. Only
-            // second-level folders under logs are listed.
-            string strpath = ".\\\\logs";
+            // Only second-level folders under the log directory are listed.
+            string strpath = CStaticApp.LogDir;
             DirectoryInfo dp = new DirectoryInfo(strpath);
             // If the logs folder does not exist, this throws and the dialog is never built.
             DirectoryInfo[] dps = dp.GetDirectories();

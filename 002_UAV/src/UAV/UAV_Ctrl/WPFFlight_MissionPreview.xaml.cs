@@ -133,8 +133,8 @@ namespace UAV.UAV_Ctrl
                     {
                         // Climb and final descent at 5 m/s, in minutes: 100 m adds 20 s, about
                         // 0.33 min.
-                        time += (float)(Math.Abs(CStaticApp.cdapp.Map.Mission.startPointInfo.Alt - CStaticApp.cdapp.Map.Mission.wayPointList[0].Alt) / 5 / 60);
-                        time += (float)(Math.Abs(CStaticApp.cdapp.Map.Mission.wayPointList[CStaticApp.cdapp.Map.Mission.wayPointList.Count - 1].Alt - CStaticApp.cdapp.landLine.landingLoiterPointHeight) / 5 / 60);
+                        time += (float)(Math.Abs(CStaticApp.cdapp.Map.Mission.startPointInfo.Alt - CStaticApp.cdapp.Map.Mission.wayPointList[0].Alt) / 5.0 / 60.0);
+                        time += (float)(Math.Abs(CStaticApp.cdapp.Map.Mission.wayPointList[CStaticApp.cdapp.Map.Mission.wayPointList.Count - 1].Alt - CStaticApp.cdapp.landLine.landingLoiterPointHeight) / 5.0 / 60.0);
                     }
                 }
                 FlightTime = time;
@@ -252,7 +252,7 @@ namespace UAV.UAV_Ctrl
                 // it is signed, so descents reduce the total.
                 if (lineinfo[k].altitude == 0)
                 {
-                    double time = GMap.NET.MapProviders.GMapProviders.EmptyProvider.Projection.GetDistance(allpoints[k - 1], allpoints[k]) / CStaticApp.cdapp.Criuse_Speed_m_s;
+                    double time = GMap.NET.MapProviders.GMapProviders.EmptyProvider.Projection.GetDistance(allpoints[k - 1], allpoints[k]) * 1000.0 / CStaticApp.cdapp.Criuse_Speed_m_s;
                     if (lineinfo[k - 1].hight + time * 5 < lineinfo[k].hight)
                     {
                         voyage += (lineinfo[k].hight - lineinfo[k - 1].hight - time * 5) / 5.0 * CStaticApp.cdapp.Criuse_Speed_m_s / 1000.0;

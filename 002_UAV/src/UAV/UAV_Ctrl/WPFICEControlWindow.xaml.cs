@@ -143,7 +143,7 @@ namespace UAV.UAV_Ctrl
             }));
         }
 
-        private void btn_ign_on_ClickEvent(object sender, MouseButtonEventArgs e)
+        private void btn_ign_on_ClickEvent(object sender, RoutedEventArgs e)
         {
             // Only a live link counts here; log playback alone does not allow engine commands.
             if (!CStaticApp.IsConnected)
@@ -165,7 +165,7 @@ namespace UAV.UAV_Ctrl
             }
         }
 
-        private void btn_ign_off_ClickEvent(object sender, MouseButtonEventArgs e)
+        private void btn_ign_off_ClickEvent(object sender, RoutedEventArgs e)
         {
             if (!CStaticApp.IsConnected)
             {

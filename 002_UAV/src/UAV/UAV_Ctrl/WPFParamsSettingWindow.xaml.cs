@@ -517,9 +517,9 @@ namespace UAV.UAV_Ctrl
                     (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus((num * 100) / message.Count, UAV.Properties.Resources.TextSavingParams);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                e.ErrorMessage = ((object) e).ToString();
+                e.ErrorMessage = ex.Message;
             }
         }
 

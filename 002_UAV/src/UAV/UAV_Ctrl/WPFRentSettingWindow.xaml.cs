@@ -129,7 +129,7 @@ namespace UAV.UAV_Ctrl
                 // 12.34, 20.00 and 7.66.
                 lb_msg.Content = String.Format("当前状态：\n    租赁模式：启用\n    当前里程：{0} km\n    最终里程：{1} km\n    可用里程：{2} km", (fly_distance / 1000f).ToString("0.00"), (final_mile / 1000f).ToString("0.00"), ((final_mile - fly_distance) / 1000f).ToString("0.00"));
                 cb_en_rent.IsChecked = true;
-                tb_avail_mile.Text = (final_mile / 1000f).ToString("0.00");
+                tb_avail_mile.Text = ((final_mile - fly_distance) / 1000f).ToString("0.00");
             }
             else
             {
@@ -152,9 +152,9 @@ namespace UAV.UAV_Ctrl
                         if (cb_en_rent.IsChecked == true)
                         {
                             float fly_distance = CStaticApp.comPort.GetParam("FLY_DISTANCE");
-                            // FINAL_MILE is set to the current FLY_DISTANCE, so available mileage
-                            // reads 0.00 right after enabling.
-                            CStaticApp.comPort.setParam("FINAL_MILE", fly_distance, false, true);
+                            // FINAL_MILE is the odometer reading at which the rent ends: the current
+                            // FLY_DISTANCE plus the available kilometres entered.
+                            CStaticApp.comPort.setParam("FINAL_MILE", fly_distance + float.Parse(tb_avail_mile.Text) * 1000f, false, true);
                         }
                         // A failed re-read also counts as a failure, so both writes are repeated.
                         getCurrentMessage();

@@ -129,7 +129,7 @@ namespace UAV.UAV_Ctrl
         }
         private void updateLabel(string line1, string line2, string line3, string line4, string line5)
         {
-            tb_inputdatarate.Text = line1 + line2;
+            tb_inputdatarate.Text = line1 + line2 + string.Format("{0,10} sats", line5);
             tb_rtcmBase.Text = line3;
             tb_messageSeen.Text = line4;
         }
@@ -444,12 +444,12 @@ namespace UAV.UAV_Ctrl
                     CStaticApp.config["SerialInjectGPS_ntripport"] = tb_ntripport.Text;
                     CStaticApp.config["SerialInjectGPS_ntripmount"] = tb_mount.Text;
                 }
-                else if (CStaticApp.cdapp.rtkportkk.IsOpen && (CStaticApp.cdapp.rtkportkk is UdpSerial || CStaticApp.cdapp.rtkportkk is TcpSerial))
+                else if (CStaticApp.cdapp.rtkportkk.IsOpen && (CStaticApp.cdapp.rtkportkk is UdpSerialConnect || CStaticApp.cdapp.rtkportkk is TcpSerial))
                 {
                     CStaticApp.config["SerialInjectGPS_ip"] = tb_ip.Text;
                     CStaticApp.config["SerialInjectGPS_ipport"] = tb_port.Text;
                 }
-                else if (CStaticApp.cdapp.rtkportkk.IsOpen && CStaticApp.cdapp.rtkportkk is UdpSerialConnect)
+                else if (CStaticApp.cdapp.rtkportkk.IsOpen && CStaticApp.cdapp.rtkportkk is UdpSerial)
                 {
                     CStaticApp.config["SerialInjectGPS_ipport"] = tb_port.Text;
                 }

@@ -24,7 +24,7 @@ namespace UAV.UAV_Ctrl
     /// </summary>
     public partial class WPFUpdateGcsWindow : Window
     {
-        private static readonly string UPDATE_PATH = "http://203.0.113.10:8080/download/";
+        private static readonly string UPDATE_PATH = (System.Configuration.ConfigurationManager.AppSettings["ReleaseServer"] ?? "http://203.0.113.10:8080/") + "download/";
         private static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType); // Used to log messages
 
         #region win32

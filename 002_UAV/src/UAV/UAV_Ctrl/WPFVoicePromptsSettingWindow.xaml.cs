@@ -161,6 +161,7 @@ namespace UAV.UAV_Ctrl
             CStaticApp.config["speechinternal"] = internalWarning.IsChecked.ToString();
             CStaticApp.speechEnable = speechenable.IsChecked == true;
             CStaticApp.config["speechenable"] = CStaticApp.speechEnable.ToString();
+            CStaticApp.config["speechheadingwaring"] = VTOLHeadingWarning.IsChecked.ToString();
             CStaticApp.config["speechgpslost"] = GPSlostWarning.IsChecked.ToString();
             CStaticApp.config["vtoltranstimeout"] = VTOLTransTimeoutWarning.IsChecked.ToString();
             CStaticApp.config["altexception"] = AltWarning.IsChecked.ToString();
@@ -195,6 +196,7 @@ namespace UAV.UAV_Ctrl
                 {
 
                 }
+                ToClose(true);
             }
             else if (shape.Name == "prrCancel")
             {

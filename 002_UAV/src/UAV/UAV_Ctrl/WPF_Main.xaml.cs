@@ -22,6 +22,8 @@ namespace UAV.UAV_Ctrl
         public WPF_Main()
         {
             InitializeComponent();
+            EventShowMask += text => { tb_mask.Text = text; grid_mask.Visibility = System.Windows.Visibility.Visible; };
+            EventHideMask += () => grid_mask.Visibility = System.Windows.Visibility.Collapsed;
         }
         #endregion
         // ***************************************************************** //

@@ -152,6 +152,7 @@ namespace UAV.UAV_Ctrl
                     {
                         if (!Directory.Exists(this.tb_exportFolder.Text))
                             Directory.CreateDirectory(this.tb_exportFolder.Text);
+                        outputPath = this.tb_exportFolder.Text;
                     }
                     catch
                     {
@@ -444,7 +445,6 @@ namespace UAV.UAV_Ctrl
             System.Windows.Forms.DialogResult result = fbd.ShowDialog();
             if (result == System.Windows.Forms.DialogResult.OK)
             {
-                // GetLog writes into outputPath, and this is the only place it is set.
                 outputPath = fbd.SelectedPath;
                 this.tb_exportFolder.Text = fbd.SelectedPath;
             }

@@ -203,6 +203,8 @@ namespace WpfMap.Marker
             }
             set
             {
+                txt_error = value;
+                this.OnPropertyChanged("Txt_error");
             }
         }
         public Visibility Txt_error_visibility

@@ -1,8 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Forms;
-using UAV.UAVMessageBox;
-using UAV.UAVResources;
+using UAVMessageBox;
 
 namespace UAV.Controls
 {
@@ -84,7 +83,15 @@ namespace UAV.Controls
                                                string status = "", 
                                                FormStartPosition position = FormStartPosition.CenterScreen)
         {
-            return null;
+            frmProgressReporter = new ProgressReporterDialogue
+            {
+                StartPosition = position,
+                Text = status
+            };
+            frmProgressReporter.DoWork += dowork;
+            frmProgressReporter.UpdateProgressAndStatus(progress, status);
+            frmProgressReporter.RunBackgroundOperationAsync();
+            return frmProgressReporter.doWorkArgs;
         }
         #endregion
 

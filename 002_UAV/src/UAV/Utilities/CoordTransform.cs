@@ -1,0 +1,47 @@
+using System;
+using GMap.NET;
+
+namespace UAV
+{
+    public struct coordTransformPoint
+    {
+        public static readonly coordTransformPoint Empty = new coordTransformPoint();
+
+        public double X;
+        public double Y;
+    }
+
+    /// <summary>
+    /// Web-Mercator pixel space at the fixed zoom 16 (2^24 pixels round the equator); the
+    /// projection itself is ExportKml's.
+    /// </summary>
+    static class CoordTransform
+    {
+        const int zoom = 16;
+
+        public static coordTransformPoint FromLatLngToPixelDouble(PointLatLng p)
+        {
+            return ExportKml.FromLatLngToPixelDouble(p);
+        }
+
+        public static PointLatLng FromPixelToLatLng(double x, double y)
+        {
+            return ExportKml.FromPixelToLatLngDouble(x, y);
+        }
+
+        public static GPoint FromLatLngToPixel(PointLatLng p)
+        {
+            coordTransformPoint pt = ExportKml.FromLatLngToPixelDouble(p);
+            return new GPoint((long)pt.X, (long)pt.Y);
+        }
+
+        /// <summary>
+        /// Metres at latitude lat as pixels.
+        /// </summary>
+        public static double FromMeterToPixel(double meters, double lat)
+        {
+            double groundresolution = Math.Cos(lat * Math.PI / 180) * 2 * Math.PI * 6378137 / (256L << zoom);
+            return meters / groundresolution;
+        }
+    }
+}

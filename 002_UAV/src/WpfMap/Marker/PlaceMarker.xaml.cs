@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using GMap.NET.WindowsPresentation;
+
+namespace WpfMap.Marker
+{
+    /// <summary>
+    /// Named place pin (PlaceMarkerManager); the pin tip sits on the location.
+    /// </summary>
+    public partial class PlaceMarker : UserControl
+    {
+        private GMapMarker gMarker;
+        private PlaceMarkerInfo parent;
+
+        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
+
+        public PlaceMarkerInfo Parent { get { return parent; } set { parent = value; } }
+
+        public PlaceMarker(PlaceMarkerInfo pmi)
+        {
+            InitializeComponent();
+            parent = pmi;
+            this.DataContext = pmi;
+            GMarker = new GMapMarker(pmi.Location);
+            GMarker.Shape = this;
+            GMarker.ZIndex = 0;
+            GMarker.Offset = new Point(-6, -18);
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Controls;
+using GMap.NET.WindowsPresentation;
+
+namespace WpfMap.Marker
+{
+    /// <summary>
+    /// Corner of a planning polygon; shown while PolygonPoint.IsVisible is Visible.
+    /// </summary>
+    public partial class PolygonPointMarker : UserControl
+    {
+        private GMapMarker gMarker;
+        private PolygonPoint parent;
+
+        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
+
+        public PolygonPoint Parent { get { return parent; } set { parent = value; } }
+
+        public PolygonPointMarker(PolygonPoint pp)
+        {
+            InitializeComponent();
+            parent = pp;
+            this.DataContext = pp;
+            GMarker = new GMapMarker((GMap.NET.PointLatLng)pp.Plla);
+            GMarker.Shape = this;
+            GMarker.ZIndex = 5;
+            GMarker.Offset = new Point(-Width / 2, -Height / 2);
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using GMap.NET;
+using UAV.Comms;
+using Xunit;
+
+namespace UAV.Tests
+{
+    public class DefectsTests
+    {
+        [Fact]
+        public void TrimPointsKeepsZigZagCornersAndDropsStraightRuns()
+        {
+            var zigzag = new List<PointLatLng>();
+            for (int i = 0; i < 6; i++)
+                zigzag.Add(new PointLatLng(i % 2 == 0 ? 0 : 0.01, i * 0.01));
+            Assert.Equal(zigzag, TrimPointsHelper.TrimPoints(new List<PointLatLng>(zigzag)));
+
+            var line = new List<PointLatLng>();
+            for (int i = 0; i < 5; i++)
+                line.Add(new PointLatLng(0, i * 0.01));
+            Assert.Equal(new[] { line[0], line[4] }, TrimPointsHelper.TrimPoints(line));
+        }
+
+        [Fact]
+        public void LoopBufferResizeKeepsWrappedData()
+        {
+            var b = new LoopBuffer(8);
+            b.Write(new byte[] { 1, 2, 3, 4, 5, 6 }, 0, 6);
+            b.Read(new byte[4], 0, 4);
+            b.Write(new byte[] { 7, 8, 9, 10 }, 0, 4);
+            b.Resize(16);
+            b.Write(new byte[] { 11, 12 }, 0, 2);
+            var all = new byte[8];
+            Assert.Equal(8, b.Read(all, 0, 16));
+            Assert.Equal(new byte[] { 5, 6, 7, 8, 9, 10, 11, 12 }, all);
+        }
+
+        [Fact]
+        public void ElevationLayerRouteKeepsItsInputAreas()
+        {
+            var layer = new ElevationLayerWaypointInfo();
+            layer.OriginAreas.Add(new ElevationAreaWaypointInfo());
+            layer.CalBestRoute();
+            layer.CalBestRoute();
+            Assert.Single(layer.OriginAreas);
+            Assert.Single(layer.FinalAreas);
+        }
+
+        [Fact]
+        public void CustomFormulaCompilesAndEvaluates()
+        {
+            Assert.Equal("5", CodeGen.runCode("public object Calculate() { return Sqrt(16) + Math.Abs(-1); }"));
+        }
+    }
+}
