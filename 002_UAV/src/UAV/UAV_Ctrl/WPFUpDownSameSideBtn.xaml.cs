@@ -142,6 +142,7 @@ namespace UAV.UAV_Ctrl
             set
             {
                 suffix = value;
+                OnPropertyChanged("Suffix");
             }
         }
 
