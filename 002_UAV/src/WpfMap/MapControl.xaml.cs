@@ -966,6 +966,14 @@ namespace WpfMap
             e.Handled = true;
         }
 
+        /// <summary>
+        /// The map's own command buttons run the menu command named by their Tag.
+        /// </summary>
+        private void MapCommand_ClickEvent(object sender, RoutedEventArgs e)
+        {
+            CStaticApp.CallFunc((string)((FrameworkElement)sender).Tag);
+        }
+
         private void mapControlBase_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             Mission.redrawPath();
