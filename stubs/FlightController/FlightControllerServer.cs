@@ -42,6 +42,7 @@ namespace FlightController
         public uint Mode = 16;
         public bool Armed;
         public ushort CurrentWP;
+        public MAVLink.mavlink_mission_item_t? LoiterPoint;
         public int CameraFeedback;
         public double Lat = 30.5, Lng = 114.3, RelAlt = 0, AltMsl = 35;
         public float Voltage = 24.6f;
@@ -95,7 +96,7 @@ namespace FlightController
                 { "ICE_STARTER_TIME", 3 }, { "ICE_START_DELAY", 2 }, { "ICE_START_PCT", 5 }, { "LAND_NUM", 0 },
                 { "POD_BAUD", 115 }, { "POD_TYPE", 0 }, { "Q_ENABLE", 1 }, { "Q_ESC_CAL", 0 }, { "RENT_EN", 0 },
                 { "RPM_PIN", -1 }, { "RPM_SCALING", 1 }, { "RPM_TYPE", 0 },
-                { "SECRET_BL_VER", 3 }, { "SECRET_LINE_DIST", 200 }, { "SECRET_MONTHS", 5 }, { "SECRET_PART_CODE", 'B' },
+                { "SECRET_BL_VER", 3 }, { "SECRET_LINE_DIST", 200 }, { "SECRET_MONTHS", 5 }, { "SECRET_PART_CODE", 'Q' },
                 { "SECRET_PART_VER", 'C' }, { "SECRET_PROPHET", 'A' }, { "SECRET_PRO_VERN", 2 }, { "SECRET_PR_ALT", 60 },
                 { "SECRET_RADIO_EN", 1 }, { "SECRET_S_NUM", 45 }, { "SECRET_TKOFF_P", 12 }, { "SECRET_YEARS", 24 },
                 { "SIM_TRACK_VELX", 0 }, { "SIM_TRACK_VELY", 0 }, { "SIM_TRACK_VELZ", 0 }, { "SIM_WIND_DIR", 180 },
@@ -105,6 +106,28 @@ namespace FlightController
                 { "BATT_LOW_VOLT", 21 }, { "BATT_TYPE", 0 }, { "CAM_DELAY", 0 }, { "CAM_MAX_ROLL", 30 },
                 { "CAM_MAX_ROLLRATE", 30 }, { "FLTMODE1", 10 }, { "FLTMODE4", 11 }, { "FLTMODE6", 0 },
                 { "GPS_TYPE", 1 }, { "GPS_TYPE2", 0 }, { "MNT_DEFLT_MODE", 3 }, { "MNT_TYPE", 0 },
+                // parameter pages (ParamsViews)
+                { "ARSPD_FBW_MAX", 22 }, { "ARSPD_FBW_MIN", 9 }, { "ARSPD_RATIO", 2 }, { "ACE_MAX_GSPD_CM", 3000 },
+                { "MIN_GNDSPD_CM", 0 }, { "LIM_PITCH_MAX", 2000 }, { "LIM_PITCH_MIN", -2500 }, { "LIM_ROLL_CD", 4500 },
+                { "TECS_CLMB_MAX", 5 }, { "TECS_SINK_MAX", 5 }, { "TECS_TIME_CONST", 5 }, { "TECS_HGT_THR", 0 },
+                { "NAVVF_LTIME", 0 }, { "NAVVF_LROLL", 0 }, { "KFF_RDDRMIX", 0.5f }, { "MIXING_GAIN", 0.5f },
+                { "PTCH2SRV_P", 1 }, { "PTCH2SRV_I", 0.3f }, { "PTCH2SRV_D", 0.04f }, { "RLL2SRV_P", 1 }, { "RLL2SRV_I", 0.3f },
+                { "RLL2SRV_D", 0.08f }, { "RLL2SRV_RMAX", 0 }, { "YAW2SRV_DAMP", 0 }, { "NAVVF_HEADGAINS", 1 },
+                { "NAVVF_LINE_TAU", 1 }, { "NAVVF_XTRACK_I", 0.02f }, { "TECS_GACT_THR", -1 }, { "SECRET_GACK_ALT", 50 },
+                { "TECS_GACK_FPTCH", 0 }, { "Q_M_SPIN_ARM", 0.1f }, { "Q_M_SPIN_MIN", 0.15f }, { "Q_M_SPIN_MAX", 0.95f },
+                { "Q_THR_MIN_PWM", 1000 }, { "Q_THR_MAX_PWM", 2000 }, { "Q_A_SLEW_YAW", 6000 }, { "Q_M_THST_HOVER", 0.35f },
+                { "Q_WP_SPEED_DN", 150 }, { "Q_LAND_FINAL_ALT", 6 }, { "Q_LAND_SPEED", 50 }, { "ACE_Q_START_D", 0 },
+                { "Q_WP_SPEED_UP", 250 }, { "Q_AZ_P", 0.3f }, { "Q_VXY_P", 1 }, { "Q_LAND_TRIG_SEC", 2 },
+                { "Q_ASSIST_SPEED", 0 }, { "Q_TRANS_TIMEOUT", 15000 }, { "Q_TILT_MAX", 45 }, { "Q_TILT_RATE_DN", 0 },
+                { "Q_TILT_RATE_UP", 40 }, { "Q_A_ANG_RLL_P", 4.5f }, { "Q_A_ANG_PIT_P", 4.5f }, { "Q_A_ANG_YAW_P", 4.5f },
+                { "Q_A_RAT_RLL_P", 0.25f }, { "Q_A_RAT_RLL_I", 0.25f }, { "Q_A_RAT_RLL_D", 0.004f }, { "Q_A_RAT_RLL_FILT", 20 },
+                { "Q_A_RAT_PIT_P", 0.25f }, { "Q_A_RAT_PIT_I", 0.25f }, { "Q_A_RAT_PIT_D", 0.004f }, { "Q_A_RAT_PIT_FILT", 20 },
+                { "Q_A_RAT_YAW_P", 0.18f }, { "Q_A_RAT_YAW_I", 0.018f }, { "Q_A_RAT_YAW_D", 0 }, { "Q_A_RAT_YAW_FILT", 2.5f },
+                { "YAW2SRV_IMAX", 1500 }, { "YAW2SRV_INT", 0 }, { "YAW2SRV_RLL", 1 }, { "YAW2SRV_SLIP", 0 },
+                { "TECS_INTEG_GAIN", 0.1f }, { "TECS_PTCH_DAMP", 0 }, { "NAVVF_FAR_DIST", 0 }, { "NAVVF_TRY_AGLE", 0 },
+                { "TKOFF_THR_MINACC", 0 }, { "ACE_TKFF_SCALE", 1 }, { "TERRAIN_FOLLOW", 0 }, { "TERRAIN_ENABLE", 1 },
+                { "Q_LOW_HOLD_SEC", 0 }, { "Q_ALT_VAR_HOLD", 0 }, { "Q_M_THST_EXPO", 0.65f }, { "Q_VFWD_GAIN", 0 },
+                { "Q_WVANE_GAIN", 0 }, { "Q_WP_LOIT_SPEED", 500 }, { "Q_LAND_ICE_CUT", 1 },
             };
             for (int i = 1; i <= 14; i++)
             {
@@ -283,6 +306,10 @@ namespace FlightController
             Send(new MAVLink.mavlink_vfr_hud_t { airspeed = Airspeed, groundspeed = Airspeed, heading = 90, throttle = (ushort)(Armed ? 40 : 0), alt = (float)AltMsl, yaw = (float)(Math.PI / 2) });
             Send(new MAVLink.mavlink_mission_current_t { seq = CurrentWP });
             Send(new MAVLink.mavlink_nav_controller_output_t { nav_bearing = 90, target_bearing = 90, cmd_count = (ushort)Mission.Count });
+            byte[] ready = new byte[16];
+            ready[0] = 1;
+            ready[1] = 1;
+            Send(new MAVLink.mavlink_data16_t { type = 14, data = ready });
         }
 
         void Ack(ushort command, MAVLink.MAV_RESULT result)
@@ -356,7 +383,12 @@ namespace FlightController
                     {
                         var req = f.ByteArrayToStructure<MAVLink.mavlink_mission_request_t>();
                         if (req.seq < Mission.Count)
-                            Send(Mission[req.seq]);
+                        {
+                            // items move after an insert or delete: answer with the slot asked for
+                            var item = Mission[req.seq];
+                            item.seq = req.seq;
+                            Send(item);
+                        }
                         else
                             Send(new MAVLink.mavlink_mission_ack_t { target_system = 255, type = (byte)MAVLink.MAV_MISSION_RESULT.MAV_MISSION_INVALID_SEQUENCE });
                         break;
@@ -364,15 +396,27 @@ namespace FlightController
                 case MAVLink.MAVLINK_MSG_ID.MISSION_ITEM:
                     {
                         var item = f.ByteArrayToStructure<MAVLink.mavlink_mission_item_t>();
+                        item.target_system = 255;
+                        item.target_component = 0;
+                        var result = MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED;
                         lock (Mission)
                         {
-                            while (Mission.Count <= item.seq)
-                                Mission.Add(new MAVLink.mavlink_mission_item_t { seq = (ushort)Mission.Count, command = (ushort)MAVLink.MAV_CMD.WAYPOINT });
-                            item.target_system = 255;
-                            item.target_component = 0;
-                            Mission[item.seq] = item;
+                            // current 3 is the loiter point (seq 65532), kept apart from the mission;
+                            // any other seq from 0x8000 up inserts before slot 65536 - seq
+                            if (item.current == 3)
+                                LoiterPoint = item;
+                            else if (item.seq >= 0x8000 && 65536 - item.seq <= Mission.Count)
+                                Mission.Insert(65536 - item.seq, item);
+                            else if (item.seq >= 0x8000)
+                                result = MAVLink.MAV_MISSION_RESULT.MAV_MISSION_INVALID_SEQUENCE;
+                            else
+                            {
+                                while (Mission.Count <= item.seq)
+                                    Mission.Add(new MAVLink.mavlink_mission_item_t { seq = (ushort)Mission.Count, command = (ushort)MAVLink.MAV_CMD.WAYPOINT });
+                                Mission[item.seq] = item;
+                            }
                         }
-                        Send(new MAVLink.mavlink_mission_ack_t { target_system = 255, type = (byte)MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED });
+                        Send(new MAVLink.mavlink_mission_ack_t { target_system = 255, type = (byte)result });
                         break;
                     }
                 case MAVLink.MAVLINK_MSG_ID.MISSION_CLEAR_ALL:
@@ -464,7 +508,7 @@ namespace FlightController
                 case MAVLink.MAV_CMD.REQUEST_AUTOPILOT_CAPABILITIES:
                     Send(new MAVLink.mavlink_autopilot_version_t
                     {
-                        flight_sw_version = (3u << 24) | (16u << 16) | (9u << 8) | 0xff,
+                        flight_sw_version = (4u << 24) | (5u << 16) | (5u << 8) | 0xff,
                         middleware_sw_version = 2,
                         board_version = 0x00320001,
                         uid = 0x0041324243240545,

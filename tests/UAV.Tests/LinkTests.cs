@@ -123,6 +123,13 @@ namespace UAV.Tests
         }
 
         [Fact]
+        public void ParamsSettingPagesNameOnlyParametersTheVehicleHas()
+        {
+            var names = UAV.UAV_Ctrl.ParamsViews.Plane(true).SelectMany(v => v.Item).Select(d => d.ParamName);
+            Assert.DoesNotContain(names, n => n.Length > 16 || !f.Link.MAV.param.ContainsKey(n));
+        }
+
+        [Fact]
         public void ThreePointMissionWrittenAndReadBack()
         {
             Assert.True(f.Link.send_data16(new MAVLink.mavlink_data16_t { type = 3, data = new byte[16] }));
@@ -137,6 +144,22 @@ namespace UAV.Tests
             Assert.Equal(102f, back.alt);
             Assert.Equal(30.502, back.lat, 4);
             Assert.Equal((byte)MAVLink.MAV_FRAME.GLOBAL_RELATIVE_ALT, back.options);
+        }
+
+        [Fact]
+        public void LoiterPointAndInsertSlotsAndFirmwareVersionAsTheStationUsesThem()
+        {
+            // the station checks major.minor against CStaticApp.MatchFirmwareVersion 4.5.5.0
+            Assert.Equal(0x0405UL, f.Link.get_firmware_version_with_date() >> 48);
+            Assert.True(f.Link.send_data16(new MAVLink.mavlink_data16_t { type = 3, data = new byte[16] }));
+            for (ushort i = 0; i < 5; i++)
+                f.Link.setWP(new Locationwp { id = (ushort)MAVLink.MAV_CMD.WAYPOINT, alt = i }, i, MAVLink.MAV_FRAME.GLOBAL);
+            // updateLoiterPoint: seq 65532, current 3; updateWP(-1) inserts before waypoint 1 at (ushort)-4
+            Assert.Equal(MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED, f.Link.setWP(new Locationwp { id = (ushort)MAVLink.MAV_CMD.WAYPOINT, alt = 77 }, 65532, MAVLink.MAV_FRAME.GLOBAL, 3));
+            Assert.Equal(MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED, f.Link.setWP(new Locationwp { id = (ushort)MAVLink.MAV_CMD.WAYPOINT, alt = 50 }, 65532, MAVLink.MAV_FRAME.GLOBAL));
+            Assert.Equal(6, f.Link.getWPCount());
+            Assert.Equal(50f, f.Link.getWP(4).alt);
+            Assert.Equal(4f, f.Link.getWP(5).alt);
         }
 
         [Fact]
@@ -169,6 +192,8 @@ namespace UAV.Tests
             Assert.Equal(14f, cs.gpssatcount);
             Assert.Equal(90f, cs.yaw, 1);
             Assert.True(cs.linkqualitygcs > 0);
+            Assert.Equal(1, cs.takeoffmode);
+            Assert.True(cs.checklistdone);
         }
 
         [Fact]

@@ -453,6 +453,14 @@ namespace WpfMap
             wp.Direction = dir;
             wp.Alt = alt;
             wp.PhotoDist = photoDist;
+            // Undo/redo of a row edit: the other drawn fields follow the line just restored.
+            ModelsM.Line line = CStaticApp.cdapp.getLineById(id);
+            if (line != null)
+            {
+                wp.WayPointType = line.lineType;
+                wp.MinAngular = line.minAngular;
+                wp.HeightType = line.hightType;
+            }
         }
 
         public void changeStartPointInfo(double lat, double lng, int radius, int dir, int alt)
@@ -745,6 +753,9 @@ namespace WpfMap
             UAV.valrelio.LandLine ll = CStaticApp.cdapp.landLine;
             ll.landingLoiterPointBearing = hi.Bearing;
             ll.landingLoiterPointRadius = (int)hi.LandingLoiterPointRadius;
+            // updateLand sends the circle centre, which moved with home or the bearing.
+            ll.landingLoiterPointLat = hi.LandingLoiterPointPosition.Lat.ToString("0.0000000");
+            ll.landingLoiterPointLng = hi.LandingLoiterPointPosition.Lng.ToString("0.0000000");
             CStaticApp.cdapp.changeHomePoint(hi.Position.Lat, hi.Position.Lng, ll.radius);
             CStaticApp.cdapp.History.addHistoryItem(OperationHistory.OperationObject.HomePoint, OperationHistory.OperationType.CHANGE, old, new UAV.valrelio.LandLine(ll));
             if (!CStaticApp.cdapp.updateHome())

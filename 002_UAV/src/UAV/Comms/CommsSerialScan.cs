@@ -81,6 +81,12 @@ namespace UAV.Comms
                     }
                 }
             }
+            // Nothing answered: the window stays until the user picks a port or a network link,
+            // or cancels (with no serial port at all it would otherwise close at once).
+            scan.UpdateProgressAndStatus(100, UAV.Properties.Resources.TextNotDectectProphet);
+            while (!e.CancelRequested)
+                Thread.Sleep(100);
+            e.CancelAcknowledged = true;
         }
 
         /// <summary>Listens up to 2 s for a MAVLink heartbeat on the port.</summary>

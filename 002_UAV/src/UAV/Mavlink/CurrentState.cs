@@ -443,6 +443,11 @@ namespace UAV
                             rtl_alt_cm = BitConverter.ToInt32(d16.data, 10);
                             isNewSafeFlag = true;
                         }
+                        else if (d16.type == 14)
+                        {
+                            takeoffmode = d16.data[0];
+                            checklistdone = d16.data[1] != 0;
+                        }
                         break;
                     }
             }

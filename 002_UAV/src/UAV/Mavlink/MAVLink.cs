@@ -10,7 +10,9 @@
 //     reports the safety settings in the layout the station sends them; data16 type 10 data[0]=1
 //     asks for the log folders, answered by STATUSTEXTs holding yyyy-MM-dd names; type 11 selects a
 //     log folder (ASCII name); type 2 carries a MAV_SHORT_CMD (ushort in data[0..1]); data32 type
-//     12 sets the authorisation code (data[0] = length, data[1..] = ASCII code).
+//     12 sets the authorisation code (data[0] = length, data[1..] = ASCII code). data16 type 14 from
+//     the vehicle reports its take-off readiness: data[0] = take-off mode (1 normal, 2 forced),
+//     data[1] = 1 when its self-check is done.
 //   RTK_INFO (210): GNSS satellite info, 4 bytes per satellite in info (id, elevation, azimuth/2, snr).
 //   RAW_BARO (211), RAW_AIRSPEED (212): raw sensor values for the flight log.
 //   LOG_REQUEST_LIST / LOG_REQUEST_DATA carry the station's MAV_LOG_REQUEST_CMD in a trailing cmd byte.

@@ -26,7 +26,7 @@ namespace UAV.UAV_Class
         {
             // The named styles "MyContextMenu", "MyMenuItem" and "MySeparatorStyle" all come from
             // this dictionary. A missing key just leaves the style null through the "as" cast.
-            resourceDictionary = Application.LoadComponent(new Uri("/UAV;component/UAV_Ctrl/UIwpf/DictContextMenu.xaml", UriKind.Relative)) as ResourceDictionary;
+            resourceDictionary = Application.LoadComponent(new Uri("/UAV;component/src/UAV/UAV_Ctrl/UIwpf/DictContextMenu.xaml", UriKind.Relative)) as ResourceDictionary;
             Style = resourceDictionary["MyContextMenu"] as Style;
             this.Foreground = Brushes.White;
             this.FontFamily = new FontFamily("Microsoft YaHei");

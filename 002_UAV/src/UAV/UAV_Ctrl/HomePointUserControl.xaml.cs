@@ -25,6 +25,10 @@ namespace UAV.UAV_Ctrl
             landingLoiterPointHeader.MouseLeftButtonUp += sourceData.OnLandingLoiterPointHeaderClick;
             landingSettingHeader.MouseLeftButtonUp += sourceData.OnLandingSettingHeaderClick;
             btn_locate.Click += sourceData.OnIconLocateClick;
+            foreach (ComboBox cb in new ComboBox[] { cbb_heightType, cbb_direction, cbb_altitude, cbb_loiter_heightType, cbb_parachute_heightType })
+            {
+                cb.SelectionChanged += (s, e) => LineGroupView.TakePickFocus(s);
+            }
             cbb_heightType.SelectionChanged += sourceData.OnHeightTypeChanged;
             cbb_direction.SelectionChanged += sourceData.OnDirectionChanged;
             cbb_altitude.SelectionChanged += sourceData.OnAltitudeChanged;

@@ -23,6 +23,19 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         LineGroupViewModule Module { get { return DataContext as LineGroupViewModule; } }
 
+        /// <summary>
+        /// A pick from the open drop-down happens while the item has the focus; the handlers act
+        /// only on a focused ComboBox, so it takes the focus back first.
+        /// </summary>
+        internal static void TakePickFocus(object sender)
+        {
+            ComboBox cb = sender as ComboBox;
+            if (cb != null && cb.IsDropDownOpen)
+            {
+                cb.Focus();
+            }
+        }
+
         private void header_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             Module?.OnHeaderClick(sender, e);
@@ -115,36 +128,43 @@ namespace UAV.UAV_Ctrl
 
         private void HeightType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnHeightTypeChanged(sender, e);
         }
 
         private void WaypointType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnWaypointTypeChanged(sender, e);
         }
 
         private void Direction_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnDirectionChanged(sender, e);
         }
 
         private void Altitude_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnAltitudeChanged(sender, e);
         }
 
         private void Action_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnActionChanged(sender, e);
         }
 
         private void AltControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnAltControlChanged(sender, e);
         }
 
         private void Task_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            TakePickFocus(sender);
             Module?.OnWaypointTaskChanged(sender, e);
         }
 

@@ -94,6 +94,10 @@ namespace UAV.UAV_Ctrl
         private static void OnValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             MyUpDownButton b = (MyUpDownButton)d;
+            // A step by the arrows rewrites the text, whose ValueChanged reads the bound source:
+            // the binding would otherwise update it only after this callback.
+            if (b.tb_content.IsKeyboardFocused)
+                b.GetBindingExpression(ValueDependency)?.UpdateSource();
             double shown;
             if (!double.TryParse(b.tb_content.Text.Split(' ')[0], out shown) || shown != (double)e.NewValue)
                 b.tb_content.Text = ((double)e.NewValue).ToString(b.formatText) + " " + b.suffix;

@@ -88,26 +88,31 @@ namespace UAV.UAV_Ctrl
 
         private void HeightType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            LineGroupView.TakePickFocus(sender);
             sourceData.OnHeightTypeChanged(sender, e);
         }
 
         private void Direction_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            LineGroupView.TakePickFocus(sender);
             sourceData.OnDirectionChanged(sender, e);
         }
 
         private void Altitude_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            LineGroupView.TakePickFocus(sender);
             sourceData.OnAltitudeChanged(sender, e);
         }
 
         private void AltControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            LineGroupView.TakePickFocus(sender);
             sourceData.OnAltControlChanged(sender, e);
         }
 
         private void Action_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            LineGroupView.TakePickFocus(sender);
             sourceData.OnActionChanged(sender, e);
         }
 

@@ -385,7 +385,8 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         internal static void AddRoute(MapControl map, List<PointLatLng> points, int alt, int radius, int lineType, float photoDist)
         {
-            CStaticApp.cdapp.RemoveAllWayPointAndLineGroupListCtl();
+            // LineList goes too, so the new lines are numbered from 1 like the map and the rows.
+            CStaticApp.cdapp.RemoveAllWayPointinLineListAndWayPointList();
             foreach (PointLatLng p in points)
             {
                 ModelsM.Line line = CStaticApp.cdapp.AddLineList(p.Lat.ToString("0.0000000"), p.Lng.ToString("0.0000000"), alt, 16,

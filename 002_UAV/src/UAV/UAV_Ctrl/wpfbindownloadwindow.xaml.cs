@@ -302,9 +302,10 @@ namespace UAV.UAV_Ctrl
             status = serialstatus.Done;
             CStaticApp.comPort.Progress -= comPort_Progress;
 
-            // The file name comes from the Time text with spaces and ':' replaced by '-', since
-            // Windows file names cannot contain ':'. Example: 12:30:05 becomes 12-30-05.
-            string fileName = outputPath + Path.DirectorySeparatorChar + (outfilename).Replace(" ", "-").Replace(":", "-") + ".bin";
+            // The file name comes from the Time text with spaces, '/' and ':' replaced by '-',
+            // since file names cannot contain them. Example: 2024/5/1 12:30:05 becomes
+            // 2024-5-1-12-30-05.
+            string fileName = outputPath + Path.DirectorySeparatorChar + (outfilename).Replace(" ", "-").Replace("/", "-").Replace(":", "-") + ".bin";
             // FileMode.Create overwrites an existing file with the same name.
             using (FileStream fs = new FileStream(fileName, FileMode.Create))
             {
