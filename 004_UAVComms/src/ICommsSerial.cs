@@ -20,7 +20,6 @@ namespace UAV.Comms
         int Read(byte[] buffer, int offset, int count);
         int ReadByte();
         void Write(byte[] buffer, int offset, int count);
-        void Write(string text);
         void DiscardInBuffer();
     }
 }

@@ -13,8 +13,6 @@ namespace WpfMap
 
         public Color LineColor { get; set; }
 
-        public List<RouteLineMarker> Routes = new List<RouteLineMarker>();
-
         public KmlManager(MapControl m)
         {
             Map = m;
@@ -35,7 +33,6 @@ namespace WpfMap
             route.ZIndex = -1;
             route.RegenerateShape(Map.mapControlBase);
             Map.mapControlBase.Markers.Add(route);
-            Routes.Add(route);
             return true;
         }
     }

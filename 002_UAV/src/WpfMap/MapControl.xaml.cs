@@ -1041,7 +1041,7 @@ namespace WpfMap
         {
             foreach (GMapMarker m in mapControlBase.Markers)
             {
-                if (m is RouteLineMarker || m is RoutePointsMarker || m is ImagePointsMarker)
+                if (m is RouteLineMarker || m is ImagePointsMarker)
                 {
                     ((GMapPolygon)m).RegenerateShape(mapControlBase);
                 }

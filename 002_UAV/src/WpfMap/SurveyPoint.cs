@@ -1,24 +1,9 @@
-using GMap.NET;
-
 namespace WpfMap
 {
     /// <summary>
-    /// One point of a survey path with its height.
+    /// One point of a survey path (the type of Viewer.Start's list).
     /// </summary>
     public class SurveyPoint
     {
-        public PointLatLng Position { get; set; }
-
-        public double Alt { get; set; }
-
-        public SurveyPoint()
-        {
-        }
-
-        public SurveyPoint(PointLatLng position, double alt)
-        {
-            Position = position;
-            Alt = alt;
-        }
     }
 }

@@ -49,8 +49,6 @@ namespace GMap.NET
 
     public struct GSize
     {
-        public static readonly GSize Empty = new GSize();
-
         public GSize(long width, long height)
         {
             Width = width;

@@ -44,11 +44,6 @@ namespace GMap.NET
             return Shift(ToLatLng(x, y, zoom), CorrectOffsetBearing + 180.0);
         }
 
-        public PointLatLng FromPixelToLatLng(GPoint p, int zoom)
-        {
-            return FromPixelToLatLng(p.X, p.Y, zoom);
-        }
-
         /// <summary>
         /// Metres per pixel at the latitude.
         /// </summary>

@@ -103,7 +103,7 @@ namespace GMap.NET.WindowsPresentation
         }
 
         /// <summary>
-        /// Rebuilds the polygon and route shapes for the current view and places all markers again.
+        /// Rebuilds the polygon shapes for the current view and places all markers again.
         /// </summary>
         public void ReloadMap()
         {
@@ -112,10 +112,6 @@ namespace GMap.NET.WindowsPresentation
                 if (m is GMapPolygon)
                 {
                     ((GMapPolygon)m).RegenerateShape(this);
-                }
-                else if (m is GMapRoute)
-                {
-                    ((GMapRoute)m).RegenerateShape(this);
                 }
             }
             UpdateMarkers();
@@ -140,10 +136,10 @@ namespace GMap.NET.WindowsPresentation
         }
 
         /// <summary>
-        /// Gives a polygon or route marker a path through its points, relative to the first point.
+        /// Gives a polygon marker a path through its points, relative to the first point.
         /// An existing Path keeps its object (and handlers) and only gets the new geometry.
         /// </summary>
-        internal void RegenerateShape(GMapMarker marker, List<PointLatLng> points, bool closed)
+        internal void RegenerateShape(GMapMarker marker, List<PointLatLng> points)
         {
             if (points.Count < 2)
             {
@@ -155,7 +151,7 @@ namespace GMap.NET.WindowsPresentation
             StreamGeometry geometry = new StreamGeometry();
             using (StreamGeometryContext ctx = geometry.Open())
             {
-                ctx.BeginFigure(new Point(0, 0), closed, closed);
+                ctx.BeginFigure(new Point(0, 0), true, true);
                 for (int i = 1; i < points.Count; i++)
                 {
                     GPoint p = FromLatLngToLocal(points[i]);
@@ -175,10 +171,7 @@ namespace GMap.NET.WindowsPresentation
             path.Stroke = new SolidColorBrush(Color.FromArgb(200, 25, 25, 112));
             path.StrokeThickness = 3;
             path.StrokeLineJoin = PenLineJoin.Round;
-            if (closed)
-            {
-                path.Fill = new SolidColorBrush(Color.FromArgb(60, 25, 25, 112));
-            }
+            path.Fill = new SolidColorBrush(Color.FromArgb(60, 25, 25, 112));
             marker.Shape = path;
         }
 

@@ -27,7 +27,7 @@ namespace GMap.NET.WindowsPresentation
             if (map != null)
             {
                 Map = map;
-                map.RegenerateShape(this, Points, true);
+                map.RegenerateShape(this, Points);
             }
         }
     }

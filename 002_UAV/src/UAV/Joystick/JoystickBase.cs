@@ -5,18 +5,7 @@ namespace UAV.Joystick
     /// </summary>
     public enum joystickaxis
     {
-        None,
-        Pass,
-        X,
-        Y,
-        Z,
-        Rx,
-        Ry,
-        Rz,
-        Slider1,
-        Slider2,
-        Hatud1,
-        Hatlr2
+        None
     }
 
     /// <summary>

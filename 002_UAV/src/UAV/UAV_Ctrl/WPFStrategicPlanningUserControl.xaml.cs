@@ -153,11 +153,6 @@ namespace UAV.UAV_Ctrl
             }
         }
 
-        private void cbb_shape_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            Shape_ValueChanged(sender, e);
-        }
-
         private void Shape_ValueChanged(object sender, EventArgs e)
         {
             if (loading)

@@ -220,17 +220,10 @@ namespace UAV.UAV_Ctrl
             area.Camera = currentCamera;
         }
 
+        /// <summary>
+        /// Any box, the waypoint type or the terrain option changed.
+        /// </summary>
         private void Param_ValueChanged(object sender, EventArgs e)
-        {
-            SaveParams();
-        }
-
-        private void Param_SelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            SaveParams();
-        }
-
-        private void Param_Click(object sender, RoutedEventArgs e)
         {
             SaveParams();
         }

@@ -12,7 +12,6 @@ namespace UAV.Utilities
         /// <summary>Board ids as the bootloader reports them (verify against the hardware).</summary>
         public enum boards
         {
-            none = 0,
             UAV = 1,
         }
     }

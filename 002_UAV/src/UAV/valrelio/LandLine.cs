@@ -19,7 +19,7 @@ namespace UAV.valrelio
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        int _id, _hight, _hightType, _radius = 150, _direction = 1, _altitude = 2, _commandID = 16, _autoNext = 1;
+        int _hight, _hightType, _radius = 150, _direction = 1, _altitude = 2, _commandID = 16, _autoNext = 1;
         int _action, _altcontrol, _task, _lineType = 1, _landpointRadius = 150;
         int _landingLoiterPointRadius = 150, _landingLoiterPointDistance = 400, _landingLoiterPointHeight = 60;
         int _landingLoiterPointHeightType, _parachuteeHeight = 50, _parachuteeheightType;
@@ -33,7 +33,6 @@ namespace UAV.valrelio
 
         public LandLine(LandLine copy)
         {
-            _id = copy._id;
             _hight = copy._hight;
             _hightType = copy._hightType;
             _radius = copy._radius;
@@ -64,7 +63,6 @@ namespace UAV.valrelio
         public string lng { get => _lng; set => Set(ref _lng, value); }
         public string landingLoiterPointLat { get => _landingLoiterPointLat; set => Set(ref _landingLoiterPointLat, value); }
         public string landingLoiterPointLng { get => _landingLoiterPointLng; set => Set(ref _landingLoiterPointLng, value); }
-        public int id { get => _id; set => Set(ref _id, value); }
         public int hight { get => _hight; set => Set(ref _hight, value); }
         public int hightType { get => _hightType; set => Set(ref _hightType, value); }
         public int radius { get => _radius; set => Set(ref _radius, value); }

@@ -11,12 +11,9 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class FenceCircleMarker : UserControl
     {
-        private GMapMarker gMarker;
         private HomeInfo parent;
 
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public HomeInfo Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public FenceCircleMarker(HomeInfo hi)
         {

@@ -10,17 +10,11 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class ImagePointMarker : UserControl
     {
-        private GMapMarker gMarker;
-        private ImagePoint parent;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public ImagePoint Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public ImagePointMarker(ImagePoint ip)
         {
             InitializeComponent();
-            parent = ip;
             image_point.Source = CStaticApp.WPFImageFromName("image_point", ".png");
             GMarker = new GMapMarker(ip.imgposition);
             GMarker.Shape = this;

@@ -9,17 +9,11 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class ImagePointMarker2 : UserControl
     {
-        private GMapMarker gMarker;
-        private ImagePoint2 parent;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public ImagePoint2 Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public ImagePointMarker2(ImagePoint2 ip)
         {
             InitializeComponent();
-            parent = ip;
             GMarker = new GMapMarker(ip.camfeedback);
             GMarker.Shape = this;
             GMarker.ZIndex = 1;

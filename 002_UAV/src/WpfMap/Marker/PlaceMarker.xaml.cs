@@ -9,17 +9,11 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class PlaceMarker : UserControl
     {
-        private GMapMarker gMarker;
-        private PlaceMarkerInfo parent;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public PlaceMarkerInfo Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public PlaceMarker(PlaceMarkerInfo pmi)
         {
             InitializeComponent();
-            parent = pmi;
             this.DataContext = pmi;
             GMarker = new GMapMarker(pmi.Location);
             GMarker.Shape = this;

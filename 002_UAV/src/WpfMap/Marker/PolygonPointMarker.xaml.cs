@@ -9,17 +9,11 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class PolygonPointMarker : UserControl
     {
-        private GMapMarker gMarker;
-        private PolygonPoint parent;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public PolygonPoint Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public PolygonPointMarker(PolygonPoint pp)
         {
             InitializeComponent();
-            parent = pp;
             this.DataContext = pp;
             GMarker = new GMapMarker((GMap.NET.PointLatLng)pp.Plla);
             GMarker.Shape = this;

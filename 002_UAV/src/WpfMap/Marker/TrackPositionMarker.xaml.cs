@@ -10,9 +10,7 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class TrackPositionMarker : UserControl
     {
-        private GMapMarker gMarker;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public TrackPositionMarker(PointLatLng pll)
         {

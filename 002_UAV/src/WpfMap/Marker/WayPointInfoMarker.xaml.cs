@@ -9,17 +9,11 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class WayPointInfoMarker : UserControl
     {
-        private GMapMarker gMarker;
-        private WayPoint parent;
-
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
-
-        public WayPoint Parent { get { return parent; } set { parent = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public WayPointInfoMarker(WayPoint wp)
         {
             InitializeComponent();
-            parent = wp;
             this.DataContext = wp;
             GMarker = new GMapMarker(wp.WayPointPosition);
             GMarker.Shape = this;

@@ -14,10 +14,9 @@ namespace WpfMap.Marker
     /// </summary>
     public partial class WayPointMarker : UserControl
     {
-        private GMapMarker gMarker;
         private WayPoint parent;
 
-        public GMapMarker GMarker { get { return gMarker; } set { gMarker = value; } }
+        public GMapMarker GMarker { get; set; }
 
         public WayPoint Parent { get { return parent; } set { parent = value; } }
 
