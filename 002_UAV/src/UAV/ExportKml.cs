@@ -729,7 +729,7 @@ namespace UAV
         /// equator that is about 2.39 m per pixel. Radii in metres are divided by this to get
         /// pixels.
         /// </summary>
-        static double GetGroundResolution(double latitude)
+        internal static double GetGroundResolution(double latitude)
         {
             //规定每一层瓦片的大小是256像素
             //根据层级计算瓦片行列数,z为层级

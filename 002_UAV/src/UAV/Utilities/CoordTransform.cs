@@ -17,8 +17,6 @@ namespace UAV
     /// </summary>
     static class CoordTransform
     {
-        const int zoom = 16;
-
         public static coordTransformPoint FromLatLngToPixelDouble(PointLatLng p)
         {
             return ExportKml.FromLatLngToPixelDouble(p);
@@ -40,8 +38,7 @@ namespace UAV
         /// </summary>
         public static double FromMeterToPixel(double meters, double lat)
         {
-            double groundresolution = Math.Cos(lat * Math.PI / 180) * 2 * Math.PI * 6378137 / (256L << zoom);
-            return meters / groundresolution;
+            return meters / ExportKml.GetGroundResolution(lat);
         }
     }
 }
