@@ -80,6 +80,7 @@ namespace WpfMap
         MenuItem itemCreatePolygon;
         MenuItem itemStrategicPlanningPolygon;
         MenuItem itemInspectionPolygon;
+        MenuItem itemAddPlaceMarker;
         bool showCreatePolygon;
         bool showStrategicPlanningPolygon;
         bool showInspectionPolygon;
@@ -1174,7 +1175,10 @@ namespace WpfMap
                 itemInspectionPolygon = new MenuItem();
                 itemInspectionPolygon.Header = UAV.Properties.Resources.TextInspection;
                 itemInspectionPolygon.Click += itemInspectionPolygon_Click;
-                foreach (MenuItem mi in new MenuItem[] { itemInspectionPolygon, itemStrategicPlanningPolygon, itemCreatePolygon })
+                itemAddPlaceMarker = new MenuItem();
+                itemAddPlaceMarker.Header = "Add place marker";
+                itemAddPlaceMarker.Click += itemAddPlaceMarker_Click;
+                foreach (MenuItem mi in new MenuItem[] { itemAddPlaceMarker, itemInspectionPolygon, itemStrategicPlanningPolygon, itemCreatePolygon })
                 {
                     mi.Style = style;
                     menu.Items.Insert(0, mi);
@@ -1183,6 +1187,7 @@ namespace WpfMap
             if (!menu.Items.Contains(itemCreatePolygon))
             {
                 // The menu was rebuilt (ItemTexts); the entries are put back on top.
+                menu.Items.Insert(0, itemAddPlaceMarker);
                 menu.Items.Insert(0, itemInspectionPolygon);
                 menu.Items.Insert(0, itemStrategicPlanningPolygon);
                 menu.Items.Insert(0, itemCreatePolygon);
@@ -1190,6 +1195,19 @@ namespace WpfMap
             itemCreatePolygon.Visibility = showCreatePolygon ? Visibility.Visible : Visibility.Collapsed;
             itemStrategicPlanningPolygon.Visibility = showStrategicPlanningPolygon ? Visibility.Visible : Visibility.Collapsed;
             itemInspectionPolygon.Visibility = showInspectionPolygon ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Names a place marker at the clicked point; PlaceMarkerManager keeps it and draws it.
+        /// </summary>
+        private void itemAddPlaceMarker_Click(object sender, RoutedEventArgs e)
+        {
+            UAV.UAV_Ctrl.WPFAddPlaceMarkerWindow win = new UAV.UAV_Ctrl.WPFAddPlaceMarkerWindow();
+            if (win.ShowDialog() == true)
+            {
+                UAV.PlaceMarkerManager.AddPlaceMarker(win.PlaceMarkerName, contextMenuPosition);
+                UAV.PlaceMarkerManager.UpdateForce();
+            }
         }
 
         private void itemCreatePolygon_Click(object sender, RoutedEventArgs e)

@@ -19,6 +19,12 @@ namespace WpfMap.Marker
             GMarker.Shape = this;
             GMarker.ZIndex = 0;
             GMarker.Offset = new Point(-6, -18);
+            // A click on the pin shows the place's name and position.
+            MouseLeftButtonUp += (s, e) =>
+            {
+                new UAV.UAV_Ctrl.WPFPlaceMarkerMessageWindow(pmi).ShowDialog();
+                e.Handled = true;
+            };
         }
     }
 }
