@@ -38,7 +38,6 @@ namespace FlightController
         /// <summary>log folder -> logs (id = index + 1)</summary>
         public readonly SortedDictionary<string, List<byte[]>> LogFolders = new SortedDictionary<string, List<byte[]>>();
         public string CurrentLogFolder;
-        public string AuthCode = "";
         public uint Mode = 16;
         public bool Armed;
         public ushort CurrentWP;
@@ -442,9 +441,10 @@ namespace FlightController
                 case MAVLink.MAVLINK_MSG_ID.DATA32:
                     {
                         var d32 = f.ByteArrayToStructure<MAVLink.mavlink_data32_t>();
-                        if (d32.type == 12)
-                            AuthCode = Encoding.ASCII.GetString(d32.data, 1, Math.Min(31, (int)d32.data[0]));
                         var reply = new MAVLink.mavlink_data32_t { type = (byte)(d32.type | 0x80), data = new byte[32] };
+                        // no authorisation code is ever accepted here: type 12 is refused (MAV_RESULT.DENIED)
+                        if (d32.type == 12)
+                            reply.data[0] = (byte)MAVLink.MAV_RESULT.DENIED;
                         Send(reply);
                         break;
                     }

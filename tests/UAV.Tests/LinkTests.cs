@@ -182,6 +182,29 @@ namespace UAV.Tests
         }
 
         [Fact]
+        public void UdpLinkConnectsAsTheWirelessWindowDoes()
+        {
+            using (var fc = new FlightControllerServer(IPAddress.Loopback, 0, 0))
+            {
+                var link = new MAVLinkInterface();
+                link.BaseStream = new UdpSerial { Host = "127.0.0.1", RemoteHost = "127.0.0.1", RemotePort = fc.UdpPort.ToString() };
+                try
+                {
+                    link.Open(false);
+                    var end = DateTime.Now.AddMilliseconds(1500);
+                    while (DateTime.Now < end)
+                        link.readPacket();
+                    Assert.Equal(FlightControllerServer.SysId, link.MAV.sysid);
+                    Assert.Equal(24.6f, link.MAV.cs.battery_voltage, 2);
+                }
+                finally
+                {
+                    link.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void TelemetryFillsCurrentState()
         {
             f.ReadFor(1500);
@@ -201,6 +224,8 @@ namespace UAV.Tests
         {
             Assert.True(f.Link.send_data32_report(new MAVLink.mavlink_data32_t { type = 5 }));
             Assert.Contains(f.Fc.Received.ToArray(), fr => fr[5] == (byte)MAVLink.MAVLINK_MSG_ID.DATA32 && fr[6] == 5);
+            // the authorisation code goes the same way; the vehicle's refusal reaches the About window as its error code
+            Assert.Equal((int)MAVLink.MAV_RESULT.DENIED, f.Link.setAuthCode("ABCD1234", 8, false));
             f.Fc.Silent = true;
             try
             {

@@ -462,7 +462,8 @@ namespace UAV
         {
             try
             {
-                return request(null, f => f[5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT, 1, 2200);
+                // the station's own heartbeat first: a UDP link has no address to answer before it hears one
+                return request(new MAVLink.mavlink_heartbeat_t() { type = 6, autopilot = 8, mavlink_version = 3 }, f => f[5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT, 1, 2200);
             }
             catch (Exception ex)
             {
