@@ -1,9 +1,14 @@
+// Stand-in for the drawing library's Arc shape (Microsoft.Expression.Drawing, not served by NuGet),
+// which the map markers reach through xmlns:ed="http://schemas.microsoft.com/expression/2010/drawing".
 using System;
 using System.Windows;
+using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Shapes;
 
-namespace UAV.UAV_Ctrl
+[assembly: XmlnsDefinition("http://schemas.microsoft.com/expression/2010/drawing", "Microsoft.Expression.Shapes")]
+
+namespace Microsoft.Expression.Shapes
 {
     /// <summary>
     /// 圆弧（地图标记用）：角度以度计，0 度在正上方、顺时针增加；椭圆铺满布局区域。

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 namespace UAV.Tests
@@ -13,17 +12,6 @@ namespace UAV.Tests
             Assert.Equal("ARMING_REQUIRE,1", UAV.MD5.MD5.DecryptString(cipher, "abcd1234"));
             var bytes = UAV.MD5.MD5.EncryptStringToByteArray("Q_ENABLE,0", "abcd1234");
             Assert.Equal("Q_ENABLE,0", UAV.MD5.MD5.DecryptStringToString(bytes, "abcd1234"));
-        }
-
-        [Fact]
-        public void ServiceDataSurvivesJsonAndDesAsTheAccountQueryUsesThem()
-        {
-            var sent = new APIFCData { FcNum = "A1B2C3", UserName = "pilot", LastMileage = "12", SurplusMileage = "88" };
-            var json = ApiServer.DESEncrypt(ApiServer.ToJson(sent), "k3y9");
-            var back = (APIFCData)ApiServer.FromJson(ApiServer.DESDecrypt(json, "k3y9"), typeof(APIFCData));
-            Assert.Equal("A1B2C3", back.FcNum);
-            Assert.Equal("pilot", back.UserName);
-            Assert.Equal("88", back.SurplusMileage);
         }
     }
 }

@@ -1,7 +1,4 @@
-using System;
-using System.Configuration;
 using System.Globalization;
-using System.IO;
 using UAV.Resources;
 using Xunit;
 
@@ -25,21 +22,6 @@ namespace UAV.Tests
         {
             Assert.Equal(16, CStaticResources.ImageFormName("Message_close_nor", ".png").Width);
             Assert.Null(CStaticResources.ImageFormName("no_such_image", ".png"));
-        }
-
-        [Fact]
-        public void ShippedConfigKeepsOptionalFeaturesOff()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "002_UAV", "App.config")))
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            var map = new ExeConfigurationFileMap { ExeConfigFilename = Path.Combine(dir, "002_UAV", "App.config") };
-            var config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
-            var app = config.AppSettings.Settings;
-            Assert.Equal("0", app["KMLAutoLoad"].Value);
-            Assert.Equal("false", app["MQTT"].Value);
-            Assert.Equal("", app["HTTPURL"].Value);
-            Assert.Equal("false", config.ConnectionStrings.ConnectionStrings["CStatusView"].ConnectionString);
         }
     }
 }

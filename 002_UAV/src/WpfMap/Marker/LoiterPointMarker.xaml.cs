@@ -7,6 +7,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using GMap.NET.WindowsPresentation;
 using GMap.NET;
+using Microsoft.Expression.Shapes;
 
 namespace WpfMap.Marker
 {

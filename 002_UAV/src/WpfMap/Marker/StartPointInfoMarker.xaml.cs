@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
 using UAV;
+using Microsoft.Expression.Shapes;
 
 namespace WpfMap.Marker
 {

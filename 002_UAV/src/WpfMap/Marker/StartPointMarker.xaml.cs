@@ -9,6 +9,7 @@ using GMap.NET.WindowsPresentation;
 using GMap.NET;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
+using Microsoft.Expression.Shapes;
 
 
 namespace WpfMap.Marker

@@ -6,6 +6,7 @@ using GMap.NET;
 using GMap.NET.WindowsPresentation;
 using UAV;
 using System.ComponentModel;
+using Microsoft.Expression.Shapes;
 
 namespace WpfMap.Marker
 {
