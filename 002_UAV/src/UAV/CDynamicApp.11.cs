@@ -70,8 +70,7 @@ namespace UAV
                     if (heatbeatSend.AddSeconds(1) < DateTime.Now)
                     {
                         heatbeatSend = DateTime.Now;
-                        // type 6 = ground control station, autopilot 8 = none
-                        port.sendPacket(new MAVLink.mavlink_heartbeat_t() { type = 6, autopilot = 8, mavlink_version = 3 });
+                        port.sendPacket(MAVLinkInterface.GcsHeartbeat);
                     }
 
                     while (port.BaseStream.IsOpen && port.BaseStream.BytesToRead > 0 && !port.giveComport && serialThread)

@@ -458,12 +458,15 @@ namespace UAV
 
         #endregion
 
+        /// <summary>the station's heartbeat: type 6 = ground control station, autopilot 8 = none</summary>
+        public static readonly MAVLink.mavlink_heartbeat_t GcsHeartbeat = new MAVLink.mavlink_heartbeat_t() { type = 6, autopilot = 8, mavlink_version = 3 };
+
         public byte[] getHeartBeat()
         {
             try
             {
                 // the station's own heartbeat first: a UDP link has no address to answer before it hears one
-                return request(new MAVLink.mavlink_heartbeat_t() { type = 6, autopilot = 8, mavlink_version = 3 }, f => f[5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT, 1, 2200);
+                return request(GcsHeartbeat, f => f[5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT, 1, 2200);
             }
             catch (Exception ex)
             {
