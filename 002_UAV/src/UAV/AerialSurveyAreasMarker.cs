@@ -20,8 +20,7 @@ namespace UAV
         private Point MouseDownPoint;
 
         /// <summary>
-        /// Last area hit by a click; it stays set after a click outside all areas, so the event
-        /// fires again for the old area.
+        /// Last area hit by a click; it stays set after a drag, but the event fires only on a click.
         /// </summary>
         private AerialSurveyAreaInfo clickarea = null;
         public delegate void ClickSurveyAreaHandler(AerialSurveyAreaInfo area);
@@ -81,7 +80,7 @@ namespace UAV
                 clickarea = this.GetClickArea(MouseDownPoint);
             }
 
-            if (clickarea != null)
+            if (clickarea != null && MouseUpPoint.Equals(MouseDownPoint))
             {
                 if (SurveyAreaCick != null)
                     SurveyAreaCick(clickarea);
