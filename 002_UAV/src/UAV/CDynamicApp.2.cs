@@ -512,7 +512,10 @@ namespace UAV {
                                 }
                                 else
                                 {
-                                    simulatedPodImagingForm.Stop();
+                                    if (simulatedPodImagingForm.Visibility != System.Windows.Visibility.Visible)
+                                    {
+                                        simulatedPodImagingForm.Stop();
+                                    }
                                 }
                             }
                             else
