@@ -499,7 +499,7 @@ namespace UAV
                         {
                             StartInfo =
                             {
-                                FileName = "UAVSim\\UAVSim2.exe",
+                                FileName = Application.StartupPath + "\\UAVSim\\UAVSim2.exe",
                             }
                         };
 
@@ -513,7 +513,7 @@ namespace UAV
 
                         string use_ice = "";
                         if (CStaticApp.config["sim_use_ice"] != null && ((string)CStaticApp.config["sim_use_ice"]) == "true")
-                            use_ice = "-ice";
+                            use_ice = " -ice";
 
                         //根据目前选择飞机类型而定
                         string modelForamt;
