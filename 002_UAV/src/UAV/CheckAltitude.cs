@@ -97,7 +97,7 @@ namespace UAV
                     // CalCheckPoint adds three extra entries ("S", "H", "L") to the waypoints. So
                     // a count other than waypoints + 3 means the check points no longer match the
                     // route and must be rebuilt. Example: 5 waypoints need 8 check points.
-                    if (WayPointListLocaly != null && CheckPointList != null && WayPointListLocaly.Count != CheckPointList.Count - 3)
+                    if (WayPointListLocaly != null && (CheckPointList == null || WayPointListLocaly.Count != CheckPointList.Count - 3))
                     {
                         mapchanged = true;
                     }
