@@ -146,7 +146,7 @@ namespace UAV
             bitmap.Lock();
             //2.创建Bitmap对象。BackBuffer属性中的指针现在向特定的内存区域，此内存区域中的地址作为System.Drawing.Bitmap重要的构造函数，用以参数化，这将使内存中的位图图片映射到System.Drawing.Bitmap类。
             using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap((int)ActualWidth, (int)ActualHeight,
-                bitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format32bppArgb, bitmap.BackBuffer))
+                bitmap.BackBufferStride, System.Drawing.Imaging.PixelFormat.Format32bppPArgb, bitmap.BackBuffer))
               {
                 //3.得到Graphics对象。如果你想在Bitmap内画图形，那么只要你想得到Graphics类的实例，由传统GDI+方式就可以。
                 //5.解锁WriteableBitmap时有两件事必须发生：一个是需更新位图来刷新pixels。刷新可以通过AddDirtyRect方法来做到。它需要用Int32Rect结构作为更新它的区域的注释。另一件发生的事情是：使得Graphics类的任何实例无效，可通过dispose函数来做到。
