@@ -277,11 +277,12 @@ namespace UAV.Log
                 }
             });
 
-            // The name is the log's UTC start time in the current culture's format, with '/' and
-            // ':' replaced because file names cannot contain them. When log_list has no entry with
-            // this id, time_utc stays 0 and the name is the Unix epoch. With tb_pos set, this .bin
-            // copy still takes its name from the log list, not from the chosen file.
-            logfile = tb_outputFolder.Text + Path.DirectorySeparatorChar + new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(item.time_utc).ToString().Replace('/','-').Replace(':','-') + ".bin";
+            // The name is the log's UTC start time in the current culture's format followed by the
+            // log id, with '/' and ':' replaced because file names cannot contain them. When
+            // log_list has no entry with this id, time_utc stays 0 and the name starts with the
+            // Unix epoch. With tb_pos set, this .bin copy still takes its name from the log list,
+            // not from the chosen file.
+            logfile = tb_outputFolder.Text + Path.DirectorySeparatorChar + new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(item.time_utc).ToString().Replace('/','-').Replace(':','-') + "_" + no.ToString() + ".bin";
             using (FileStream fs = new FileStream(logfile, System.IO.FileMode.Create))
             {
                 byte[] msbytes = ms.ToArray();
@@ -293,7 +294,7 @@ namespace UAV.Log
             // convert 2 log
 
             if (string.IsNullOrEmpty(tb_pos.Text))
-                logfile = tb_outputFolder.Text + Path.DirectorySeparatorChar + new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(item.time_utc).ToString().Replace('/', '-').Replace(':', '-') + ".txt";
+                logfile = tb_outputFolder.Text + Path.DirectorySeparatorChar + new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(item.time_utc).ToString().Replace('/', '-').Replace(':', '-') + "_" + no.ToString() + ".txt";
             else
             {
                 // A chosen file gives its name to the text file. Only one alternate name with
@@ -1192,9 +1193,9 @@ namespace UAV.Log
                                 used_pictures.Add(i1);
                             }
 
-                            // Pictures from index interval_dt + j + 1 onward are left out. Here j
-                            // is the number of CAM gaps.
-                            for (int i1 = interval_dt + j + 1; i1 < files_pictures.Length; i1++)
+                            // Pictures from index interval_dt + k + 1 onward are left out. Here k
+                            // is the number of picture gaps consumed by the match.
+                            for (int i1 = interval_dt + k + 1; i1 < files_pictures.Length; i1++)
                             {
                                 used_pictures.Add(i1);
                             }
@@ -1224,30 +1225,30 @@ namespace UAV.Log
                                         // Lat and Lng keep seven decimals. The other fields get
                                         // two decimals, right-aligned in 8 characters, e.g. "
                                         // 123.45".
-                                        strparam = " " + double.Parse(post_photo[4].Trim(new char[] { ' ' })).ToString("0.0000000");
+                                        strparam = " " + double.Parse(post_photo[4].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.0000000");
                                         break;
                                     case 5:
-                                        strparam = " " + double.Parse(post_photo[5].Trim(new char[] { ' ' })).ToString("0.0000000");
+                                        strparam = " " + double.Parse(post_photo[5].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.0000000");
                                         break;
                                     case 6: //海拔高度 m
                                         strparam = " " 
-                                            + double.Parse(post_photo[6].Trim(new char[] { ' ' })).ToString("0.00").PadLeft(8);
+                                            + double.Parse(post_photo[6].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.00").PadLeft(8);
                                         break;
                                     case 7: //相对高度 m
                                         strparam = " "
-                                            + double.Parse(post_photo[7].Trim(new char[] { ' ' })).ToString("0.00").PadLeft(8);
+                                            + double.Parse(post_photo[7].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.00").PadLeft(8);
                                         break;
                                     case 8: //滚转角 度数
                                         strparam = " "
-                                            + double.Parse(post_photo[8].Trim(new char[] { ' ' })).ToString("0.00").PadLeft(8);
+                                            + double.Parse(post_photo[8].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.00").PadLeft(8);
                                         break;
                                     case 9: //俯仰角 度数
                                         strparam = " " 
-                                            + double.Parse(post_photo[9].Trim(new char[] { ' ' })).ToString("0.00").PadLeft(8);
+                                            + double.Parse(post_photo[9].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.00").PadLeft(8);
                                         break;
                                     case 10: //航向角 度数
                                         strparam = " "
-                                            + double.Parse(post_photo[10].Trim(new char[] { ' ' })).ToString("0.00").PadLeft(8);
+                                            + double.Parse(post_photo[10].Trim(new char[] { ' ' }), CultureInfo.InvariantCulture).ToString("0.00").PadLeft(8);
                                         break;
                                     default:
                                         break;
@@ -1291,6 +1292,11 @@ namespace UAV.Log
                             else
                             {
                                 int i = 1;
+                                for (k = 0; k < files_pictures.Length; k++)
+                                {
+                                    if (!used_pictures.Contains(k))
+                                        post_pictures_undefined.Add(files_pictures[k]);
+                                }
                                 foreach (FileInfo info in post_pictures_undefined)
                                 {
                                     string dest = pictureOutput + Path.DirectorySeparatorChar + "DSC" + i.ToString().PadLeft(5, '0') + info.Extension;
@@ -1345,7 +1351,8 @@ namespace UAV.Log
         }
         /// <summary>
         /// Picks the CAM record length from the spacing of record headers. The distance from the
-        /// first 0x45 0xF4 pair to a later one is tested against 39 first, then 41. Example: 78 is
+        /// first CAM header (0x45 0xF4 0x8C) to a later 0x45 0xF4 pair is tested against 39 first,
+        /// then 41. Example: 78 is
         /// 2*39, so the 39-byte layout; 82 is 2*41, so UTC; 1599 = 39*41 counts as 39. Without two
         /// headers at a fitting distance, utcTimeFormat stays false.
         /// </summary>
@@ -1361,7 +1368,8 @@ namespace UAV.Log
                 {
                     if (compae == -1)
                     {
-                        compae = ms.Position;
+                        if (ms.ReadByte() == 0x8c)
+                            compae = ms.Position - 1;
                     }
                     else { 
                         long bd = ms.Position- compae;
