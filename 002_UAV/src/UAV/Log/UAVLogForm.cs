@@ -503,7 +503,7 @@ namespace UAV.Log
                     {
                         // The label is "<field> log_t", with "-R" appended for Y2, so a prefix
                         // match finds the curve on either axis.
-                        if (item.Label.Text.StartsWith(e.Node.Text))
+                        if (item.Label.Text.StartsWith(e.Node.Text + " "))
                         {
                             ll.Add(item);
                             e.Node.ForeColor = Color.Black;
