@@ -172,6 +172,25 @@ namespace UAV
             {
                 try
                 {
+                    // If the map has no size yet, both corners stay at the default point,
+                    // so only markers exactly at that point count as visible.
+                    PointLatLng topleft = new PointLatLng();
+                    PointLatLng lowright = new PointLatLng();
+
+                    // The map is read on the UI thread, outside the lock, because the dispatcher
+                    // callback below takes the same lock.
+                    CStaticApp.cdapp.WinWPF.Dispatcher.Invoke(new MethodInvoker(() =>
+                    {
+                        if (CStaticApp.cdapp.Map != null && CStaticApp.cdapp.Map.ActualWidth > 0 && CStaticApp.cdapp.Map.ActualHeight > 0)
+                        {
+                            // Local y = ActualHeight is the bottom edge, so "topleft" holds
+                            // the south-west corner and "lowright" the north-east corner. The
+                            // range test below relies on this.
+                            topleft = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng(0, (int)CStaticApp.cdapp.Map.ActualHeight);
+                            lowright = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng((int)CStaticApp.cdapp.Map.ActualWidth, 0);
+                        }
+                    }), Array.Empty<object>());
+
                     lock (locker)
                     {
                         // now is not used.
@@ -180,20 +199,6 @@ namespace UAV
                         if (updated)
                         {
                             updated = false;
-
-                            // If the map has no size yet, both corners stay at the default point,
-                            // so only markers exactly at that point count as visible.
-                            PointLatLng topleft = new PointLatLng();
-                            PointLatLng lowright = new PointLatLng();
-
-                            if (CStaticApp.cdapp.Map != null && CStaticApp.cdapp.Map.ActualWidth > 0 && CStaticApp.cdapp.Map.ActualHeight > 0)
-                            {
-                                // Local y = ActualHeight is the bottom edge, so "topleft" holds
-                                // the south-west corner and "lowright" the north-east corner. The
-                                // range test below relies on this.
-                                topleft = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng(0, (int)CStaticApp.cdapp.Map.ActualHeight);
-                                lowright = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng((int)CStaticApp.cdapp.Map.ActualWidth, 0);
-                            }
 
                             CurrentPlaceMarker.Clear();
                             foreach (PlaceMarkerData pmd in PlaceMarkers)
