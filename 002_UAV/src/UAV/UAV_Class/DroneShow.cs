@@ -159,12 +159,13 @@ namespace UAV.UAV_Class
         {
             if (MavlinkServerForwareThread == null || !MavlinkServerForwareThread.IsAlive || !run)
             {
+                run = true;
+                // The handle is kept so the thread can unsubscribe when it exits.
+                sub = CStaticApp.comPort.SubscribeToPacketType(MAVLink.MAVLINK_MSG_ID.PARAM_REQUEST_LIST, ReceviedPacket, false);
                 MavlinkServerForwareThread = new System.Threading.Thread(MavlinkServerForwareThreadRunner);
                 MavlinkServerForwareThread.SetApartmentState(System.Threading.ApartmentState.STA);
                 MavlinkServerForwareThread.Start();
             }
-            // The handle is kept so the thread can unsubscribe when it exits.
-            sub = CStaticApp.comPort.SubscribeToPacketType(MAVLink.MAVLINK_MSG_ID.PARAM_REQUEST_LIST, ReceviedPacket, false);
             // Drops anything still queued from an earlier run.
             DataToServer.Clear();
 
@@ -223,9 +224,10 @@ namespace UAV.UAV_Class
         /// </summary>
         private void MavlinkServerForwareThreadRunner()
         {
-            // run is set here, so Stop is honoured only once the thread has started.
-            run = true;
-            while (run)
+            // run is set by Start; a thread that has been replaced by a newer one leaves its loop.
+            var self = System.Threading.Thread.CurrentThread;
+            var mysub = sub;
+            while (run && MavlinkServerForwareThread == self)
             {
                 try
                 {
@@ -251,7 +253,7 @@ namespace UAV.UAV_Class
 
                     // Reads only when more than 5 bytes are waiting, enough to reach the id at
                     // offset 5.
-                    while (tcpserial.IsOpen && tcpserial.BytesToRead > 5 && run)
+                    while (tcpserial.IsOpen && tcpserial.BytesToRead > 5 && run && MavlinkServerForwareThread == self)
                     {
                         #region 回转数据
                         try
@@ -281,7 +283,7 @@ namespace UAV.UAV_Class
                         #endregion
                     }
 
-                    while (tcpserial.IsOpen && DataToServer.Count > 0)
+                    while (tcpserial.IsOpen && DataToServer.Count > 0 && MavlinkServerForwareThread == self)
                     {
                         object dataobj = null;
                         // Takes one item at a time under the lock so the handler can keep queuing
@@ -303,10 +305,11 @@ namespace UAV.UAV_Class
                 System.Threading.Thread.Sleep(1);
             }
             // Clearing the reference lets a later Start create a new thread.
-            MavlinkServerForwareThread = null;
+            bool current = System.Threading.Interlocked.CompareExchange(ref MavlinkServerForwareThread, null, self) == self;
 
-            CStaticApp.comPort.UnSubscribeToPacketType(sub);
-            DataToServer.Clear();
+            CStaticApp.comPort.UnSubscribeToPacketType(mysub);
+            if (current)
+                DataToServer.Clear();
         }
 
     }
