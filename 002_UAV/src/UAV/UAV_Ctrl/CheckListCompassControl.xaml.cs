@@ -59,10 +59,16 @@ namespace UAV.UAV_Ctrl
             gpssub2 = CStaticApp.comPort.SubscribeToPacketType(MAVLink.MAVLINK_MSG_ID.GPS2_RAW, ReceviedPacket);
 
             // The dual-antenna parameter is read from the vehicle only when it is not already
-            // cached. If it is still missing afterwards, loading fails with an exception.
+            // cached. If it is still missing afterwards, the GPS heading comparison is turned off.
             if (CStaticApp.comPort.MAV.param.ContainsKey("EK2_DUAL_YAW_EN") == false)
             {
-                CStaticApp.comPort.GetParam("EK2_DUAL_YAW_EN");
+                try
+                {
+                    CStaticApp.comPort.GetParam("EK2_DUAL_YAW_EN");
+                }
+                catch (Exception)
+                {
+                }
             }
             if (CStaticApp.comPort.MAV.param.ContainsKey("EK2_DUAL_YAW_EN"))
             {
@@ -78,7 +84,7 @@ namespace UAV.UAV_Ctrl
             }
             else
             {
-                throw new Exception("无此参数");
+                use_dual_ant = false;
             }
             if (checkListWindow != null)
             {
