@@ -44,6 +44,7 @@ namespace UAV.UAV_Ctrl
                 else
                 {
                     btn.Content = Properties.Resources.TextClickConnectDrone;
+                    btn.IsEnabled = true;
                 }
             }
         }
