@@ -168,6 +168,7 @@ namespace UAV.UAV_Ctrl
             if (t!=null&&t.IsAlive)
             {
                 t.Abort();
+                thread_runing = false;
             }
         }
         private void CheckBox_Checked_Changed(object sender, RoutedEventArgs e)
