@@ -353,7 +353,15 @@ namespace UAV.UAV_Ctrl
                 // measured and reported voltages.
                 batt_volt_mult2 = (float)udbtn_copter_current_vol.Value / CStaticApp.comPort.MAV.cs.battery_voltage2 * batt_volt_mult2;
             }
-            CustomMessageBox.Show(UAV.Properties.Resources.TextBatteryRecalibrated);
+            if (batt_volt_mult2 > 0 && batt_volt_mult2 < 255)
+            {
+                CustomMessageBox.Show(UAV.Properties.Resources.TextBatteryRecalibrated);
+            }
+            else
+            {
+                batt_volt_mult2 = 20;
+                CustomMessageBox.Show(UAV.Properties.Resources.TextRecalibrateWarning);
+            }
         }
     }
 }
