@@ -255,9 +255,8 @@ namespace UAV.UAV_Ctrl
             }
             if (CStaticApp.comPort.MAV.param.ContainsKey("CHUTE_CHAN"))
             {
-                // Only the value 7 counts as enabled. Any other channel, for example 5, shows as
-                // disabled, and Save then writes 0 over it.
-                rdbtn_mannul_parachute_enable.IsChecked = ((float)CStaticApp.comPort.MAV.param["CHUTE_CHAN"] == 7) ? true : false;
+                // Any configured channel counts as enabled. Save keeps that channel.
+                rdbtn_mannul_parachute_enable.IsChecked = ((float)CStaticApp.comPort.MAV.param["CHUTE_CHAN"] > 0) ? true : false;
             }
             else
             {
@@ -316,8 +315,10 @@ namespace UAV.UAV_Ctrl
             }
             if (CStaticApp.comPort.MAV.param.ContainsKey("CHUTE_CHAN"))
             {
-                // 7 is CH7, the channel shown under the parachute buttons.
-                CStaticApp.comPort.setParam("CHUTE_CHAN", (rdbtn_mannul_parachute_enable.IsChecked == true) ? 7 : 0, false, true);
+                // A configured channel is kept. Otherwise 7 is used, which is CH7, the channel shown
+                // under the parachute buttons.
+                float chuteChan = (float)CStaticApp.comPort.MAV.param["CHUTE_CHAN"];
+                CStaticApp.comPort.setParam("CHUTE_CHAN", (rdbtn_mannul_parachute_enable.IsChecked == true) ? (chuteChan > 0 ? chuteChan : 7) : 0, false, true);
             }
             else
             {
