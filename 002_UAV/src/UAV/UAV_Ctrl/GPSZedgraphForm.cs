@@ -78,6 +78,7 @@ namespace UAV.UAV_Ctrl
         {
             int removeindex = 0;
             int count = 0;
+            string error = null;
             Dictionary<string, SattliteMessage> gs = new Dictionary<string, SattliteMessage>();
             dic = new Dictionary<string, SattliteMessage>();
             lock (list)
@@ -93,7 +94,9 @@ namespace UAV.UAV_Ctrl
                         // completes.
                         if (m.count > 20)
                         {
-                            CustomMessageBox.Show(string.Format("error:type={0},count={1}", m.type, m.count), double.NaN, DialogResult.None);
+                            error = string.Format("error:type={0},count={1}", m.type, m.count);
+                            list.RemoveAt(i);
+                            i--;
                             continue;
                         }
                     }
@@ -165,6 +168,15 @@ namespace UAV.UAV_Ctrl
                 while (removeindex-- > 0)
                 {
                     list.RemoveAt(0);
+                }
+            }
+            if (error != null)
+            {
+                ZedGraphTimer.Stop();
+                CustomMessageBox.Show(error, double.NaN, DialogResult.None);
+                if (!this.IsDisposed)
+                {
+                    ZedGraphTimer.Start();
                 }
             }
             // With no complete sweep this tick, the chart keeps its previous bars.
