@@ -73,11 +73,17 @@ namespace UAV.UAV_Ctrl
                         // Otherwise this update would run tracklog_ValueChanged, which seeks the
                         // file, resets state and clears the track on every progress tick.
                         this.tracklog.ValueChanged -= tracklog_ValueChanged;
-                        // The value is truncated to a whole percent. For example, position
-                        // 1,234,567 of 10,000,000 bytes gives 12.
-                        this.tracklog.Value = (int)((double)CStaticApp.comPort.logplaybackfile.BaseStream.Position
-                                / (double)CStaticApp.comPort.logplaybackfile.BaseStream.Length * 100);
-                        this.tracklog.ValueChanged += tracklog_ValueChanged;
+                        try
+                        {
+                            // The value is truncated to a whole percent. For example, position
+                            // 1,234,567 of 10,000,000 bytes gives 12.
+                            this.tracklog.Value = (int)((double)CStaticApp.comPort.logplaybackfile.BaseStream.Position
+                                    / (double)CStaticApp.comPort.logplaybackfile.BaseStream.Length * 100);
+                        }
+                        finally
+                        {
+                            this.tracklog.ValueChanged += tracklog_ValueChanged;
+                        }
                     }
                     if (this.tb_logpercent.IsVisible)
                         this.tb_logpercent.Text = ((double)CStaticApp.comPort.logplaybackfile.BaseStream.Position / (double)CStaticApp.comPort.logplaybackfile.BaseStream.Length).ToString("0.00%");
