@@ -397,16 +397,14 @@ namespace UAV.UAV_Ctrl
             }
 
             LoiterPointViewModule.oldLine = new Line(this.pLine);
-            // Takes the height from the shared line written by OnHeightValueChanged, not from
-            // Height; with no prior change event, the shared line's own hight is used.
-            pLine.hight = line.hight;
+            // Takes the height from Height, the value entered in the field.
+            pLine.hight = this.Height;
             LoiterPointViewModule.newLine = new Line(this.pLine);
            
 
             CStaticApp.cdapp.Map.Mission.loiterPointInfo.Alt = this.pLine.hight;
 
-            // The snapshots are compared because line.hight can equal the old value even when
-            // Height differs.
+            // The snapshots are compared so that only a real height change is recorded.
             if (LoiterPointViewModule.oldLine.hight != LoiterPointViewModule.newLine.hight)
             {
                 this.need_to_send = false;
