@@ -123,9 +123,10 @@ namespace UAV.UAV_Ctrl
                         tb_lng.Text = p.Lng.ToString();
                     });
                 }
+                catch (ThreadAbortException) { }
                 catch (System.Net.WebException ean) { this.Dispatcher.Invoke(() => { tb_result.Text = ean.Message; }); result = null; }
                 catch (Exception ean) { this.Dispatcher.Invoke(() => { tb_result.Text = ean.Message; }); result = null; }
-                finally { queryThread = null; }
+                finally { if (queryThread == Thread.CurrentThread) queryThread = null; }
             });
             queryThread.Start();
         }
