@@ -222,10 +222,14 @@ namespace UAV.UAV_Ctrl
                     if (split.Length == 2)
                     {
                         string paramName = split[0];
-                        float paramValue = float.Parse(split[1]);
-                        // Dictionary.Add throws if the same parameter name appears twice in the
-                        // file.
-                        updateParams.Add(paramName, paramValue);
+                        float paramValue;
+                        if (!float.TryParse(split[1], out paramValue))
+                        {
+                            continue;
+                        }
+                        // If the same parameter name appears twice in the file, the later value
+                        // is kept.
+                        updateParams[paramName] = paramValue;
                     }
                 }
 
