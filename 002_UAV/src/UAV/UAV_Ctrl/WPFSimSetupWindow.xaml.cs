@@ -110,19 +110,26 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            CStaticApp.comPort.GetParam("SIM_WIND_SPD");
-            CStaticApp.comPort.GetParam("SIM_WIND_DIR");
-            CStaticApp.comPort.GetParam("SIM_WIND_TURB");
-            CStaticApp.comPort.GetParam("SIM_TRACK_VELX");
-            CStaticApp.comPort.GetParam("SIM_TRACK_VELY");
-            CStaticApp.comPort.GetParam("SIM_TRACK_VELZ");
-            // The param values are cast to float before they reach the numeric boxes.
-            this.wind_spd.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_SPD"];
-            this.wind_dir.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_DIR"];
-            this.wind_tur.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_TURB"];
-            this.track_velx.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELX"];
-            this.track_vely.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELY"];
-            this.track_velz.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELZ"];
+            try
+            {
+                CStaticApp.comPort.GetParam("SIM_WIND_SPD");
+                CStaticApp.comPort.GetParam("SIM_WIND_DIR");
+                CStaticApp.comPort.GetParam("SIM_WIND_TURB");
+                CStaticApp.comPort.GetParam("SIM_TRACK_VELX");
+                CStaticApp.comPort.GetParam("SIM_TRACK_VELY");
+                CStaticApp.comPort.GetParam("SIM_TRACK_VELZ");
+                // The param values are cast to float before they reach the numeric boxes.
+                this.wind_spd.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_SPD"];
+                this.wind_dir.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_DIR"];
+                this.wind_tur.Value = (float)CStaticApp.comPort.MAV.param["SIM_WIND_TURB"];
+                this.track_velx.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELX"];
+                this.track_vely.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELY"];
+                this.track_velz.Value = (float)CStaticApp.comPort.MAV.param["SIM_TRACK_VELZ"];
+            }
+            catch (Exception)
+            {
+                // If the vehicle does not answer, the remaining fields keep their current values.
+            }
         }
 
 
