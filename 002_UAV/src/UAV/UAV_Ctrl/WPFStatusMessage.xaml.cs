@@ -214,6 +214,10 @@ namespace UAV.UAV_Ctrl
                                         + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                         + "m)";
                                 }
+                                else if (WPTarget == 0)
+                                {
+                                    lblStatusMessage1.Text = "已解锁，未开始执行任务|自动模式";
+                                }
                                 else if (WPTarget == 2)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextAtTakeoffPoint;
