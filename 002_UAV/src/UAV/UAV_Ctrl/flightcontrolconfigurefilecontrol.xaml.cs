@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -177,7 +178,7 @@ namespace UAV.UAV_Ctrl
                     if (temp.Length == 2)
                     {
                         string key = temp[0];
-                        float value = float.Parse(temp[1]);
+                        float value = float.Parse(temp[1], CultureInfo.InvariantCulture);
                         // A key that appears twice in the file makes Add throw, and this handler
                         // does not catch it.
                         writeparams.Add(key, value);
@@ -248,7 +249,7 @@ namespace UAV.UAV_Ctrl
 
                             // Each line is written as KEY,value, the same two-field form that
                             // import parses.
-                            paramlist.Add(string.Format("{0},{1}", key, (float)CStaticApp.comPort.MAV.param[key]));
+                            paramlist.Add(string.Format(CultureInfo.InvariantCulture, "{0},{1}", key, (float)CStaticApp.comPort.MAV.param[key]));
                         }
 
                         // Sorting makes the file order independent of dictionary order.
