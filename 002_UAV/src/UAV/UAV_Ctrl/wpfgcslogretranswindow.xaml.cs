@@ -127,18 +127,18 @@ namespace UAV.UAV_Ctrl
             try
             {
                 // The old client is dropped without Close, so any socket it held stays open until
-                // collected; the new client replaces it before the endpoint is parsed.
+                // collected; the new client is stored only after it has connected.
                 CStaticApp.comPort.RetransBaseStream = null;
-                CStaticApp.comPort.RetransBaseStream = new System.Net.Sockets.UdpClient();
+                var client = new System.Net.Sockets.UdpClient();
 
                 // IPAddress.Parse and int.Parse throw on bad text; the catch then reports failure,
-                // but RetransBaseStream already holds a fresh unconnected client, so Window_Loaded
-                // will show it as connected.
+                // and RetransBaseStream stays null, so Window_Loaded will show it as closed.
                 var ipep = new System.Net.IPEndPoint(System.Net.IPAddress.Parse(tb_hostIP.Text), int.Parse(tb_port.Text));
 
                 // UDP Connect only fixes the default remote endpoint and sends nothing, so success
                 // here does not prove the host is reachable.
-                CStaticApp.comPort.RetransBaseStream.Connect(ipep);
+                client.Connect(ipep);
+                CStaticApp.comPort.RetransBaseStream = client;
 
                 tb_status.Text = "连接已成功!";
             }
