@@ -212,7 +212,7 @@ namespace UAV
                 // Raises step until step-sized cells span at least 2 pixels. Example: 800 px over
                 // a 0.1° view is 0.8 px per cell; step 2 gives 1.6 and step 3 gives 2.4, so step
                 // becomes 3.
-                while (CStaticApp.cdapp.Map.mapControlBase.ActualWidth / (viewarea.WidthLng / (this.resolution * step)) < 2)
+                while (CStaticApp.cdapp.Map.mapControlBase.ActualWidth > 0 && CStaticApp.cdapp.Map.mapControlBase.ActualWidth / (viewarea.WidthLng / (this.resolution * step)) < 2)
                 {
                     step++;
                 }
