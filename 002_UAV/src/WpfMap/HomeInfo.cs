@@ -236,8 +236,8 @@ namespace WpfMap
             // Offset between the centre's bearing and Bearing, since asin(r/√(D²+r²)) equals
             // atan(r/D). E.g. distance 400, radius 110: √172100 ≈ 414.8, angle ≈ 15.38°, so a
             // centre bearing of 344.62 gives Bearing 360, wrapped to 0. A point inside the radius
-            // gives NaN, which passes the loops unchanged.
-            double angle = Math.Asin(LandingLoiterPointRadius / Math.Sqrt(sqrt)) * 57.29577;
+            // is treated as lying on it, giving an offset of 90°.
+            double angle = Math.Asin(Math.Min(1.0, LandingLoiterPointRadius / Math.Sqrt(sqrt))) * 57.29577;
 
             double arch2 = arch + (Direction > 0 ? 1 : -1) * angle;
 
