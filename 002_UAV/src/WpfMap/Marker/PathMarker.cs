@@ -542,7 +542,7 @@ namespace WpfMap.Marker
                 Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, -locW.Direction, ref locQ_temp);
                 exit_pll = new PointLatLng(locQ.WayPointPosition.Lat, locQ.WayPointPosition.Lng);
                 entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(locQ_temp.lat - pq_point_stash_pre.Y, locQ_temp.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
