@@ -127,12 +127,13 @@ namespace WpfMap.Marker
         private void Arc_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             isMouseLeftButtonDown = true;
-
+            Mouse.Capture(sender as IInputElement);
         }
 
         private void Arc_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             isMouseLeftButtonDown = false;
+            Mouse.Capture(null);
         }
 
         /// <summary>
@@ -157,7 +158,6 @@ namespace WpfMap.Marker
         private void fill_MouseEnter(object sender, MouseEventArgs e)
         {
             map.CanDragMap = false;
-            WayPointPosition = new PointLatLng(WayPointPosition.Lat, WayPointPosition.Lng + 1);
         }
 
         private void fill_MouseLeave(object sender, MouseEventArgs e)
