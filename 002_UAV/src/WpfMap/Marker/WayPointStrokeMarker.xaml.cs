@@ -123,6 +123,9 @@ namespace WpfMap.Marker
         private void Arc_MouseMove(object sender, MouseEventArgs e)
         {
 
+            if (e.LeftButton != MouseButtonState.Pressed)
+                isMouseLeftButtonDown = false;
+
             if (isMouseLeftButtonDown)
             {
 
@@ -138,7 +141,6 @@ namespace WpfMap.Marker
         private void fill_MouseEnter(object sender, MouseEventArgs e)
         {
             map.CanDragMap = false;
-            WayPointPosition = new PointLatLng(WayPointPosition.Lat, WayPointPosition.Lng + 1);
         }
 
         private void fill_MouseLeave(object sender, MouseEventArgs e)
