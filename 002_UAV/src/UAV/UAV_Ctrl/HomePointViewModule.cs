@@ -559,9 +559,8 @@ namespace UAV.UAV_Ctrl{
                 return;
             }
             oldLine = new UAV.valrelio.LandLine(pLine);
-            // Takes the value from the scratch line written by OnHeightValueChanged, not from
-            // Height.
-            pLine.hight = line.hight;
+            // Takes the value from Height, the value entered in the field.
+            pLine.hight = Height;
             newLine = new UAV.valrelio.LandLine(pLine);
             CStaticApp.cdapp.Map.Mission.homeInfo.Alt = pLine.hight;
             CStaticApp.cdapp.Map.Mission.homeInfo.reDrawPath();

@@ -466,8 +466,8 @@ namespace UAV.UAV_Ctrl
             /// operation
             oldLine = new Line(pLine);
 
-            // The committed value comes from the shared scratch line, not from Height.
-            this.pLine.hight = line.hight;
+            // The committed value comes from Height, the value entered in the field.
+            this.pLine.hight = this.Height;
 
             /// operation
             newLine = new Line(pLine);

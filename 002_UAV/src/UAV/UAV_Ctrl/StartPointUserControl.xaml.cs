@@ -306,9 +306,8 @@ namespace UAV.UAV_Ctrl {
                 CStaticApp.cdapp.Map.Mission.startPointInfo.reDrawPath();
             } else {
                 oldLine = new valrelio.StartLine(pLine);
-                // The committed value is line.hight, the last value buffered while the control had
-                // focus, not Height itself.
-                pLine.hight = line.hight;
+                // The committed value is Height, the value entered in the field.
+                pLine.hight = Height;
                 newLine = new valrelio.StartLine(pLine);
                 CStaticApp.cdapp.Map.Mission.startPointInfo.Alt = pLine.hight;
                 CStaticApp.cdapp.Map.Mission.startPointInfo.reDrawPath();
