@@ -72,6 +72,10 @@ namespace UAV.Tests
             land.direction = 0;
             land.CalBearing(centre);
             Assert.InRange(land.landingLoiterPointBearing, 90 - 22.02 - 0.5, 90 - 22.02 + 0.5);
+            // A centre closer than the radius counts as lying on the circle: 90° off the line.
+            land.direction = 1;
+            land.CalBearing(new PointLatLngAlt(0, 0).newpos(90, 100));
+            Assert.InRange(land.landingLoiterPointBearing, 180 - 0.5, 180 + 0.5);
         }
 
         [Fact]

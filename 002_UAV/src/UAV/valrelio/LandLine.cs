@@ -97,7 +97,7 @@ namespace UAV.valrelio
             double dx = current[0] - center[0];
             double dy = current[1] - center[1];
             double arch = 90 - Math.Atan2(dy, dx) * 57.29577;
-            double angle = Math.Asin(landingLoiterPointRadius / Math.Sqrt(dx * dx + dy * dy)) * 57.29577;
+            double angle = Math.Asin(Math.Min(1.0, landingLoiterPointRadius / Math.Sqrt(dx * dx + dy * dy))) * 57.29577;
             double bearing = arch + (direction == 1 ? 1 : -1) * angle;
             while (bearing < 0)
                 bearing += 360;
