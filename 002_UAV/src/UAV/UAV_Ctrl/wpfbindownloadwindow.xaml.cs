@@ -303,9 +303,9 @@ namespace UAV.UAV_Ctrl
             CStaticApp.comPort.Progress -= comPort_Progress;
 
             // The file name comes from the Time text with spaces, '/' and ':' replaced by '-',
-            // since file names cannot contain them. Example: 2024/5/1 12:30:05 becomes
-            // 2024-5-1-12-30-05.
-            string fileName = outputPath + Path.DirectorySeparatorChar + (outfilename).Replace(" ", "-").Replace("/", "-").Replace(":", "-") + ".bin";
+            // since file names cannot contain them, followed by the log id. Example: log 3 of
+            // 2024/5/1 12:30:05 becomes 2024-5-1-12-30-05_3.
+            string fileName = outputPath + Path.DirectorySeparatorChar + (outfilename).Replace(" ", "-").Replace("/", "-").Replace(":", "-") + "_" + no.ToString() + ".bin";
             // FileMode.Create overwrites an existing file with the same name.
             using (FileStream fs = new FileStream(fileName, FileMode.Create))
             {
