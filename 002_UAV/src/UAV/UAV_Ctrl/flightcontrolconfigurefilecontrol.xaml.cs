@@ -178,10 +178,13 @@ namespace UAV.UAV_Ctrl
                     if (temp.Length == 2)
                     {
                         string key = temp[0];
-                        float value = float.Parse(temp[1], CultureInfo.InvariantCulture);
-                        // A key that appears twice in the file makes Add throw, and this handler
-                        // does not catch it.
-                        writeparams.Add(key, value);
+                        float value;
+                        if (!float.TryParse(temp[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
+                        {
+                            continue;
+                        }
+                        // If a key appears twice in the file, the later value is kept.
+                        writeparams[key] = value;
                     }
                 }
 
