@@ -65,6 +65,36 @@ namespace UAV.Tests
         }
 
         [Fact]
+        public void UAVLogForm_UntickingAFieldRemovesOnlyItsOwnCurve()
+        {
+            var form = new UAVLogForm();
+            var pane = ((ZedGraphControl)typeof(UAVLogForm).GetField("zg1", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).GraphPane;
+            pane.AddCurve("ch1 log_t", new PointPairList(), System.Drawing.Color.Red);
+            pane.AddCurve("ch10 log_t", new PointPairList(), System.Drawing.Color.Blue);
+            var parent = new System.Windows.Forms.TreeNode("log");
+            var ch1 = parent.Nodes.Add("ch1");
+            typeof(UAVLogForm).GetMethod("treeView1_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form,
+                new object[] { null, new System.Windows.Forms.TreeNodeMouseClickEventArgs(ch1, System.Windows.Forms.MouseButtons.Left, 1, 0, 0) });
+            Assert.Equal(new[] { "ch10 log_t" }, pane.CurveList.ConvertAll(c => c.Label.Text).ToArray());
+        }
+
+        [Fact]
+        public void BinDownloadMavLinkDeveloper_MeasuresTheCamLayoutFromACamRecord()
+        {
+            // An FMT record (89 bytes) first, then a 41-byte CAM record (type 0x8c) and the next header.
+            var log = new MemoryStream();
+            log.Write(new byte[] { 0x45, 0xF4, 0x80 }, 0, 3);
+            log.Write(new byte[86], 0, 86);
+            log.Write(new byte[] { 0x45, 0xF4, 0x8C }, 0, 3);
+            log.Write(new byte[38], 0, 38);
+            log.Write(new byte[] { 0x45, 0xF4, 0x01 }, 0, 3);
+            var form = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(BinDownloadMavLinkDeveloper));
+            typeof(BinDownloadMavLinkDeveloper).GetMethod("GetTimeFormat", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { log });
+            Assert.True((bool)typeof(BinDownloadMavLinkDeveloper).GetField("utcTimeFormat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
+            Assert.Equal(0, log.Position);
+        }
+
+        [Fact]
         public void LogBrowse_PlotsAFieldAgainstItsTimeColumn()
         {
             string path = Path.GetTempFileName();
