@@ -1,5 +1,5 @@
 // Stand-in for the flight controller (the vehicle) that the ground station talks to. It speaks the
-// product's MAVLink 1 dialect (002_UAV/src/UAV/Mavlink/MAVLink.cs) over TCP (and optionally UDP):
+// product's MAVLink 1 dialect (UAV/src/UAV/Mavlink/MAVLink.cs) over TCP (and optionally UDP):
 // heartbeat and a few telemetry frames each second, a parameter table, a mission, mode and armed
 // state, commands, data16/data32 with their reports, the FMU id (SECRET_* parameters), serial code,
 // authorisation code, firmware version, and log folders/lists/downloads. It stores what it is
