@@ -372,7 +372,7 @@ namespace UAV
             // These are the same two states in which updateQuickBtnState labels the land button
             // "abort landing", so one handler serves both return-and-land and abort.
             data32_t.data[0] = ((CStaticApp.comPort.MAV.cs.currentWPIndex == 3 ||
-                                 CStaticApp.comPort.MAV.cs.currentWPIndex == 65534) ? (byte)0 : (byte)1);
+                                 CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing_center) ? (byte)0 : (byte)1);
             bool result = CStaticApp.comPort.send_data32_report(data32_t);
         }
 
@@ -837,7 +837,7 @@ namespace UAV
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 0 ||
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 1 ||
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 3 ||
-                    CStaticApp.comPort.MAV.cs.currentWPIndex == 65532 ||
+                    CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_pos_hold ||
                     CStaticApp.comPort.MAV.cs.modeNum == 20 //航线暂停
                     )
                 {
@@ -861,7 +861,7 @@ namespace UAV
                     CStaticApp.comPort.MAV.cs.currentWPIndex == 3 ||
                     (CStaticApp.comPort.MAV.cs.currentWPIndex > 3 && CStaticApp.comPort.MAV.cs.currentWPIndex < CStaticApp.comPort.MAV.cs.total_wps) ||
                     CStaticApp.comPort.MAV.cs.resume_cmd_active == false
-                    || CStaticApp.comPort.MAV.cs.currentWPIndex == 65533)
+                    || CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_continue_mission)
                 {
                     Map.cmd_button1_resumeMission.IsActive = false;
                     Map.cmd_button1_resumeMission.UserText = Properties.Resources.TextResumeMission;

@@ -676,7 +676,7 @@ namespace UAV {
             }
             // With check set, sending happens only when the aircraft is already on slot 65532.
             // Otherwise it returns true, as if it were done.
-            if (check && CStaticApp.comPort.MAV.cs.currentWPIndex != 65532) {   //在飞行过程中不允许设置偏离航线航向点
+            if (check && CStaticApp.comPort.MAV.cs.currentWPIndex != (int)KnownWpNumber.wp_pos_hold) {   //在飞行过程中不允许设置偏离航线航向点
                 return true;
             }
             Locationwp item = new Locationwp();
@@ -700,7 +700,7 @@ namespace UAV {
             MAVLink.MAV_MISSION_RESULT ans;
             try {
                 // The loiter point uses the reserved sequence 65532.
-                ans = CStaticApp.comPort.setWP(item, 65532, (MAVLink.MAV_FRAME)mapControl1.Mission.loiterPointInfo.LoiterPointLine.hightType, 3);
+                ans = CStaticApp.comPort.setWP(item, (ushort)KnownWpNumber.wp_pos_hold, (MAVLink.MAV_FRAME)mapControl1.Mission.loiterPointInfo.LoiterPointLine.hightType, 3);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
                 CustomMessageBox.Show(Properties.Resources.TextUpWpFail);

@@ -900,7 +900,7 @@ namespace UAV
                         // Message 61 carries cmd_count, which is the number of mission items the
                         // vehicle reports. The largest count seen anywhere in the log is kept, so
                         // an early partial mission cannot lower the expected total.
-                        if (packet[5] == 61)
+                        if (packet[5] == (byte)global::MAVLink.MAVLINK_MSG_ID.NAV_CONTROLLER_OUTPUT)
                         {
                             global::MAVLink.mavlink_nav_controller_output_t nav = global::MavlinkUtil.ByteArrayToStructure<global::MAVLink.mavlink_nav_controller_output_t>(packet, 6);
 
@@ -909,7 +909,7 @@ namespace UAV
                                 wp_count = nav.cmd_count;
                             }
                         }
-                        else if (packet[5] == 38)
+                        else if (packet[5] == (byte)global::MAVLink.MAVLINK_MSG_ID.MISSION_ITEM)
                         {
                             global::MAVLink.mavlink_mission_item_t wp = global::MavlinkUtil.ByteArrayToStructure<global::MAVLink.mavlink_mission_item_t>(packet, 6);
 

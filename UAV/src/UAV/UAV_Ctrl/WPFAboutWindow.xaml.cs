@@ -211,7 +211,7 @@ namespace UAV.UAV_Ctrl
         bool ReceviedPacket(byte[] bytearray)
         {
             CurrentState.Mavlink_System_Status system_status;
-            if (bytearray[5] == 0 && bytearray != null)
+            if (bytearray[5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT && bytearray != null)
             {
                 // The structure is read from offset 6; only packets whose byte 5 is zero get this
                 // far.

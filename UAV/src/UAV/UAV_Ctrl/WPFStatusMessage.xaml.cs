@@ -111,7 +111,7 @@ namespace UAV.UAV_Ctrl
                 // Labels are refreshed both on a live link and during log replay.
                 if (CStaticApp.IsConnected || CStaticApp.comPort.logreadmode)
                 {
-                    if (CStaticApp.comPort.MAV.cs.modeNum == 10)
+                    if (CStaticApp.comPort.MAV.cs.modeNum == (int)KnownPlaneMode.auto_mode)
                     {
                         if (CStaticApp.comPort.MAV.cs.armed)
                         {
@@ -153,21 +153,21 @@ namespace UAV.UAV_Ctrl
                                         lblStatusMessage1.Text = UAV.Properties.Resources.TextInLanding;
                                     }
                                 }
-                                else if (WPTarget == 65534)
+                                else if (WPTarget == (int)KnownWpNumber.wp_landing_center)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextToLandCirclePoint + "，"
                                         + UAV.Properties.Resources.TextDistance + " "
                                         + (CStaticApp.comPort.MAV.cs.wp_dist * 0.001).ToString("0.00") + "km";
                                 }
-                                else if (WPTarget == 65532)
+                                else if (WPTarget == (int)KnownWpNumber.wp_pos_hold)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextLoitering;
                                 }
-                                else if (WPTarget == 65533)
+                                else if (WPTarget == (int)KnownWpNumber.wp_continue_mission)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextOnResumeMission;
                                 }
-                                else if (WPTarget == 65531)
+                                else if (WPTarget == (int)KnownWpNumber.wp_mission_pos)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextFlyingTranwp;
                                 }
@@ -188,26 +188,26 @@ namespace UAV.UAV_Ctrl
                             }
                             else
                             {
-                                if (WPTarget == 65534)
+                                if (WPTarget == (int)KnownWpNumber.wp_landing_center)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextAtLandCirclePoint + "("
                                         + UAV.Properties.Resources.TextCircleTo
                                         + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                         + "m)";
                                 }
-                                else if (WPTarget == 65532)
+                                else if (WPTarget == (int)KnownWpNumber.wp_pos_hold)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextLoitering + "("
                                          + UAV.Properties.Resources.TextCircleTo
                                           + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                         + "m)";
-                                } else if (WPTarget == 65533)
+                                } else if (WPTarget == (int)KnownWpNumber.wp_continue_mission)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextOnResumeMission +"("
                                          + UAV.Properties.Resources.TextCircleTo
                                           + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                         + "m)";
-                                } else if (WPTarget == 65531)
+                                } else if (WPTarget == (int)KnownWpNumber.wp_mission_pos)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextInTranwp + "("
                                         + UAV.Properties.Resources.TextCircleTo
