@@ -14,7 +14,7 @@ namespace ModelsM
         public event PropertyChangedEventHandler PropertyChanged;
 
         int _id, _hight, _radius = 110, _direction = 1, _hightType, _altitude, _autoNext = 1, _action;
-        int _minAngular, _lineType = 1, _task, _altcontrol, _commandID = 16;
+        int _minAngular, _lineType = 1, _task, _altcontrol, _commandID = (int)MAVLink.MAV_CMD.WAYPOINT;
         string _lat = "0", _lng = "0", _param1, _param2, _param3;
         float _photoDist;
 

@@ -448,7 +448,7 @@ namespace UAV {
                     landLine.hight = (int)item.alt;
                     landLine.hightType = (int)item.options;
                     landLine.altitude = (((altoptions >> 16) >> 4) & 0x3);
-                    landLine.commandID = 16;
+                    landLine.commandID = (int)MAVLink.MAV_CMD.WAYPOINT;
                     // Bit 16 clear means direction 1, and bit 16 set means direction 0.
                     // Map.Mission.homeInfo.Direction uses +1/-1 for the same bit.
                     landLine.direction = ((altoptions >> 16) & 0x1) == 0 ? 1 : 0;  //小航向方向

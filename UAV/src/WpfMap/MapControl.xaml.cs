@@ -549,7 +549,7 @@ namespace WpfMap
                 l.hightType = CStaticApp.cdapp.startLine.hightType;
                 l.radius = 110;
                 l.direction = 1;
-                l.commandID = 16;
+                l.commandID = (int)MAVLink.MAV_CMD.WAYPOINT;
                 l.autoNext = 1;
                 l.lineType = 1;
             }

@@ -19,7 +19,7 @@ namespace UAV.valrelio
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        int _hight, _hightType, _radius = 150, _direction = 1, _altitude = 2, _commandID = 16, _autoNext = 1;
+        int _hight, _hightType, _radius = 150, _direction = 1, _altitude = 2, _commandID = (int)MAVLink.MAV_CMD.WAYPOINT, _autoNext = 1;
         int _action, _altcontrol, _task, _lineType = 1, _landpointRadius = 150;
         int _landingLoiterPointRadius = 150, _landingLoiterPointDistance = 400, _landingLoiterPointHeight = 60;
         int _landingLoiterPointHeightType, _parachuteeHeight = 50, _parachuteeheightType;

@@ -16,7 +16,7 @@ namespace UAV.valrelio
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        int _id, _hight, _hightType, _radius = 200, _direction = 1, _altitude, _commandID = 16, _autoNext = 1;
+        int _id, _hight, _hightType, _radius = 200, _direction = 1, _altitude, _commandID = (int)MAVLink.MAV_CMD.WAYPOINT, _autoNext = 1;
         int _action, _altcontrol = 1, _task, _lineType = 1, _takeoffHeight = 30, _takeoffAngle = 30;
         string _lat = "0", _lng = "0";
 
