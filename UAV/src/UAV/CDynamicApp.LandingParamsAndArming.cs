@@ -475,7 +475,7 @@ namespace UAV
                 }
             }
         }
-        private void button9_Click(object sender, EventArgs e)
+        private void BUT_prefetch_Click(object sender, EventArgs e)
         {
             RectLatLng area = mapControl1.mapControlBase.ViewArea;
             if (!area.IsEmpty)
@@ -541,7 +541,7 @@ namespace UAV
                 bool Success = false;
                 string errStr = "";
                 // Toggles on the reported armed state with none of the pre-flight checks done by
-                // button11_Click.
+                // BUT_armdisarm_Click.
                 if (CStaticApp.comPort.MAV.cs.armed)
                 {
                     Success = CStaticApp.comPort.doArmDisarm_report(false, out errStr);
@@ -564,7 +564,7 @@ namespace UAV
         /// <summary>
         /// 上锁/解锁
         /// </summary>
-        public void button11_Click(object sender, EventArgs e)
+        public void BUT_armdisarm_Click(object sender, EventArgs e)
         {
             /* 确认已连接*/
             if (!CStaticApp.comPort.BaseStream.IsOpen) { return; }//未连接退出

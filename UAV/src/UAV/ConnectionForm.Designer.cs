@@ -18,14 +18,14 @@ namespace UAV
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConnectionForm));
             this.CMB_serialport = new System.Windows.Forms.ComboBox();
             this.cb_baudrate = new System.Windows.Forms.ComboBox();
-            this.myImageButton4 = new UAV.valrelio.MyImageButton();
-            this.myImageButton3 = new UAV.valrelio.MyImageButton();
-            this.myImageButton2 = new UAV.valrelio.MyImageButton();
-            this.myImageButton1 = new UAV.valrelio.MyImageButton();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton4)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton3)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton2)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton1)).BeginInit();
+            this.btnClose = new UAV.valrelio.MyImageButton();
+            this.btnUdp = new UAV.valrelio.MyImageButton();
+            this.btnTcp = new UAV.valrelio.MyImageButton();
+            this.btnSerial = new UAV.valrelio.MyImageButton();
+            ((System.ComponentModel.ISupportInitialize)(this.btnClose)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnUdp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnTcp)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnSerial)).BeginInit();
             this.SuspendLayout();
             // 
             // CMB_serialport
@@ -51,69 +51,69 @@ namespace UAV
             this.cb_baudrate.Size = new System.Drawing.Size(67, 20);
             this.cb_baudrate.TabIndex = 6;
             // 
-            // myImageButton4
+            // btnClose
             // 
-            this.myImageButton4.BackColor = System.Drawing.Color.Transparent;
-            this.myImageButton4.ClickImage = global::UAV.Properties.Resources.icon_connect_close_hover;
-            this.myImageButton4.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.myImageButton4.HoverImage = global::UAV.Properties.Resources.icon_connect_close_hover;
-            this.myImageButton4.Image = global::UAV.Properties.Resources.icon_connect_close;
-            this.myImageButton4.InactiveImage = global::UAV.Properties.Resources.icon_connect_close;
-            this.myImageButton4.Location = new System.Drawing.Point(532, 13);
-            this.myImageButton4.Name = "myImageButton4";
-            this.myImageButton4.NormalImage = global::UAV.Properties.Resources.icon_connect_close;
-            this.myImageButton4.Size = new System.Drawing.Size(20, 20);
-            this.myImageButton4.TabIndex = 1;
-            this.myImageButton4.TabStop = false;
-            this.myImageButton4.Click += new System.EventHandler(this.myImageButton4_Click);
+            this.btnClose.BackColor = System.Drawing.Color.Transparent;
+            this.btnClose.ClickImage = global::UAV.Properties.Resources.icon_connect_close_hover;
+            this.btnClose.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.btnClose.HoverImage = global::UAV.Properties.Resources.icon_connect_close_hover;
+            this.btnClose.Image = global::UAV.Properties.Resources.icon_connect_close;
+            this.btnClose.InactiveImage = global::UAV.Properties.Resources.icon_connect_close;
+            this.btnClose.Location = new System.Drawing.Point(532, 13);
+            this.btnClose.Name = "btnClose";
+            this.btnClose.NormalImage = global::UAV.Properties.Resources.icon_connect_close;
+            this.btnClose.Size = new System.Drawing.Size(20, 20);
+            this.btnClose.TabIndex = 1;
+            this.btnClose.TabStop = false;
+            this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
             // 
-            // myImageButton3
+            // btnUdp
             // 
-            this.myImageButton3.BackColor = System.Drawing.Color.Transparent;
-            this.myImageButton3.ClickImage = global::UAV.Properties.Resources.icon_connect_udp_hover;
-            this.myImageButton3.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.myImageButton3.HoverImage = global::UAV.Properties.Resources.icon_connect_udp_hover;
-            this.myImageButton3.Image = global::UAV.Properties.Resources.icon_connect_udp;
-            this.myImageButton3.InactiveImage = global::UAV.Properties.Resources.icon_connect_udp;
-            this.myImageButton3.Location = new System.Drawing.Point(387, 65);
-            this.myImageButton3.Name = "myImageButton3";
-            this.myImageButton3.NormalImage = global::UAV.Properties.Resources.icon_connect_udp;
-            this.myImageButton3.Size = new System.Drawing.Size(150, 150);
-            this.myImageButton3.TabIndex = 0;
-            this.myImageButton3.TabStop = false;
-            this.myImageButton3.Click += new System.EventHandler(this.myImageButton3_Click);
+            this.btnUdp.BackColor = System.Drawing.Color.Transparent;
+            this.btnUdp.ClickImage = global::UAV.Properties.Resources.icon_connect_udp_hover;
+            this.btnUdp.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.btnUdp.HoverImage = global::UAV.Properties.Resources.icon_connect_udp_hover;
+            this.btnUdp.Image = global::UAV.Properties.Resources.icon_connect_udp;
+            this.btnUdp.InactiveImage = global::UAV.Properties.Resources.icon_connect_udp;
+            this.btnUdp.Location = new System.Drawing.Point(387, 65);
+            this.btnUdp.Name = "btnUdp";
+            this.btnUdp.NormalImage = global::UAV.Properties.Resources.icon_connect_udp;
+            this.btnUdp.Size = new System.Drawing.Size(150, 150);
+            this.btnUdp.TabIndex = 0;
+            this.btnUdp.TabStop = false;
+            this.btnUdp.Click += new System.EventHandler(this.btnUdp_Click);
             // 
-            // myImageButton2
+            // btnTcp
             // 
-            this.myImageButton2.BackColor = System.Drawing.Color.Transparent;
-            this.myImageButton2.ClickImage = global::UAV.Properties.Resources.icon_connect_tcp_hover;
-            this.myImageButton2.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.myImageButton2.HoverImage = global::UAV.Properties.Resources.icon_connect_tcp_hover;
-            this.myImageButton2.Image = global::UAV.Properties.Resources.icon_connect_tcp;
-            this.myImageButton2.InactiveImage = global::UAV.Properties.Resources.icon_connect_tcp;
-            this.myImageButton2.Location = new System.Drawing.Point(214, 65);
-            this.myImageButton2.Name = "myImageButton2";
-            this.myImageButton2.NormalImage = global::UAV.Properties.Resources.icon_connect_tcp;
-            this.myImageButton2.Size = new System.Drawing.Size(150, 150);
-            this.myImageButton2.TabIndex = 0;
-            this.myImageButton2.TabStop = false;
-            this.myImageButton2.Click += new System.EventHandler(this.myImageButton2_Click);
+            this.btnTcp.BackColor = System.Drawing.Color.Transparent;
+            this.btnTcp.ClickImage = global::UAV.Properties.Resources.icon_connect_tcp_hover;
+            this.btnTcp.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.btnTcp.HoverImage = global::UAV.Properties.Resources.icon_connect_tcp_hover;
+            this.btnTcp.Image = global::UAV.Properties.Resources.icon_connect_tcp;
+            this.btnTcp.InactiveImage = global::UAV.Properties.Resources.icon_connect_tcp;
+            this.btnTcp.Location = new System.Drawing.Point(214, 65);
+            this.btnTcp.Name = "btnTcp";
+            this.btnTcp.NormalImage = global::UAV.Properties.Resources.icon_connect_tcp;
+            this.btnTcp.Size = new System.Drawing.Size(150, 150);
+            this.btnTcp.TabIndex = 0;
+            this.btnTcp.TabStop = false;
+            this.btnTcp.Click += new System.EventHandler(this.btnTcp_Click);
             // 
-            // myImageButton1
+            // btnSerial
             // 
-            this.myImageButton1.BackColor = System.Drawing.Color.Transparent;
-            this.myImageButton1.ClickImage = global::UAV.Properties.Resources.icon_connect_com_hover;
-            this.myImageButton1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.myImageButton1.HoverImage = global::UAV.Properties.Resources.icon_connect_com_hover;
-            this.myImageButton1.Image = global::UAV.Properties.Resources.icon_connect_com;
-            this.myImageButton1.InactiveImage = global::UAV.Properties.Resources.icon_connect_com;
-            this.myImageButton1.Location = new System.Drawing.Point(41, 65);
-            this.myImageButton1.Name = "myImageButton1";
-            this.myImageButton1.NormalImage = global::UAV.Properties.Resources.icon_connect_com;
-            this.myImageButton1.Size = new System.Drawing.Size(155, 150);
-            this.myImageButton1.TabIndex = 0;
-            this.myImageButton1.TabStop = false;
-            this.myImageButton1.Click += new System.EventHandler(this.myImageButton1_Click);
+            this.btnSerial.BackColor = System.Drawing.Color.Transparent;
+            this.btnSerial.ClickImage = global::UAV.Properties.Resources.icon_connect_com_hover;
+            this.btnSerial.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.btnSerial.HoverImage = global::UAV.Properties.Resources.icon_connect_com_hover;
+            this.btnSerial.Image = global::UAV.Properties.Resources.icon_connect_com;
+            this.btnSerial.InactiveImage = global::UAV.Properties.Resources.icon_connect_com;
+            this.btnSerial.Location = new System.Drawing.Point(41, 65);
+            this.btnSerial.Name = "btnSerial";
+            this.btnSerial.NormalImage = global::UAV.Properties.Resources.icon_connect_com;
+            this.btnSerial.Size = new System.Drawing.Size(155, 150);
+            this.btnSerial.TabIndex = 0;
+            this.btnSerial.TabStop = false;
+            this.btnSerial.Click += new System.EventHandler(this.btnSerial_Click);
             // 
             // ConnectionForm
             // 
@@ -123,28 +123,28 @@ namespace UAV
             this.ClientSize = new System.Drawing.Size(592, 290);
             this.Controls.Add(this.cb_baudrate);
             this.Controls.Add(this.CMB_serialport);
-            this.Controls.Add(this.myImageButton4);
-            this.Controls.Add(this.myImageButton3);
-            this.Controls.Add(this.myImageButton2);
-            this.Controls.Add(this.myImageButton1);
+            this.Controls.Add(this.btnClose);
+            this.Controls.Add(this.btnUdp);
+            this.Controls.Add(this.btnTcp);
+            this.Controls.Add(this.btnSerial);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "ConnectionForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "ConnectionForm";
             this.TransparencyKey = System.Drawing.SystemColors.Control;
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton4)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton3)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton2)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.myImageButton1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnClose)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnUdp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnTcp)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.btnSerial)).EndInit();
             this.ResumeLayout(false);
 
         }
 
-        private UAV.valrelio.MyImageButton myImageButton1;
-        private UAV.valrelio.MyImageButton myImageButton2;
-        private UAV.valrelio.MyImageButton myImageButton3;
-        private UAV.valrelio.MyImageButton myImageButton4;
+        private UAV.valrelio.MyImageButton btnSerial;
+        private UAV.valrelio.MyImageButton btnTcp;
+        private UAV.valrelio.MyImageButton btnUdp;
+        private UAV.valrelio.MyImageButton btnClose;
         private System.Windows.Forms.ComboBox CMB_serialport;
         private System.Windows.Forms.ComboBox cb_baudrate;
     }

@@ -19,12 +19,12 @@ namespace UAV
             cb_baudrate.SelectedIndex = 0;
         }
 
-        private void myImageButton4_Click(object sender, EventArgs e)
+        private void btnClose_Click(object sender, EventArgs e)
         {
             Close();
         }
 
-        private void myImageButton1_Click(object sender, EventArgs e)
+        private void btnSerial_Click(object sender, EventArgs e)
         {
             ConnectType = 1;
             ComName = CMB_serialport.Text;
@@ -40,13 +40,13 @@ namespace UAV
             Close();
         }
 
-        private void myImageButton2_Click(object sender, EventArgs e)
+        private void btnTcp_Click(object sender, EventArgs e)
         {
             ConnectType = 2;
             Close();
         }
 
-        private void myImageButton3_Click(object sender, EventArgs e)
+        private void btnUdp_Click(object sender, EventArgs e)
         {
             ConnectType = 3;
             Close();

@@ -30,7 +30,7 @@ namespace UAV
             this.pb_download = new UAV.Controls.MyProgressBar();
             this.txt_download = new System.Windows.Forms.Label();
             this.panel2 = new System.Windows.Forms.Panel();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lbl_cancel = new System.Windows.Forms.Label();
             this.cb_autoBackupParam = new System.Windows.Forms.CheckBox();
             this.panel1.SuspendLayout();
             this.panel2.SuspendLayout();
@@ -184,7 +184,7 @@ namespace UAV
             // 
             this.panel2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.panel2.Controls.Add(this.label1);
+            this.panel2.Controls.Add(this.lbl_cancel);
             this.panel2.Controls.Add(this.txt_download);
             this.panel2.Location = new System.Drawing.Point(13, 262);
             this.panel2.Margin = new System.Windows.Forms.Padding(4);
@@ -192,20 +192,20 @@ namespace UAV
             this.panel2.Size = new System.Drawing.Size(287, 38);
             this.panel2.TabIndex = 12;
             // 
-            // label1
+            // lbl_cancel
             // 
-            this.label1.AutoSize = true;
-            this.label1.Cursor = System.Windows.Forms.Cursors.Hand;
-            this.label1.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel, ((byte)(134)));
-            this.label1.ForeColor = System.Drawing.Color.LightBlue;
-            this.label1.Location = new System.Drawing.Point(59, -48);
-            this.label1.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(35, 19);
-            this.label1.TabIndex = 12;
-            this.label1.Text = "取消";
-            this.label1.Visible = false;
-            this.label1.Click += new System.EventHandler(this.label1_Click);
+            this.lbl_cancel.AutoSize = true;
+            this.lbl_cancel.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.lbl_cancel.Font = new System.Drawing.Font("微软雅黑", 12F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Pixel, ((byte)(134)));
+            this.lbl_cancel.ForeColor = System.Drawing.Color.LightBlue;
+            this.lbl_cancel.Location = new System.Drawing.Point(59, -48);
+            this.lbl_cancel.Margin = new System.Windows.Forms.Padding(4, 0, 4, 0);
+            this.lbl_cancel.Name = "lbl_cancel";
+            this.lbl_cancel.Size = new System.Drawing.Size(35, 19);
+            this.lbl_cancel.TabIndex = 12;
+            this.lbl_cancel.Text = "取消";
+            this.lbl_cancel.Visible = false;
+            this.lbl_cancel.Click += new System.EventHandler(this.lbl_cancel_Click);
             // 
             // cb_autoBackupParam
             // 
@@ -261,7 +261,7 @@ namespace UAV
         private UAV.Controls.MyProgressBar pb_download;
         private System.Windows.Forms.Label txt_download;
         private System.Windows.Forms.Panel panel2;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lbl_cancel;
         private System.Windows.Forms.CheckBox cb_autoBackupParam;
     }
 }

@@ -507,7 +507,7 @@ namespace UAV
             }
         }
 
-        private void label1_Click(object sender, EventArgs e)
+        private void lbl_cancel_Click(object sender, EventArgs e)
         {
             cancelRecieved = true;
             UAVuploader.Firmware.CancelRecieve = true;

@@ -181,7 +181,7 @@ namespace WpfMap
         {
             if (cmd_button6_check_arm_disarm.IsActive)
             {
-                CStaticApp.cdapp.button11_Click(sender, e);
+                CStaticApp.cdapp.BUT_armdisarm_Click(sender, e);
             }
         }
 

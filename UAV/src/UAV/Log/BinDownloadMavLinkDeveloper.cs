@@ -2038,7 +2038,7 @@ namespace UAV.Log
         /// Sets the checkbox column (index 1) for the highlighted rows only; myButton3 sets it for
         /// all rows.
         /// </summary>
-        private void myButton1_Click(object sender, EventArgs e)
+        private void SelectHighlightedRows_Click(object sender, EventArgs e)
         {
             //全选
             int num = this.dataGridView1.SelectedRows.Count;
@@ -2047,7 +2047,7 @@ namespace UAV.Log
             }
         }
 
-        private void myButton2_Click(object sender, EventArgs e)
+        private void UnselectHighlightedRows_Click(object sender, EventArgs e)
         {
             //全不选
             int num = this.dataGridView1.SelectedRows.Count;
@@ -2057,7 +2057,7 @@ namespace UAV.Log
             }
         }
 
-        private void myButton3_Click(object sender, EventArgs e)
+        private void SelectAllRows_Click(object sender, EventArgs e)
         {
             //全选all
             int num = this.dataGridView1.Rows.Count;
@@ -2067,7 +2067,7 @@ namespace UAV.Log
             }
         }
 
-        private void myButton4_Click(object sender, EventArgs e)
+        private void InvertSelection_Click(object sender, EventArgs e)
         {
             //反选
             int num = this.dataGridView1.Rows.Count;
@@ -2602,25 +2602,25 @@ namespace UAV.Log
             this.myButton1.BGGradTop = System.Drawing.Color.FromArgb(217, 228, 253);
             this.myButton1.Name = "myButton1";
             this.myButton1.UseVisualStyleBackColor = true;
-            this.myButton1.Click += new System.EventHandler(this.myButton1_Click);
+            this.myButton1.Click += new System.EventHandler(this.SelectHighlightedRows_Click);
             resources.ApplyResources(this.myButton2, "myButton2");
             this.myButton2.BGGradBot = System.Drawing.Color.FromArgb(226, 223, 249);
             this.myButton2.BGGradTop = System.Drawing.Color.FromArgb(217, 228, 253);
             this.myButton2.Name = "myButton2";
             this.myButton2.UseVisualStyleBackColor = true;
-            this.myButton2.Click += new System.EventHandler(this.myButton2_Click);
+            this.myButton2.Click += new System.EventHandler(this.UnselectHighlightedRows_Click);
             resources.ApplyResources(this.myButton3, "myButton3");
             this.myButton3.BGGradBot = System.Drawing.Color.FromArgb(226, 223, 249);
             this.myButton3.BGGradTop = System.Drawing.Color.FromArgb(217, 228, 253);
             this.myButton3.Name = "myButton3";
             this.myButton3.UseVisualStyleBackColor = true;
-            this.myButton3.Click += new System.EventHandler(this.myButton3_Click);
+            this.myButton3.Click += new System.EventHandler(this.SelectAllRows_Click);
             resources.ApplyResources(this.myButton4, "myButton4");
             this.myButton4.BGGradBot = System.Drawing.Color.FromArgb(226, 223, 249);
             this.myButton4.BGGradTop = System.Drawing.Color.FromArgb(217, 228, 253);
             this.myButton4.Name = "myButton4";
             this.myButton4.UseVisualStyleBackColor = true;
-            this.myButton4.Click += new System.EventHandler(this.myButton4_Click);
+            this.myButton4.Click += new System.EventHandler(this.InvertSelection_Click);
             resources.ApplyResources(this.btn_seletepos, "btn_seletepos");
             this.btn_seletepos.BGGradBot = System.Drawing.Color.FromArgb(226, 223, 249);
             this.btn_seletepos.BGGradTop = System.Drawing.Color.FromArgb(217, 228, 253);
