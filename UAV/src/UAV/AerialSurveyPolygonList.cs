@@ -73,11 +73,11 @@ namespace UAV
     }
     public struct camerainfo
     {
-        private string gg;
+        private string _name;
         public string name
         {
-            get { return gg; }
-            set { gg = value; }
+            get { return _name; }
+            set { _name = value; }
         }
         public float focallen;
         public float sensorwidth;

@@ -127,9 +127,9 @@ namespace WpfMap
         /// </summary>
         private void InitQuickButtons()
         {
-            UAV.WpfMapControl.Class1[] buttons = { cmd_button1_resumeMission, cmd_button2_start_restart_mission, cmd_button3_gotoStartPoint,
+            UAV.WpfMapControl.StyledButtonCanvas[] buttons = { cmd_button1_resumeMission, cmd_button2_start_restart_mission, cmd_button3_gotoStartPoint,
                                                    cmd_button5_loiter_resumeMission, cmd_button6_check_arm_disarm, cmd_button7_land };
-            foreach (UAV.WpfMapControl.Class1 b in buttons)
+            foreach (UAV.WpfMapControl.StyledButtonCanvas b in buttons)
             {
                 b.setNormalStyle(new SolidColorBrush(Color.FromArgb(0xB4, 0x20, 0x30, 0x40)), new Pen(new SolidColorBrush(Color.FromArgb(0xe6, 72, 96, 115)), 2), 2, 2);
                 b.setHoverStyle(new SolidColorBrush(Color.FromArgb(0xE6, 0x30, 0x60, 0x90)), new Pen(new SolidColorBrush(Color.FromArgb(0xe6, 120, 160, 200)), 2), 2, 2);

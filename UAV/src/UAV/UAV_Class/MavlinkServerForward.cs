@@ -87,7 +87,7 @@ namespace UAV.UAV_Class
         /// Collects every Win32_Processor property as text; on an error it returns whatever was
         /// gathered so far.
         /// </summary>
-        private string Test()
+        private string GetProcessorProperties()
         {
             StringBuilder sb = new StringBuilder();
             try

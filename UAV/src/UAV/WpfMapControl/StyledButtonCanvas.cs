@@ -13,7 +13,7 @@ namespace UAV.WpfMapControl
     /// styles. Set the styles before IsActive, because the IsActive setter copies whichever brushes
     /// and pens are stored at that moment.
     /// </summary>
-    internal class Class1 : Canvas,System.ComponentModel.INotifyPropertyChanged
+    internal class StyledButtonCanvas : Canvas,System.ComponentModel.INotifyPropertyChanged
     {
         private Boolean down;
         private String userText;
@@ -138,21 +138,21 @@ namespace UAV.WpfMapControl
             }
         }
 
-        public Class1()
+        public StyledButtonCanvas()
         {
             // Keeps the stroke of a negative margin from drawing outside the canvas.
             this.ClipToBounds = true;
-            this.MouseMove += new MouseEventHandler(Class1_MouseMove);
+            this.MouseMove += new MouseEventHandler(StyledButtonCanvas_MouseMove);
 
 
-            this.Loaded += new RoutedEventHandler(Class1_Loaded);
-            this.MouseEnter += new MouseEventHandler(Class1_MouseEnter);
-            this.MouseLeave += new MouseEventHandler(Class1_MouseLeave);
-            this.MouseLeftButtonDown += new MouseButtonEventHandler(Class1_MouseLeftButtonDown);
-            this.MouseLeftButtonUp += new MouseButtonEventHandler(Class1_MouseLeftButtonUp);
+            this.Loaded += new RoutedEventHandler(StyledButtonCanvas_Loaded);
+            this.MouseEnter += new MouseEventHandler(StyledButtonCanvas_MouseEnter);
+            this.MouseLeave += new MouseEventHandler(StyledButtonCanvas_MouseLeave);
+            this.MouseLeftButtonDown += new MouseButtonEventHandler(StyledButtonCanvas_MouseLeftButtonDown);
+            this.MouseLeftButtonUp += new MouseButtonEventHandler(StyledButtonCanvas_MouseLeftButtonUp);
         }
 
-        private void Class1_MouseLeftButtonUp(Object sender, MouseButtonEventArgs e)
+        private void StyledButtonCanvas_MouseLeftButtonUp(Object sender, MouseButtonEventArgs e)
         {
             // Release goes back to Hover, not Normal, because the pointer is still over the
             // control.
@@ -162,7 +162,7 @@ namespace UAV.WpfMapControl
             }
         }
 
-        private void Class1_MouseLeftButtonDown(Object sender, MouseButtonEventArgs e)
+        private void StyledButtonCanvas_MouseLeftButtonDown(Object sender, MouseButtonEventArgs e)
         {
             if (isActive)
             {
@@ -170,7 +170,7 @@ namespace UAV.WpfMapControl
             }
         }
 
-        private void Class1_MouseLeave(Object sender, MouseEventArgs e)
+        private void StyledButtonCanvas_MouseLeave(Object sender, MouseEventArgs e)
         {
             if (isActive)
             {
@@ -178,7 +178,7 @@ namespace UAV.WpfMapControl
             }
         }
 
-        private void Class1_MouseEnter(Object sender, MouseEventArgs e)
+        private void StyledButtonCanvas_MouseEnter(Object sender, MouseEventArgs e)
         {
             if (isActive)
             {
@@ -186,13 +186,13 @@ namespace UAV.WpfMapControl
             }
         }
 
-        private void Class1_Loaded(Object sender, RoutedEventArgs e)
+        private void StyledButtonCanvas_Loaded(Object sender, RoutedEventArgs e)
         {
             // Forces a render once layout has given the canvas its real size.
             this.InvalidateVisual();
         }
 
-        private void Class1_MouseMove(Object sender, MouseEventArgs e)
+        private void StyledButtonCanvas_MouseMove(Object sender, MouseEventArgs e)
         {
             if (down)
             {
