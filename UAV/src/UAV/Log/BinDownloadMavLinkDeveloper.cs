@@ -48,7 +48,7 @@ namespace UAV.Log
         private int receivedbytes = 0;
         private object thisLock = new object();
         private DateTime start = DateTime.Now;
-        private void gs() {
+        private void ShowStatus() {
             try
             {
                 TXT_status.Text = (status.ToString() + " " + receivedbytes.ToString());
@@ -1480,9 +1480,9 @@ namespace UAV.Log
                 return DateTime.MinValue;
             }
             // i now points at the TIFF header, and every IFD offset below is relative to it
-            // (num2).
+            // (tiffStart).
             i += 10;
-            uint num2 = i;
+            uint tiffStart = i;
             bool isIntel = false;
 
             // "MM" marks big-endian data. isIntel is true in that case, and bytes are then
@@ -1502,9 +1502,9 @@ namespace UAV.Log
             {
                 Array.Reverse(bytehex);
             }
-            uint num3 = BitConverter.ToUInt32(bytehex, 0);
+            uint offset = BitConverter.ToUInt32(bytehex, 0);
             // IFD0 starts at the TIFF header plus the offset stored after the byte-order mark.
-            i = num2 + num3;
+            i = tiffStart + offset;
             
             
             // Used first-in first-out: IFD0 first, then any Exif sub-IFD added by its pointer tag.
@@ -1523,9 +1523,9 @@ namespace UAV.Log
                  {
                      Array.Reverse(bytehex);
                  }
-                 int num4 = BitConverter.ToUInt16(bytehex, 0);
+                 int entryCount = BitConverter.ToUInt16(bytehex, 0);
                  i += 2;
-                 for (int j = 0; j < num4; j++)
+                 for (int j = 0; j < entryCount; j++)
                  {
                      //try find tag
                      bytehex = new byte[] { bytearray[i], bytearray[i + 1] };
@@ -1545,8 +1545,8 @@ namespace UAV.Log
                          {
                              Array.Reverse(bytehex);
                          }
-                         uint num9 = BitConverter.ToUInt32(bytehex, 0);
-                         stack.Add(num2 + num9);
+                         uint exifIfdOffset = BitConverter.ToUInt32(bytehex, 0);
+                         stack.Add(tiffStart + exifIfdOffset);
                     } 
                      else if (tag == 0x9291 || tag == 0x9290 || tag == 0x9292)
                      {
@@ -1563,14 +1563,14 @@ namespace UAV.Log
                          }
                          // Value length in bytes. The capture time is normally 20 bytes, 19
                          // characters plus a terminating zero, so it is stored at an offset.
-                         uint num10 = BitConverter.ToUInt32(bytehex, 0);
+                         uint valueLength = BitConverter.ToUInt32(bytehex, 0);
                          String dateString;
                         //If length less than 5 data is stored in bytes 8-12 otherwise 
                          //offset is at 8-12                        
-                         if (num10 <= 4)
+                         if (valueLength <= 4)
                          {
                              // Values of up to 4 bytes are stored in the entry itself.
-                             dateString = Encoding.ASCII.GetString(bytearray, (int)i+8, (int)num10);
+                             dateString = Encoding.ASCII.GetString(bytearray, (int)i+8, (int)valueLength);
                          }
                          else
                          {
@@ -1579,8 +1579,8 @@ namespace UAV.Log
                              {
                                  Array.Reverse(bytehex);
                              }
-                             num3 = BitConverter.ToUInt32(bytehex, 0);
-                             dateString = Encoding.ASCII.GetString(bytearray, (int)num2 + (int)num3, (int)num10);
+                             offset = BitConverter.ToUInt32(bytehex, 0);
+                             dateString = Encoding.ASCII.GetString(bytearray, (int)tiffStart + (int)offset, (int)valueLength);
                              
                          }
                          // Trailing zero bytes are removed so ParseExact sees only the text.
@@ -1636,7 +1636,7 @@ namespace UAV.Log
                 return -1;
             }
             i += 10;
-            uint num2 = i;
+            uint tiffStart = i;
             bool isIntel = false;
 
             if (bytearray[i] == 0x4d && bytearray[i + 1] == 0x4d && bytearray[i + 2] == 0 && bytearray[i + 3] == 0x2a)
@@ -1653,8 +1653,8 @@ namespace UAV.Log
             {
                 Array.Reverse(bytehex);
             }
-            uint num3 = BitConverter.ToUInt32(bytehex, 0);
-            i = num2 + num3;
+            uint offset = BitConverter.ToUInt32(bytehex, 0);
+            i = tiffStart + offset;
             //数组列表操作
             
             List<uint> stack = new List<uint>();
@@ -1671,9 +1671,9 @@ namespace UAV.Log
                  {
                      Array.Reverse(bytehex);
                  }
-                 int num4 = BitConverter.ToUInt16(bytehex, 0);
+                 int entryCount = BitConverter.ToUInt16(bytehex, 0);
                  i += 2;
-                 for (int j = 0; j < num4; j++)
+                 for (int j = 0; j < entryCount; j++)
                  {
                      //try find tag
                      bytehex = new byte[] { bytearray[i], bytearray[i + 1] };
@@ -1693,7 +1693,7 @@ namespace UAV.Log
                              Array.Reverse(bytehex);
                          }
                          // A SHORT value sits in the first two bytes of the 4-byte value field.
-                         ushort num6 = BitConverter.ToUInt16(bytehex, 0);
+                         ushort orientation = BitConverter.ToUInt16(bytehex, 0);
                          //set the value to 1
                          bytehex = new byte[] { 1, 0 };
                          if (isIntel)
@@ -1704,7 +1704,7 @@ namespace UAV.Log
                          // "MM".
                          Array.Copy(bytehex, 0, bytearray, i + 8, 2);
 
-                         return num6;
+                         return orientation;
                                               
                       }
                       else if (tag == 0x8769)            
@@ -1716,8 +1716,8 @@ namespace UAV.Log
                          {
                              Array.Reverse(bytehex);
                          }
-                         uint num9 = BitConverter.ToUInt32(bytehex, 0);
-                         stack.Add(num2 + num9);
+                         uint exifIfdOffset = BitConverter.ToUInt32(bytehex, 0);
+                         stack.Add(tiffStart + exifIfdOffset);
                        
                     } 
                      else if (tag == 0x9291 || tag == 0x9290 || tag == 0x9292)

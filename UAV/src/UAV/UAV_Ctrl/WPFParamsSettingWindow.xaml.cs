@@ -63,16 +63,16 @@ namespace UAV.UAV_Ctrl
                 };
                 StackPanel panel = new StackPanel();
                 box.Content = panel;
-                int num = 0;
+                int paramCount = 0;
                 foreach (ParamData data2 in view.Item)
                 {
                     if (!string.IsNullOrEmpty(data2.ParamName))
                     {
                         panel.Children.Add(this.BuildParamControl(data2));
-                        num++;
+                        paramCount++;
                     }
                 }
-                if (num > 0)
+                if (paramCount > 0)
                 {
                     sp.Children.Add(box);
                 }
@@ -235,13 +235,13 @@ namespace UAV.UAV_Ctrl
                 this.paramsview = new ParamsView[0];
                 return;
             }
-            int num = 0;
+            int groundAttack = 0;
             try
             {
                 // A missing key gives Convert.ToInt32(null), which is 0. A value that does not
-                // parse throws and is ignored, so num also stays 0 and the ground attack tab is
+                // parse throws and is ignored, so groundAttack also stays 0 and the ground attack tab is
                 // hidden.
-                num = Convert.ToInt32(ConfigurationManager.AppSettings["GroundAttact"]);
+                groundAttack = Convert.ToInt32(ConfigurationManager.AppSettings["GroundAttact"]);
             }
             catch (Exception)
             {
@@ -290,7 +290,7 @@ namespace UAV.UAV_Ctrl
                     foreach (KeyValuePair<string, List<ParamsView>> pair2 in pair.Value)
                     {
                         TabItem item2;
-                        if ((pair2.Key == UAV.Properties.Resources.TextGroundAttack) && (num == 0))
+                        if ((pair2.Key == UAV.Properties.Resources.TextGroundAttack) && (groundAttack == 0))
                         {
                             item2 = new TabItem {
                                 Header = pair2.Key,
@@ -393,26 +393,25 @@ namespace UAV.UAV_Ctrl
         {
             try
             {
-                int num = 0;
+                int paramCount = 0;
                 foreach (ParamsView view in this.paramsview)
                 {
                     foreach (ParamData data in view.Item)
                     {
-                        num++;
+                        paramCount++;
                     }
                 }
-                int num2 = 0;
+                int readCount = 0;
                 // The total counts every item, so progress reaches 100 on the last one. For
                 // example, 3 of 12 reports 3*100/12 = 25. The division runs only inside the loop,
                 // so an empty view list never divides by zero.
-                int percentProgress = num;
                 foreach (ParamsView view2 in this.paramsview)
                 {
                     foreach (ParamData data2 in view2.Item)
                     {
                         CStaticApp.comPort.GetParam(data2.ParamName);
-                        num2++;
-                        (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus((num2 * 100) / percentProgress, UAV.Properties.Resources.TextGettingParameters);
+                        readCount++;
+                        (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus((readCount * 100) / paramCount, UAV.Properties.Resources.TextGettingParameters);
                     }
                 }
             }
@@ -502,7 +501,7 @@ namespace UAV.UAV_Ctrl
                 (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus(0, UAV.Properties.Resources.TextSavingParams);
                 // SaveParams only starts this with a non-empty dictionary, so Count is never zero
                 // here. For example, 2 of 8 writes reports 25.
-                int num = 0;
+                int writtenCount = 0;
                 foreach (KeyValuePair<string, float> pair in message)
                 {
                     // Cancellation is checked before each write. Values written before the break
@@ -513,8 +512,8 @@ namespace UAV.UAV_Ctrl
                         break;
                     }
                     CStaticApp.comPort.setParam(pair.Key, pair.Value, false, true);
-                    num++;
-                    (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus((num * 100) / message.Count, UAV.Properties.Resources.TextSavingParams);
+                    writtenCount++;
+                    (sender as UAV.Controls.ProgressReporterDialogue).UpdateProgressAndStatus((writtenCount * 100) / message.Count, UAV.Properties.Resources.TextSavingParams);
                 }
             }
             catch (Exception ex)

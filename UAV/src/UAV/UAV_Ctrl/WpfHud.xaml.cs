@@ -226,12 +226,12 @@ namespace UAV.UAV_Ctrl
                     int fontstep = (int)(this.ActualHeight / 40);
                     int textoffset = fontstep - 5;
                     // pitch0 is pixels per degree, negative and truncated. ActualHeight 270 gives
-                    // -3, so num3 = 3·pitch, and pitch 10 moves the horizon 30 px down. Heights
+                    // -3, so horizonY = 3·pitch, and pitch 10 moves the horizon 30 px down. Heights
                     // under 89.1 give 0, and then the horizon and ladder do not move.
                     float pitch0 = (int)(-this.ActualHeight / 89.1F);
-                    float num3 = -(float)_pitch * (float)pitch0;
-                    int num4 = (int)(this.ActualWidth / 2);
-                    int num5 = (int)(this.ActualHeight / 2);
+                    float horizonY = -_pitch * pitch0;
+                    int halfWidth = (int)(this.ActualWidth / 2);
+                    int halfHeight = (int)(this.ActualHeight / 2);
 
                     System.Windows.Media.SolidColorBrush brush = System.Windows.Media.Brushes.White;
                     System.Windows.Media.SolidColorBrush brush0 = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 104, 191));
@@ -246,18 +246,18 @@ namespace UAV.UAV_Ctrl
 
 
                     //绘制主视图
-                    System.Windows.Rect rect1 = new System.Windows.Rect(-num4 * 2 + 35, -num5 * 2 + 35, this.Width * 2 - 35, num5 * 2 + num3);
-                    // The sky's bottom edge is num3 + 35, so it overlaps the ground by 35 px. The
-                    // ground is drawn afterwards, which puts the visible boundary at num3; keep
+                    System.Windows.Rect rect1 = new System.Windows.Rect(-halfWidth * 2 + 35, -halfHeight * 2 + 35, this.Width * 2 - 35, halfHeight * 2 + horizonY);
+                    // The sky's bottom edge is horizonY + 35, so it overlaps the ground by 35 px. The
+                    // ground is drawn afterwards, which puts the visible boundary at horizonY; keep
                     // this order.
                     if (rect1.Height != 0)
                     {
                         System.Windows.Media.LinearGradientBrush brush3 = new System.Windows.Media.LinearGradientBrush(System.Windows.Media.Color.FromArgb(255, 23, 201, 255), System.Windows.Media.Color.FromArgb(255, 23, 201, 255), new System.Windows.Point(0, rect1.Top), new System.Windows.Point(0, rect1.Bottom));
                         dc.DrawRectangle(brush3, null, rect1);
                     }
-                    double hh = num5 * 2 - num3 - 35;
+                    double hh = halfHeight * 2 - horizonY - 35;
                     // Rect rejects a negative size, so the ground height is clamped at zero.
-                    rect1 = new System.Windows.Rect(-num4 * 2 + 35, num3, this.Width * 2 - 35, hh >= 0 ? hh : 0);
+                    rect1 = new System.Windows.Rect(-halfWidth * 2 + 35, horizonY, this.Width * 2 - 35, hh >= 0 ? hh : 0);
                     if (rect1.Height != 0)
                     {
                         System.Windows.Media.LinearGradientBrush brush3 = new System.Windows.Media.LinearGradientBrush(System.Windows.Media.Color.FromArgb(255, 175, 157, 47), System.Windows.Media.Color.FromArgb(255, 175, 157, 47), new System.Windows.Point(0, rect1.Top), new System.Windows.Point(0, rect1.Bottom));
@@ -272,44 +272,44 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
                     graphicsObject.RotateTransform(-_roll, 0, 0);
                     //绘制俯仰角
-                    int num8 = (int)(this.Width * 0.147);
-                    int num9 = (int)(this.Width * 0.095);
+                    int longTick = (int)(this.Width * 0.147);
+                    int shortTick = (int)(this.Width * 0.095);
                     // Only rungs from 29° below to 15° above the current pitch are drawn. A rung's
-                    // y is num3 + num10·pitch0, so the rung equal to the pitch lands at y 0. With
+                    // y is horizonY + rungPitch·pitch0, so the rung equal to the pitch lands at y 0. With
                     // pitch0 -3 and pitch 10, the 20 rung sits at -30.
-                    for (int num10 = -90; num10 <= 90; num10 += 5)
+                    for (int rungPitch = -90; rungPitch <= 90; rungPitch += 5)
                     {
-                        if (num10 >= _pitch - 29 && num10 <= _pitch + 15)
+                        if (rungPitch >= _pitch - 29 && rungPitch <= _pitch + 15)
                         {
                             // Each 10° step gets a long line and labels on both sides. 0° gets
                             // labels but no line, because the sky/ground edge marks it. Each 5°
                             // step gets a shorter line and no label.
-                            if (num10 % 10 == 0)
+                            if (rungPitch % 10 == 0)
                             {
-                                if (num10 != 0)
+                                if (rungPitch != 0)
                                 {
-                                    if (num10 > 0)
+                                    if (rungPitch > 0)
                                     {
-                                        graphicsObject.DrawLine(skyPen, this.Width / 2.0F - num8 - num4, num3 + num10 * pitch0, this.Width / 2.0F + num8 - num4, num3 + num10 * pitch0);
+                                        graphicsObject.DrawLine(skyPen, this.Width / 2.0F - longTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longTick - halfWidth, horizonY + rungPitch * pitch0);
                                     }
                                     else
                                     {
-                                        graphicsObject.DrawLine(groundPen, this.Width / 2.0F - num8 - num4, num3 + num10 * pitch0, this.Width / 2.0F + num8 - num4, num3 + num10 * pitch0);
+                                        graphicsObject.DrawLine(groundPen, this.Width / 2.0F - longTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longTick - halfWidth, horizonY + rungPitch * pitch0);
                                     }
                                 }
 
-                                drawstring(num10.ToString().PadLeft(3), font, 6, brush, this.Width / 2.0F - num8 - 25 - num4 - (int)(textoffset * 1.7), num3 + num10 * pitch0 - 8 - textoffset);
-                                drawstring(num10.ToString().PadLeft(3), font, 6, brush, -(this.Width / 2.0F - num8 - 0 - num4 - (int)(textoffset * 1.7)), num3 + num10 * pitch0 - 8 - textoffset);
+                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, this.Width / 2.0F - longTick - 25 - halfWidth - (int)(textoffset * 1.7), horizonY + rungPitch * pitch0 - 8 - textoffset);
+                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, -(this.Width / 2.0F - longTick - 0 - halfWidth - (int)(textoffset * 1.7)), horizonY + rungPitch * pitch0 - 8 - textoffset);
                             }
                             else
                             {
-                                if (num10 > 0)
+                                if (rungPitch > 0)
                                 {
-                                    graphicsObject.DrawLine(skyPen, this.Width / 2.0F - num9 - num4, num3 + num10 * pitch0, this.Width / 2.0F + num9 - num4, num3 + num10 * pitch0);
+                                    graphicsObject.DrawLine(skyPen, this.Width / 2.0F - shortTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortTick - halfWidth, horizonY + rungPitch * pitch0);
                                 }
                                 else
                                 {
-                                    graphicsObject.DrawLine(groundPen, this.Width / 2.0F - num9 - num4, num3 + num10 * pitch0, this.Width / 2.0F + num9 - num4, num3 + num10 * pitch0);
+                                    graphicsObject.DrawLine(groundPen, this.Width / 2.0F - shortTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortTick - halfWidth, horizonY + rungPitch * pitch0);
                                 }
                             }
                         }
@@ -325,13 +325,13 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
                     //绘制roll指针值
                     System.Windows.Point[] points = new System.Windows.Point[3];
-                    num8 = (int)(this.ActualHeight / 66);
-                    int num11 = (int)(this.Height / 15.0F * 4.9F);
-                    num9 = num8 + 2;
+                    longTick = (int)(this.ActualHeight / 66);
+                    int centreRadius = (int)(this.Height / 15.0F * 4.9F);
+                    shortTick = longTick + 2;
                     //还原圆心
-                    points[0] = new System.Windows.Point(0, (int)(-num5 * 0.6));
-                    points[1] = new System.Windows.Point((int)(-num4 * 0.04), (int)(-num5 * 0.67));
-                    points[2] = new System.Windows.Point((int)(num4 * 0.04), (int)(-num5 * 0.67));
+                    points[0] = new System.Windows.Point(0, (int)(-halfHeight * 0.6));
+                    points[1] = new System.Windows.Point((int)(-halfWidth * 0.04), (int)(-halfHeight * 0.67));
+                    points[2] = new System.Windows.Point((int)(halfWidth * 0.04), (int)(-halfHeight * 0.67));
                     redPen.Thickness = 2;
                     if (Math.Abs(_roll) > 45)
                     {
@@ -367,30 +367,30 @@ namespace UAV.UAV_Ctrl
         60
                     };
                     graphicsObject.ResetTransform(1);
-                    // Each 5° mark is rotated by num14 - roll, so the mark equal to the current
+                    // Each 5° mark is rotated by rollMark - roll, so the mark equal to the current
                     // roll stands straight up under the pointer. Only marks within 45° of roll are
                     // drawn. Multiples of 20 get a long tick and a label, made positive on both
                     // sides by Math.Abs. Remainders of ±10 get a short tick; C# % keeps the
                     // dividend's sign, so -10 % 20 is -10.
-                    for (int num14 = -180; num14 <= 180; num14 += 5)
+                    for (int rollMark = -180; rollMark <= 180; rollMark += 5)
                     {
                         graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
-                        graphicsObject.RotateTransform(num14 - _roll, 0, 0);
+                        graphicsObject.RotateTransform(rollMark - _roll, 0, 0);
 
-                        if (Math.Abs(num14 - roll) <= 45)
+                        if (Math.Abs(rollMark - roll) <= 45)
                         {
-                            if (num14 % 20 == 0)
+                            if (rollMark % 20 == 0)
                             {
-                                drawstring(Math.Abs(num14).ToString("0").PadLeft(2), font, 6, brush, -fontstep, (float)(-num5 * 0.61));
+                                drawstring(Math.Abs(rollMark).ToString("0").PadLeft(2), font, 6, brush, -fontstep, (float)(-halfHeight * 0.61));
                             }
 
-                            if (num14 % 20 == 0)
+                            if (rollMark % 20 == 0)
                             {
-                                graphicsObject.DrawLine(whitePen2, 0, -num5 * 0.67, 0, -num5 * 0.62);
+                                graphicsObject.DrawLine(whitePen2, 0, -halfHeight * 0.67, 0, -halfHeight * 0.62);
                             }
-                            else if (num14 % 20 == 10 || num14 % 20 == -10)
+                            else if (rollMark % 20 == 10 || rollMark % 20 == -10)
                             {
-                                graphicsObject.DrawLine(whitePen1, 0, -num5 * 0.67, 0, -num5 * 0.64);
+                                graphicsObject.DrawLine(whitePen1, 0, -halfHeight * 0.67, 0, -halfHeight * 0.64);
                             }
                         }
                         // Pops the translate and rotate pushed at the top of this iteration.
@@ -400,32 +400,32 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.FillPolygon(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 13, 37, 59)), points);
 
                     //绘制飞机中心
-                    System.Windows.Rect rect2 = new System.Windows.Rect(-(num8 * 3 + num11), -(num8 * 3 + num11), (num11 + num8 * 3) * 2, (num11 + num8 * 3) * 2);
+                    System.Windows.Rect rect2 = new System.Windows.Rect(-(longTick * 3 + centreRadius), -(longTick * 3 + centreRadius), (centreRadius + longTick * 3) * 2, (centreRadius + longTick * 3) * 2);
                     graphicsObject.ResetTransform(1);
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
-                    System.Windows.Rect rect3 = new System.Windows.Rect(-num4 / 2, -num4 / 2, num4, num4);
+                    System.Windows.Rect rect3 = new System.Windows.Rect(-halfWidth / 2, -halfWidth / 2, halfWidth, halfWidth);
                     // Pen is a reference type, so redPen2 is the same object as pen, and setting
                     // Thickness to 4 changes pen itself.
                     System.Windows.Media.Pen redPen2 = pen;
                     redPen2.Thickness = 4;
-                    // The two wing lines run from the centre to x = ±(num4/2 - num4/3), y =
-                    // num5/10. With num4 170 and num5 135, they end at (29, 13) and (-29, 13).
-                    graphicsObject.DrawLine(redPen2, -1, 0, rect3.Right - num4 / 3, num5 / 10);
-                    graphicsObject.DrawLine(redPen2, 1, 0, rect3.Left + num4 / 3, num5 / 10);
+                    // The two wing lines run from the centre to x = ±(halfWidth/2 - halfWidth/3), y =
+                    // halfHeight/10. With halfWidth 170 and halfHeight 135, they end at (29, 13) and (-29, 13).
+                    graphicsObject.DrawLine(redPen2, -1, 0, rect3.Right - halfWidth / 3, halfHeight / 10);
+                    graphicsObject.DrawLine(redPen2, 1, 0, rect3.Left + halfWidth / 3, halfHeight / 10);
                     //还原视图
                     graphicsObject.ResetTransform(1);
                     //绘制heading
                     System.Windows.Rect rect4 = new System.Windows.Rect(0, 0, this.Width - 0, this.Height / 14.0F);
                     System.Windows.Media.SolidColorBrush solidBrush = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(85, 255, 255, 255));
-                    // num15 is pixels per degree, with 90° spread across the width less 10 px;
-                    // width 340 gives about 3.67 px/°. num16 is the leftmost degree, so the
+                    // pixelsPerDegree is pixels per degree, with 90° spread across the width less 10 px;
+                    // width 340 gives about 3.67 px/°. leftHeading is the leftmost degree, so the
                     // current heading sits 45° in, under the readout box.
-                    float num15 = (float)(rect4.Width - 10) / 90f;
+                    float pixelsPerDegree = (float)(rect4.Width - 10) / 90f;
                     // Rounds to one decimal, then the int cast truncates: heading 100.7 gives
                     // 55.7, which becomes 55.
-                    int num16 = (int)Math.Round((double)(_heading - 45), 1);
-                    float num17 = (float)(num5 * 0.146);
-                    if (_targetheading < num16)
+                    int leftHeading = (int)Math.Round((double)(_heading - 45), 1);
+                    float headingTextY = (float)(halfHeight * 0.146);
+                    if (_targetheading < leftHeading)
                     {
                         greenPen.Thickness = 6;
                     }
@@ -433,80 +433,79 @@ namespace UAV.UAV_Ctrl
                     {
                         greenPen.Thickness = 6;
                     }
-                    System.Windows.Rect rect5 = new System.Windows.Rect((float)(0.92 * num4), (float)(0.146 * num5), (float)(0.16 * num4), (float)(num5 * 0.1));
+                    System.Windows.Rect rect5 = new System.Windows.Rect((float)(0.92 * halfWidth), (float)(0.146 * halfHeight), (float)(0.16 * halfWidth), (float)(halfHeight * 0.1));
                     // When the rounded heading is a multiple of 45, a compass letter is shown in
                     // the box instead of the number.
                     if ((int)Math.Round((double)_heading, 0) % 45 == 0)
                     {
                         FillRectangle(brush0, rect5);
-                        float num18 = _heading;
-                        int num19 = (int)Math.Round((double)num18, 0);
+                        int compassHeading = (int)Math.Round((double)_heading, 0);
                         // Adding 360 once handles values down to -360. The % 360 then maps the
                         // result into 0..359.
-                        if (num19 < 0)
+                        if (compassHeading < 0)
                         {
-                            num19 += 360;
+                            compassHeading += 360;
                         }
-                        num19 = num19 % 360;
-                        if (num19 == 0)
+                        compassHeading = compassHeading % 360;
+                        if (compassHeading == 0)
                         {
-                            drawstring(("N").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("N").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
-                        else if (num19 == 45)
+                        else if (compassHeading == 45)
                         {
-                            drawstring(("NE").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("NE").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
-                        else if (num19 == 90)
+                        else if (compassHeading == 90)
                         {
-                            drawstring(("E").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("E").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
-                        else if (num19 == 135)
+                        else if (compassHeading == 135)
                         {
-                            drawstring(("SE").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("SE").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
-                        else if (num19 == 180)
+                        else if (compassHeading == 180)
                         {
-                            drawstring(("S").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("S").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
-                        else if (num19 == 225)
+                        else if (compassHeading == 225)
                         {
-                            drawstring(("SW").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("SW").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
 
                         }
-                        else if (num19 == 270)
+                        else if (compassHeading == 270)
                         {
-                            drawstring(("W").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("W").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
 
                         }
-                        else if (num19 == 315)
+                        else if (compassHeading == 315)
                         {
-                            drawstring(("NW").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                            drawstring(("NW").PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                         }
                     }
-                    // The loop runs to heading + 60, but only ticks whose x falls between 0.4·num4
-                    // and 1.6·num4 are drawn.
-                    for (int num20 = num16; num20 <= _heading + 60; num20++)
+                    // The loop runs to heading + 60, but only ticks whose x falls between 0.4·halfWidth
+                    // and 1.6·halfWidth are drawn.
+                    for (int tapeHeading = leftHeading; tapeHeading <= _heading + 60; tapeHeading++)
                     {
-                        if (rect4.Left + 5 + num15 * (float)(num20 - num16) >= num4 * 0.4 && rect4.Left + 5 + num15 * (float)(num20 - num16) <= num4 * 1.6)
+                        if (rect4.Left + 5 + pixelsPerDegree * (float)(tapeHeading - leftHeading) >= halfWidth * 0.4 && rect4.Left + 5 + pixelsPerDegree * (float)(tapeHeading - leftHeading) <= halfWidth * 1.6)
                         {
-                            if (num20 % 10 == 0)
+                            if (tapeHeading % 10 == 0)
                             {
-                                graphicsObject.DrawLine(linePen2, rect4.Left + 5 + num15 * (num20 - num16), num5 * 0.0356, rect4.Left + 5 + num15 * (num20 - num16), num5 * 0.143);
-                                int num19 = num20;
-                                if (num19 < 0)
+                                graphicsObject.DrawLine(linePen2, rect4.Left + 5 + pixelsPerDegree * (tapeHeading - leftHeading), halfHeight * 0.0356, rect4.Left + 5 + pixelsPerDegree * (tapeHeading - leftHeading), halfHeight * 0.143);
+                                int compassHeading = tapeHeading;
+                                if (compassHeading < 0)
                                 {
-                                    num19 += 360;
+                                    compassHeading += 360;
                                 }
-                                num19 = num19 % 360;
+                                compassHeading = compassHeading % 360;
                                 // Skips the number for 0, 90, 180 and 270 when it equals the
                                 // rounded heading, because the letter is shown there. The other
                                 // 45° steps are not multiples of 10, so they never get a number.
-                                if (num20 % 90 != 0 || num20 != (int)Math.Round((double)_heading, 0))
-                                    drawstring((num19 % 360).ToString().PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + num15 * (num20 - num16) - textoffset, num17);
+                                if (tapeHeading % 90 != 0 || tapeHeading != (int)Math.Round((double)_heading, 0))
+                                    drawstring((compassHeading % 360).ToString().PadLeft(3), font, fontstep / 1, brush, rect4.Left - 5 + pixelsPerDegree * (tapeHeading - leftHeading) - textoffset, headingTextY);
                             }
-                            else if (num20 % 5 == 0)
+                            else if (tapeHeading % 5 == 0)
                             {
-                                graphicsObject.DrawLine(linePen1, rect4.Left + 5 + num15 * (num20 - num16), num5 * 0.0356, rect4.Left + 5 + num15 * (num20 - num16), num5 * 0.107);
+                                graphicsObject.DrawLine(linePen1, rect4.Left + 5 + pixelsPerDegree * (tapeHeading - leftHeading), halfHeight * 0.0356, rect4.Left + 5 + pixelsPerDegree * (tapeHeading - leftHeading), halfHeight * 0.107);
                             }
                         }
                     }
@@ -515,21 +514,21 @@ namespace UAV.UAV_Ctrl
                     if ((int)Math.Round((double)_heading, 0) % 45 != 0)
                     {
                         FillRectangle(brush0, rect5);
-                        drawstring((heading % 360).ToString("0").PadLeft(3), font, fontstep, brush, rect4.Left - 5 + num15 * 45 - textoffset, num17);
+                        drawstring((heading % 360).ToString("0").PadLeft(3), font, fontstep, brush, rect4.Left - 5 + pixelsPerDegree * 45 - textoffset, headingTextY);
                     }
 
                     //绘制速度
-                    System.Windows.Rect rectV = new System.Windows.Rect(0, (int)(num5 * 0.36), this.Width / 10.0F, (int)(num5 * 0.64 * 2));
+                    System.Windows.Rect rectV = new System.Windows.Rect(0, (int)(halfHeight * 0.36), this.Width / 10.0F, (int)(halfHeight * 0.64 * 2));
                     System.Windows.Point[] points1 = new System.Windows.Point[5];
-                    points1[0] = new System.Windows.Point((int)(num4 * 0.43) - 2, -7);
-                    points1[1] = new System.Windows.Point((int)(num4 * 0.56 - 2), -7);
-                    points1[2] = new System.Windows.Point((int)(num4 * 0.56 - 2), +7);
-                    points1[3] = new System.Windows.Point((int)(num4 * 0.43 - 2), 7);
-                    points1[4] = new System.Windows.Point((int)(num4 * 0.38 - 2), 0);
+                    points1[0] = new System.Windows.Point((int)(halfWidth * 0.43) - 2, -7);
+                    points1[1] = new System.Windows.Point((int)(halfWidth * 0.56 - 2), -7);
+                    points1[2] = new System.Windows.Point((int)(halfWidth * 0.56 - 2), +7);
+                    points1[3] = new System.Windows.Point((int)(halfWidth * 0.43 - 2), 7);
+                    points1[4] = new System.Windows.Point((int)(halfWidth * 0.38 - 2), 0);
                     graphicsObject.TranslateTransform(0, this.Height / 2.0F);
-                    // 26 units span the tape height. Unit i sits at y = 0.64·num5 - unitline·(i -
+                    // 26 units span the tape height. Unit i sits at y = 0.64·halfHeight - unitline·(i -
                     // beginline) from the vertical centre, with beginline at the bottom. For
-                    // example, num5 135 gives a height of 172 and unitline ≈ 6.62. Speed 20 gives
+                    // example, halfHeight 135 gives a height of 172 and unitline ≈ 6.62. Speed 20 gives
                     // beginline 7, which puts the 20 mark about 0.4 px below centre.
                     int linenum = 26;
                     float speed = _airspeed;
@@ -540,12 +539,12 @@ namespace UAV.UAV_Ctrl
                     if (beginline > _targetspeed)
                     {
                         greenPen.Thickness = 2;
-                        graphicsObject.DrawLine(greenPen, num4 * 0.25, rectV.Height / 2.0F, num4 * 0.4, rectV.Height / 2.0F);
+                        graphicsObject.DrawLine(greenPen, halfWidth * 0.25, rectV.Height / 2.0F, halfWidth * 0.4, rectV.Height / 2.0F);
                     }
                     if (speed + linenum / 2 < _targetspeed)
                     {
                         greenPen.Thickness = 2;
-                        graphicsObject.DrawLine(greenPen, num4 * 0.25, -rectV.Height / 2.0F, num4 * 0.4, -rectV.Height / 2.0F);
+                        graphicsObject.DrawLine(greenPen, halfWidth * 0.25, -rectV.Height / 2.0F, halfWidth * 0.4, -rectV.Height / 2.0F);
                     }
                     for (int i = beginline; i <= speed + linenum / 2; i++)
                     {
@@ -558,28 +557,28 @@ namespace UAV.UAV_Ctrl
                             if (i == (int)_targetspeed)
                             {
                                 greenPen.Thickness = 2;
-                                graphicsObject.DrawLine(greenPen, num4 * 0.25, num5 * 0.64 - unitline * (i - beginline), num4 * 0.4, num5 * 0.64 - unitline * (i - beginline));
+                                graphicsObject.DrawLine(greenPen, halfWidth * 0.25, halfHeight * 0.64 - unitline * (i - beginline), halfWidth * 0.4, halfHeight * 0.64 - unitline * (i - beginline));
                             }
                             if (i % 5 == 0)
                             {
-                                graphicsObject.DrawLine(linePen2, (int)(num4 * 0.38), num5 * 0.64 - unitline * (i - beginline), (int)(num4 * 0.292), num5 * 0.64 - unitline * (i - beginline));
-                                drawstring(i.ToString().PadLeft(3), font, fontstep, brush, (int)(num4 * 0.15), (int)(num5 * 0.64 - unitline * (i - beginline) - 7 - textoffset));
+                                graphicsObject.DrawLine(linePen2, (int)(halfWidth * 0.38), halfHeight * 0.64 - unitline * (i - beginline), (int)(halfWidth * 0.292), halfHeight * 0.64 - unitline * (i - beginline));
+                                drawstring(i.ToString().PadLeft(3), font, fontstep, brush, (int)(halfWidth * 0.15), (int)(halfHeight * 0.64 - unitline * (i - beginline) - 7 - textoffset));
                             }
                             else if (i % 5 == 2 || i % 5 == -2)
                             {
                                 // Ticks at remainders of ±2 are shifted half a unit (2 becomes
                                 // 2.5, -2 becomes -2.5), so they sit midway between the fives.
-                                graphicsObject.DrawLine(linePen1, (int)(num4 * 0.38), num5 * 0.64 - unitline * (i + (i > 0 ? +0.5 : -0.5) - beginline), (int)(num4 * 0.32), num5 * 0.64 - unitline * (i + (i > 0 ? +0.5 : -0.5) - beginline));
+                                graphicsObject.DrawLine(linePen1, (int)(halfWidth * 0.38), halfHeight * 0.64 - unitline * (i + (i > 0 ? +0.5 : -0.5) - beginline), (int)(halfWidth * 0.32), halfHeight * 0.64 - unitline * (i + (i > 0 ? +0.5 : -0.5) - beginline));
                             }
                         }
                     }
                     graphicsObject.FillPolygon(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 104, 191)), points1);
-                    drawstring(((int)speed).ToString("0").PadLeft(2), font, 8, System.Windows.Media.Brushes.White, (int)(num4 * 0.45), -9);
+                    drawstring(((int)speed).ToString("0").PadLeft(2), font, 8, System.Windows.Media.Brushes.White, (int)(halfWidth * 0.45), -9);
                     //还原视图
                     graphicsObject.ResetTransform(1);
 
                     //绘制高度
-                    rectV = new System.Windows.Rect(this.Width - this.Width / 10, (int)(num5 * 0.36), this.Width / 10, (int)(num5 * 0.64 * 2));
+                    rectV = new System.Windows.Rect(this.Width - this.Width / 10, (int)(halfHeight * 0.36), this.Width / 10, (int)(halfHeight * 0.64 * 2));
                     graphicsObject.TranslateTransform(0, this.Height / 2.0F);
                     linenum = 26;
                     unitline = (float)rectV.Height / linenum;
@@ -587,12 +586,12 @@ namespace UAV.UAV_Ctrl
                     if (beginline > _targetalt)
                     {
                         greenPen.Thickness = 2;
-                        graphicsObject.DrawLine(greenPen, num4 * 1.6, rectV.Height / 2.0F, num4 * 1.75, rectV.Height / 2.0F);
+                        graphicsObject.DrawLine(greenPen, halfWidth * 1.6, rectV.Height / 2.0F, halfWidth * 1.75, rectV.Height / 2.0F);
                     }
                     if (_alt + linenum / 2 < _targetalt)
                     {
                         greenPen.Thickness = 2;
-                        graphicsObject.DrawLine(greenPen, num4 * 1.6, -rectV.Height / 2.0F, num4 * 1.75, -rectV.Height / 2.0F);
+                        graphicsObject.DrawLine(greenPen, halfWidth * 1.6, -rectV.Height / 2.0F, halfWidth * 1.75, -rectV.Height / 2.0F);
                     }
                     bool flag5 = false;
                     // Unlike the speed tape, this loop also draws negative altitudes.
@@ -601,18 +600,18 @@ namespace UAV.UAV_Ctrl
                         if (i == (int)Math.Round(_targetalt))
                         {
                             greenPen.Thickness = 2;
-                            graphicsObject.DrawLine(greenPen, num4 * 1.6, num5 * 0.64 - unitline * (i - beginline), num4 * 1.75, num5 * 0.64 - unitline * (i - beginline));
+                            graphicsObject.DrawLine(greenPen, halfWidth * 1.6, halfHeight * 0.64 - unitline * (i - beginline), halfWidth * 1.75, halfHeight * 0.64 - unitline * (i - beginline));
                         }
 
 
                         if (i % 5 == 0)
                         {
-                            graphicsObject.DrawLine(linePen2, (int)(num4 * 1.62), num5 * 0.64 - unitline * (i - beginline), (int)(num4 * 1.71), num5 * 0.64 - unitline * (i - beginline));
-                            drawstring(i.ToString(), font, fontstep, brush, (int)(num4 * 1.72), (int)(num5 * 0.64 - unitline * (i - beginline) - 8 - textoffset));
+                            graphicsObject.DrawLine(linePen2, (int)(halfWidth * 1.62), halfHeight * 0.64 - unitline * (i - beginline), (int)(halfWidth * 1.71), halfHeight * 0.64 - unitline * (i - beginline));
+                            drawstring(i.ToString(), font, fontstep, brush, (int)(halfWidth * 1.72), (int)(halfHeight * 0.64 - unitline * (i - beginline) - 8 - textoffset));
                         }
                         else if (i % 5 == 2 || i % 5 == -2)
                         {
-                            graphicsObject.DrawLine(linePen1, (int)(num4 * 1.62), num5 * 0.64 - unitline * ((i + (i > 0 ? +0.5 : -0.5)) - beginline), (int)(num4 * 1.68), num5 * 0.64 - unitline * ((i + (i > 0 ? +0.5 : -0.5)) - beginline));
+                            graphicsObject.DrawLine(linePen1, (int)(halfWidth * 1.62), halfHeight * 0.64 - unitline * ((i + (i > 0 ? +0.5 : -0.5)) - beginline), (int)(halfWidth * 1.68), halfHeight * 0.64 - unitline * ((i + (i > 0 ? +0.5 : -0.5)) - beginline));
                         }
                     }
 
@@ -620,17 +619,17 @@ namespace UAV.UAV_Ctrl
 
                     greenPen.Thickness = 4;
                     // Rebuilt without the -2 offset to make the altitude box.
-                    points1[0] = new System.Windows.Point((int)(num4 * 0.43), -7);
-                    points1[1] = new System.Windows.Point((int)(num4 * 0.57), -7);
-                    points1[2] = new System.Windows.Point((int)(num4 * 0.57), +7);
-                    points1[3] = new System.Windows.Point((int)(num4 * 0.43), 7);
-                    points1[4] = new System.Windows.Point((int)(num4 * 0.38), 0);
+                    points1[0] = new System.Windows.Point((int)(halfWidth * 0.43), -7);
+                    points1[1] = new System.Windows.Point((int)(halfWidth * 0.57), -7);
+                    points1[2] = new System.Windows.Point((int)(halfWidth * 0.57), +7);
+                    points1[3] = new System.Windows.Point((int)(halfWidth * 0.43), 7);
+                    points1[4] = new System.Windows.Point((int)(halfWidth * 0.38), 0);
 
                     //还原视图
                     graphicsObject.ResetTransform(1);
                     // Translating to the right edge and rotating 180° maps (x, y) to (Width - x,
-                    // -y), mirroring the speed box. With Width equal to 2·num4, the tip at
-                    // 0.38·num4 lands at 1.62·num4, where the altitude ticks start.
+                    // -y), mirroring the speed box. With Width equal to 2·halfWidth, the tip at
+                    // 0.38·halfWidth lands at 1.62·halfWidth, where the altitude ticks start.
                     graphicsObject.TranslateTransform(this.Width, this.Height / 2.0F);
                     graphicsObject.RotateTransform(180, 0, 0);
                     graphicsObject.FillPolygon(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 0, 104, 191)), points1);
@@ -639,14 +638,14 @@ namespace UAV.UAV_Ctrl
                     // The readout is drawn in unrotated space; inside the 180° rotation the text
                     // would be upside down.
                     graphicsObject.TranslateTransform(0, this.Height / 2.0F);
-                    drawstring(((int)_alt).ToString("0"), font, 8, System.Windows.Media.Brushes.White, (int)(num4 * 1.45), -9);
+                    drawstring(((int)_alt).ToString("0"), font, 8, System.Windows.Media.Brushes.White, (int)(halfWidth * 1.45), -9);
 
                     //还原视图
                     graphicsObject.ResetTransform(1);
                     //绘制其他
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
-                    drawstring(UAV.Properties.Resources.TextAirspeed, font, num4 / 20, brush, (float)(-num4 * 0.86), (float)(-num5 * 0.85));
-                    drawstring(UAV.Properties.Resources.TextAltitude, font, num4 / 20, brush, (float)(num4 * 0.7), (float)(-num5 * 0.85));
+                    drawstring(UAV.Properties.Resources.TextAirspeed, font, halfWidth / 20, brush, (float)(-halfWidth * 0.86), (float)(-halfHeight * 0.85));
+                    drawstring(UAV.Properties.Resources.TextAltitude, font, halfWidth / 20, brush, (float)(halfWidth * 0.7), (float)(-halfHeight * 0.85));
 
                     graphicsObject.ResetTransform(1);
                 }
