@@ -139,7 +139,7 @@ namespace UAV.Comms
         {
             for (int i = 0; i < len; i++)
             {
-                if (buf[i] == 0xFE && i + 5 < len && buf[i + 1] == 9 && buf[i + 5] == 0)
+                if (buf[i] == MAVLink.MAVLINK_STX && i + 5 < len && buf[i + 1] == 9 && buf[i + 5] == (byte)MAVLink.MAVLINK_MSG_ID.HEARTBEAT)
                     return true;
                 if (buf[i] == 0xFD && i + 9 < len && buf[i + 1] <= 9 && buf[i + 7] == 0 && buf[i + 8] == 0 && buf[i + 9] == 0)
                     return true;

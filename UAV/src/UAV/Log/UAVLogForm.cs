@@ -498,14 +498,14 @@ namespace UAV.Log
                 }
                 else
                 {
-                    List<CurveItem> ll = new List<CurveItem>();
+                    List<CurveItem> curvesToRemove = new List<CurveItem>();
                     foreach (CurveItem item in this.zg1.GraphPane.CurveList)
                     {
                         // The label is "<field> log_t", with "-R" appended for Y2, so a prefix
                         // match finds the curve on either axis.
                         if (item.Label.Text.StartsWith(e.Node.Text + " "))
                         {
-                            ll.Add(item);
+                            curvesToRemove.Add(item);
                             e.Node.ForeColor = Color.Black;
                             e.Node.Checked = false;
                         }
@@ -513,7 +513,7 @@ namespace UAV.Log
 
                     // Removal waits until after the loop because changing CurveList inside the
                     // foreach would invalidate its enumerator.
-                    foreach (CurveItem ci in ll)
+                    foreach (CurveItem ci in curvesToRemove)
                     {
                         this.zg1.GraphPane.CurveList.Remove(ci);
                     }

@@ -592,7 +592,7 @@ namespace UAV
         /// <summary>ends a mission transfer</summary>
         public void setWPACK()
         {
-            sendPacket(new MAVLink.mavlink_mission_ack_t { target_system = MAV.sysid, target_component = MAV.compid, type = 0 });
+            sendPacket(new MAVLink.mavlink_mission_ack_t { target_system = MAV.sysid, target_component = MAV.compid, type = (byte)MAVLink.MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED });
         }
 
         public void setWPCurrent(ushort index)

@@ -21,8 +21,8 @@ namespace UAVuploader
         public int board_id;
 
         /// <param name="path">image file</param>
-        /// <param name="n">board id the image is for</param>
-        public static Firmware ProcessFirmware(string path, int n)
+        /// <param name="boardId">board id the image is for</param>
+        public static Firmware ProcessFirmware(string path, int boardId)
         {
             byte[] data = File.ReadAllBytes(path);
             if (data.Length == 0)
@@ -32,7 +32,7 @@ namespace UAVuploader
             for (int i = data.Length; i < padded; i++)
                 image[i] = 0xff;
             Array.Copy(data, image, data.Length);
-            return new Firmware { imagebyte = image, board_id = n };
+            return new Firmware { imagebyte = image, board_id = boardId };
         }
 
         static uint[] crctab;
