@@ -20,18 +20,18 @@ namespace UAV.UAV_Ctrl
         {
             get
             {
-                bool x = true;
+                bool allChecked = true;
 
                 var checkBoxs = this.GetChildObjects<CheckBox>(this, typeof(CheckBox));
                 foreach (var item in checkBoxs)
                 {
                     if (item.IsChecked != true)
                     {
-                        x = false;
+                        allChecked = false;
                         break;
                     }
                 }
-                return x;
+                return allChecked;
             }
         }
         string caption = Properties.Resources.TextPlaneInstallCheck;

@@ -28,17 +28,17 @@ namespace UAV.UAV_Ctrl
         {
             get
             {
-                bool flag = true;
+                bool allChecked = true;
                 List<CheckBox> cbList = GetChildObjects<CheckBox>(this, typeof(CheckBox));
                 foreach (CheckBox cb in cbList)
                 {
                     if (cb.IsChecked != true)
                     {
-                        flag = false;
+                        allChecked = false;
                         break;
                     }
                 }
-                return flag;
+                return allChecked;
             }
         }
         /// <summary>
@@ -72,9 +72,9 @@ namespace UAV.UAV_Ctrl
                 }
                 lb_stat.Content = "";
                 // The trigger is sent before the wait thread starts, so a fast reply can arrive
-                // while t is still the previous thread or null.
+                // while timeoutThread is still the previous thread or null.
                 UAV.CStaticApp.comPort.send_digicam_control();
-                t = new Thread(() =>
+                timeoutThread = new Thread(() =>
                 {
                     // After 3 seconds without confirmation the page shows the timeout text; a
                     // confirmation aborts this thread first.
@@ -88,8 +88,8 @@ namespace UAV.UAV_Ctrl
                     // flag can clear before the label changes.
                     thread_runing = false;
                 });
-                t.SetApartmentState(ApartmentState.STA);
-                t.Start();
+                timeoutThread.SetApartmentState(ApartmentState.STA);
+                timeoutThread.Start();
 
                 // Set after Start, so a very quick worker could clear it first and leave it stuck
                 // true.
@@ -123,9 +123,9 @@ namespace UAV.UAV_Ctrl
                     {
                         checksuccess = true;
                         checknum = feedback.feedback;
-                        if (t != null && t.IsAlive)
+                        if (timeoutThread != null && timeoutThread.IsAlive)
                         {
-                            t.Abort();
+                            timeoutThread.Abort();
                             thread_runing = false;
                         }
 
@@ -145,7 +145,7 @@ namespace UAV.UAV_Ctrl
         #region 底层数据
         KeyValuePair<MAVLink.MAVLINK_MSG_ID, Func<byte[], bool>> sub;
         bool checksuccess;
-        Thread t;
+        Thread timeoutThread;
         bool thread_runing = false;
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -165,9 +165,9 @@ namespace UAV.UAV_Ctrl
         {
             CStaticApp.comPort.UnSubscribeToPacketType(sub);
             // Stops a pending timeout so it cannot update this page after it has left the window.
-            if (t!=null&&t.IsAlive)
+            if (timeoutThread!=null&&timeoutThread.IsAlive)
             {
-                t.Abort();
+                timeoutThread.Abort();
                 thread_runing = false;
             }
         }

@@ -29,7 +29,7 @@ namespace UAV.UAV_Ctrl
         {
             get
             {
-                bool flag = true;
+                bool allChecked = true;
                 // Walks the whole visual tree on each call, so a CheckBox added anywhere inside
                 // this control is counted too.
                 List<CheckBox> cbList = GetChildObjects<CheckBox>(this, typeof(CheckBox));
@@ -38,11 +38,11 @@ namespace UAV.UAV_Ctrl
                     // IsChecked is bool?, so an indeterminate (null) box counts as unticked.
                     if (cb.IsChecked != true)
                     {
-                        flag = false;
+                        allChecked = false;
                         break;
                     }
                 }
-                return flag;
+                return allChecked;
             }
         }
 

@@ -362,8 +362,8 @@ namespace UAV.UAV_Ctrl
         {
             // Keys come from a copy, so the loop is unaffected if the selection handlers below
             // change MAV.param.
-            Hashtable test = new Hashtable(CStaticApp.comPort.MAV.param);
-            foreach (string key in test.Keys)
+            Hashtable paramsCopy = new Hashtable(CStaticApp.comPort.MAV.param);
+            foreach (string key in paramsCopy.Keys)
             {
                 if (key.EndsWith("_FUNCTION"))
                 {

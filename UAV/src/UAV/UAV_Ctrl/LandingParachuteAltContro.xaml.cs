@@ -139,15 +139,15 @@ namespace UAV.UAV_Ctrl
             {
                 if (bytearray != null)
                 {
-                    mavlink_nav_controller_output_t ack = bytearray.ByteArrayToStructure<mavlink_nav_controller_output_t>(6);
+                    mavlink_nav_controller_output_t navOutput = bytearray.ByteArrayToStructure<mavlink_nav_controller_output_t>(6);
                     // BeginInvoke queues the text update on the thread that owns the TextBlocks.
                     this.Dispatcher.BeginInvoke(
                     (System.Windows.Forms.MethodInvoker)delegate ()
                     {
-                        tb_offsetAlt.Text = ack.parachute_delta_alt.ToString("0.0");
+                        tb_offsetAlt.Text = navOutput.parachute_delta_alt.ToString("0.0");
                         // The final altitude is the configured parachute height plus the reported
                         // delta, e.g. 50 + (-2.5) shows "47.5".
-                        tb_finalAlt.Text = (CStaticApp.cdapp.landLine.parachuteeHeight + ack.parachute_delta_alt).ToString("0.0");
+                        tb_finalAlt.Text = (CStaticApp.cdapp.landLine.parachuteeHeight + navOutput.parachute_delta_alt).ToString("0.0");
                     });
                 }
             }

@@ -311,7 +311,7 @@ namespace UAV.UAV_Ctrl
             }
             foreach (WayPoint Waytp in CStaticApp.cdapp.Map.Mission.wayPointList)
             {
-                Waytp.WayPointType = (int)this.cbb_waypointType.SelectedIndex;
+                Waytp.WayPointType = this.cbb_waypointType.SelectedIndex;
                 CStaticApp.cdapp.Map.Mission.changeWayPoint(Waytp.Id);
             }
             this.uploadWaypoint();

@@ -160,9 +160,7 @@ namespace UAV.UAV_Ctrl
             {
                 // On cancel, FileName stays empty and LoadLogFile does nothing for "".
                 var value = dlgOpen.ShowDialog();
-                string logfn = dlgOpen.FileName;
-
-                LoadLogFile(logfn);
+                LoadLogFile(dlgOpen.FileName);
 
             }
         }

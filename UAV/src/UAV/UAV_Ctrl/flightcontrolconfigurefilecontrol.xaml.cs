@@ -46,8 +46,7 @@ namespace UAV.UAV_Ctrl
 
         public List<string> GetRequiredParams()
         {
-            List<string> mavlink_params = new List<string>();
-            return mavlink_params;
+            return new List<string>();
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace UAV.UAV_Ctrl
         /// Worker that runs downloadsinglethread. A finished Thread cannot be restarted, so a new
         /// one is built for each run.
         /// </summary>
-        private Thread t11;
+        private Thread downloadThread;
 
         public WPFBinDownloadWindow()
         {
@@ -92,7 +92,7 @@ namespace UAV.UAV_Ctrl
 
             //设置当前progress的宽度
             double wRect = this.rectPro1.ActualWidth;
-            double wP = (double)wRect * _percentage / 100;
+            double wP = wRect * _percentage / 100;
 
             //在主线程里面跟新UI：
             Dispatcher.Invoke(new System.Windows.Forms.MethodInvoker(() =>
@@ -133,18 +133,18 @@ namespace UAV.UAV_Ctrl
                 {
                     // A running worker blocks a second export. A stopped or aborted one is
                     // replaced, because Start on it would throw.
-                    if (t11.ThreadState == ThreadState.Running ||
-                        t11.ThreadState == ThreadState.AbortRequested)
+                    if (downloadThread.ThreadState == ThreadState.Running ||
+                        downloadThread.ThreadState == ThreadState.AbortRequested)
                     {
                         CustomMessageBox.Show(Properties.Resources.TextDownloading);
                         return;
                     }
-                    else if(t11.ThreadState == ThreadState.Aborted ||
-                        t11.ThreadState == ThreadState.Stopped)
+                    else if(downloadThread.ThreadState == ThreadState.Aborted ||
+                        downloadThread.ThreadState == ThreadState.Stopped)
                     {
-                        t11 = new Thread(new ThreadStart(() => downloadsinglethread()));
-                        t11.Name = "Log download single thread";
-                        t11.SetApartmentState(ApartmentState.STA);
+                        downloadThread = new Thread(new ThreadStart(() => downloadsinglethread()));
+                        downloadThread.Name = "Log download single thread";
+                        downloadThread.SetApartmentState(ApartmentState.STA);
                     }
 
                     //检测\create导出文件夹
@@ -190,7 +190,7 @@ namespace UAV.UAV_Ctrl
                     this.lb_direcotory.IsEnabled = false;
                     this.dataGrid1.IsEnabled = false;
 
-                    t11.Start();
+                    downloadThread.Start();
                 }
             }
             catch (Exception ex)
@@ -201,7 +201,7 @@ namespace UAV.UAV_Ctrl
         #endregion
         #region singledown
         /// <summary>
-        /// Runs on t11. It copies the ticked rows first, then fetches each log in order. One
+        /// Runs on downloadThread. It copies the ticked rows first, then fetches each log in order. One
         /// failure ends the whole batch.
         /// </summary>
         void downloadsinglethread()//创建新线程委托
@@ -237,7 +237,7 @@ namespace UAV.UAV_Ctrl
                 for (int i = 0; i < d_list.Count; i++)
                 {
                     d = d_list[i];
-                    int id = (int)(d.IndexValue);
+                    int id = d.IndexValue;
                     // currentlog holds the log id, not its position in the batch, and the progress
                     // text shows it as such.
                     currentlog = id;
@@ -416,9 +416,9 @@ namespace UAV.UAV_Ctrl
         private void ToClose(bool bDialogResult)
         {
             // The worker is aborted so no transfer keeps running after the dialog is gone.
-            if (t11 != null && t11.ThreadState != ThreadState.Aborted)
+            if (downloadThread != null && downloadThread.ThreadState != ThreadState.Aborted)
             {
-                t11.Abort();
+                downloadThread.Abort();
             }
             DialogResult = bDialogResult;
         }
@@ -473,17 +473,17 @@ namespace UAV.UAV_Ctrl
             #endregion 
             // Any earlier worker is aborted and waited for before an unstarted one replaces it.
             // Export is what starts it.
-            if (t11 != null && t11.ThreadState != ThreadState.Aborted)
+            if (downloadThread != null && downloadThread.ThreadState != ThreadState.Aborted)
             {
-                t11.Abort();
-                while (t11.ThreadState != ThreadState.Aborted)
+                downloadThread.Abort();
+                while (downloadThread.ThreadState != ThreadState.Aborted)
                 {
                     Thread.Sleep(100);
                 }
             }
-            t11 = new Thread(new ThreadStart(() => downloadsinglethread()));
-            t11.Name = "Log download single thread";
-            t11.SetApartmentState(ApartmentState.STA);
+            downloadThread = new Thread(new ThreadStart(() => downloadsinglethread()));
+            downloadThread.Name = "Log download single thread";
+            downloadThread.SetApartmentState(ApartmentState.STA);
 
             GetBinLogDirList();
             // Export is enabled only once the directory list has loaded.
@@ -514,8 +514,7 @@ namespace UAV.UAV_Ctrl
         {
             try
             {
-                string dir = (string)param;
-                GetBinLogList(dir);
+                GetBinLogList((string)param);
 
             }
             catch (Exception exception)
@@ -560,9 +559,9 @@ namespace UAV.UAV_Ctrl
         private void Button_Cancel_Click(object sender, RoutedEventArgs e)
         {
             // Cancel aborts the worker, resets the UI and sets Done so Export can start a new run.
-            if (t11 != null && t11.ThreadState != ThreadState.Aborted)
+            if (downloadThread != null && downloadThread.ThreadState != ThreadState.Aborted)
             {
-                t11.Abort();
+                downloadThread.Abort();
             }
 
             this.lb_direcotory.IsEnabled = true;
