@@ -48,7 +48,7 @@ namespace WpfMap
 
         private static double sq(double v)
         {
-            return (double) ((double)v*(double)v);
+            return (v*v);
         }
 
         private static double sq_double(double v)
@@ -64,8 +64,8 @@ namespace WpfMap
 
         private static double get_distance(Location loc1, Location loc2)
         {
-            double dLat = (double)(loc2.lat - loc1.lat);
-            double dLon = (double)(loc2.lng - loc1.lng) * longitude_scale(loc2);
+            double dLat = (loc2.lat - loc1.lat);
+            double dLon = (loc2.lng - loc1.lng) * longitude_scale(loc2);
 
             return pythagorous2(dLat, dLon) * LOCATION_SCALING_FACTOR;
         }

@@ -227,7 +227,7 @@ namespace WpfMap
             /*      当前点Y            */
             double currentY = current[1];
 
-            double sqrt = Math.Pow((currentY - centerY), 2) + Math.Pow((currentX - centerX), 2);
+            double distanceSquared = Math.Pow((currentY - centerY), 2) + Math.Pow((currentX - centerX), 2);
 
             // 90 minus the Atan2 angle from east gives a compass bearing clockwise from north;
             // 57.29577 is degrees per radian.
@@ -237,7 +237,7 @@ namespace WpfMap
             // atan(r/D). E.g. distance 400, radius 110: √172100 ≈ 414.8, angle ≈ 15.38°, so a
             // centre bearing of 344.62 gives Bearing 360, wrapped to 0. A point inside the radius
             // is treated as lying on it, giving an offset of 90°.
-            double angle = Math.Asin(Math.Min(1.0, LandingLoiterPointRadius / Math.Sqrt(sqrt))) * 57.29577;
+            double angle = Math.Asin(Math.Min(1.0, LandingLoiterPointRadius / Math.Sqrt(distanceSquared))) * 57.29577;
 
             double arch2 = arch + (Direction > 0 ? 1 : -1) * angle;
 

@@ -131,7 +131,7 @@ namespace WpfMap
             set
             {
                 direction = value;
-                this.loiterPointLine.direction = direction == 1 ? (Int32)1 : (Int32)0;
+                this.loiterPointLine.direction = direction == 1 ? 1 : 0;
                 OnPropertyChanged("Direction");
             }
         }
@@ -362,7 +362,7 @@ namespace WpfMap
             set
             {
                 direction = value;
-                this.startLine.direction= direction == 1 ? (Int32)1 : (Int32)0;
+                this.startLine.direction= direction == 1 ? 1 : 0;
                 OnPropertyChanged("Direction");
             }
         }
@@ -630,7 +630,7 @@ namespace WpfMap
             set
             {
                 direction = value;
-                this.temporaryPointLine.direction = direction == 1 ? (Int32)1 : (Int32)0;
+                this.temporaryPointLine.direction = direction == 1 ? 1 : 0;
                 OnPropertyChanged("Direction");
 
             }

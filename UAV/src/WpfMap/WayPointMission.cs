@@ -81,7 +81,7 @@ namespace WpfMap
         /// id and id + 1.
         /// </summary>
         public List<PathMarker> pathList = new List<PathMarker>();
-        CustomCanvas pc = new CustomCanvas();
+        CustomCanvas pathCanvas = new CustomCanvas();
         GMapMarker pathCanvasMarker = new GMapMarker();
         CustomCanvas photoCanvas = new CustomCanvas();
         GMapMarker photoMarker = new GMapMarker();
@@ -146,13 +146,13 @@ namespace WpfMap
             routePointsReviewer = new RoutePointsReviewer();
             // The route canvas draws in its own render pass through renderHeightMessage.
             // redrawPath and redrawHeightMessage only invalidate it.
-            pc.orh += new CustomCanvas.OnRenderingHandler(renderHeightMessage);
-            pathCanvasMarker.Shape = pc;
+            pathCanvas.orh += new CustomCanvas.OnRenderingHandler(renderHeightMessage);
+            pathCanvasMarker.Shape = pathCanvas;
             Map.mapControlBase.Markers.Add(pathCanvasMarker);
             // Hit testing is off and the Z order is negative, so clicks reach the waypoint and
             // path markers drawn above these canvases.
-            pc.IsHitTestVisible = false;
-            Panel.SetZIndex(pc, -2);
+            pathCanvas.IsHitTestVisible = false;
+            Panel.SetZIndex(pathCanvas, -2);
             pathCanvasMarker.ZIndex = -2;
 
             photoCanvas.orh += new CustomCanvas.OnRenderingHandler(renderPhotoViewArea);
@@ -612,7 +612,7 @@ namespace WpfMap
             {
                 return;
             }
-            pc.InvalidateVisual();
+            pathCanvas.InvalidateVisual();
         }
 
         /// <summary>
@@ -620,7 +620,7 @@ namespace WpfMap
         /// </summary>
         public void redrawHeightMessage(bool recalLocallist=false,PointLatLng? pll=null)
         {
-            pc.InvalidateVisual();
+            pathCanvas.InvalidateVisual();
         }
 
         /// <summary>

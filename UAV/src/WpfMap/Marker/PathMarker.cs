@@ -25,7 +25,7 @@ namespace WpfMap.Marker
         #region 航线路径计算
         public PathMarker(WayPoint locW, WayPoint locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locCenter = new Location();
+            Location locW_temp = new Location();
             Location locQ_temp = new Location();
 
             // Both ends are circles (WayPointType 1), so the segment runs along a tangent shared
@@ -54,8 +54,8 @@ namespace WpfMap.Marker
                 // Location takes (lat, lng), so pixel Y goes in as lat and pixel X as lng. The
                 // results come back the same way, which is why they are read as (lng, lat) when
                 // converted.
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locCenter, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
@@ -63,7 +63,7 @@ namespace WpfMap.Marker
                 // space, where Y grows downward. A tangent point straight right of the centre
                 // gives 0 + 90 = 90, and one straight below gives 90 + 90 = 180. The result lies
                 // in -90..270, and the int cast truncates toward zero.
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
                 locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
                 // Angles are written back to the waypoints only when a real tangent exists. On
                 // overlap, the segment instead takes the angles already stored on the waypoints,
@@ -141,14 +141,14 @@ namespace WpfMap.Marker
                 }
                 // The point is passed first and the circle second, together with the circle's own
                 // turn direction, so the tangent point found is where the aircraft leaves locW.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locCenter);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locW_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = new PointLatLng(locQ.WayPointPosition.Lat, locQ.WayPointPosition.Lng);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
                 // Here the angle is rounded rather than truncated as in the circle-to-circle case.
                 // For example, 134.6 becomes 135 here but 134 there.
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -260,7 +260,7 @@ namespace WpfMap.Marker
         /// </summary>
         public PathMarker(StartPointInfo locW, WayPoint locQ, MapControlBase m, int num) : base(new List<PointLatLng>())
         {
-            Location locCenter = new Location();
+            Location locW_temp = new Location();
             Location locQ_temp = new Location();
             if (locQ.WayPointType == 1)
             {
@@ -278,12 +278,12 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locCenter, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
                 locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
                 if (isOverlap == false)
                 {
@@ -342,12 +342,12 @@ namespace WpfMap.Marker
                 }
                 // The first waypoint is a point here, so the segment leaves the start circle at a
                 // tangent point and ends at the waypoint itself.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locCenter);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locW_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = locQ.WayPointPosition;
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -395,7 +395,7 @@ namespace WpfMap.Marker
         /// </summary>
         public PathMarker(StartPointInfo locW, HomeInfo locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locCenter = new Location();
+            Location locW_temp = new Location();
             Location locQ_temp = new Location();
             {
                 UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(locW.Position);
@@ -410,12 +410,12 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locCenter, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
                 locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
                 if (isOverlap == false)
                 {
@@ -465,12 +465,12 @@ namespace WpfMap.Marker
         /// <summary>
         /// Segment from the first waypoint back to the home landing-loiter circle. The waypoint is
         /// passed to the tangent routine as the first circle and the loiter circle as the second.
-        /// So locCenter and locW_angle describe the waypoint side, and locQ_temp and locQ_angle
+        /// So locW_temp and locW_angle describe the waypoint side, and locQ_temp and locQ_angle
         /// describe the loiter side.
         /// </summary>
         public PathMarker(HomeInfo locW, WayPoint locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locCenter = new Location();
+            Location locW_temp = new Location();
             Location locQ_temp = new Location();
             if (locQ.WayPointType == 1)
             {
@@ -488,12 +488,12 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_later, radius_pixel_pre, locQ.Direction, locW.Direction, ref locCenter, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_later, radius_pixel_pre, locQ.Direction, locW.Direction, ref locW_temp, ref locQ_temp);
+                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                 entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locCenter.lat - pq_point_stash_later.Y, locCenter.lng - pq_point_stash_later.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_later.Y, locW_temp.lng - pq_point_stash_later.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
                 locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_pre.Y, locQ_temp.lng - pq_point_stash_pre.X) + 90);
                 // Despite the parameter names, the stored locW is the waypoint, because it is the
                 // segment's start.
@@ -573,7 +573,7 @@ namespace WpfMap.Marker
                 case 0:
                     {
                         Location locQ_temp = new Location();
-                        Location locCenter = new Location();
+                        Location locW_temp = new Location();
 
                         UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.Position); ;
                         UAV.coordTransformPoint pq_point_stash_later = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.LandingLoiterPointPosition); ;
@@ -581,12 +581,12 @@ namespace WpfMap.Marker
                         // matters only when the two latitudes differ noticeably.
                         double radius_pixel_pre = UAV.CoordTransform.FromMeterToPixel(homeInfo.HomeRadius, homeInfo.LandingLoiterPointPosition.Lat);
                         double radius_pixel_later = UAV.CoordTransform.FromMeterToPixel(homeInfo.LandingLoiterPointRadius, homeInfo.Position.Lat);
-                        Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, homeInfo.Direction, homeInfo.Direction, ref locCenter, ref locQ_temp);
-                        exit_pll = CoordTransform.FromPixelToLatLng(locCenter.lng, locCenter.lat);
+                        Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, homeInfo.Direction, homeInfo.Direction, ref locW_temp, ref locQ_temp);
+                        exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
                         entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
                         this.Points.Add(exit_pll);
                         this.Points.Add(entry_pll);
-                        locW_angle = (int)((57.2957795f) * Math.Atan2(locCenter.lat - pq_point_stash_pre.Y, locCenter.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                        locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
                         locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
                         this.ZIndex = -1;
                         this.RegenerateShape(m);

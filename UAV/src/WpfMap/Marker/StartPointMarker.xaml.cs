@@ -100,14 +100,14 @@ namespace WpfMap.Marker
                 this.arc_draw.Cursor = Cursors.SizeNS;
             else
             {
-                Double rad = (Math.Atan2(p.Y - gp.Y, p.X - gp.X) * 180 / Math.PI);
-                if (rad < 0)
-                    rad = rad + 360;
-                if (rad >= 0 && rad <= 22.5 || rad > 337.5 && rad <= 360 || rad > 157.5 && rad <= 202.5)
+                Double degrees = (Math.Atan2(p.Y - gp.Y, p.X - gp.X) * 180 / Math.PI);
+                if (degrees < 0)
+                    degrees = degrees + 360;
+                if (degrees >= 0 && degrees <= 22.5 || degrees > 337.5 && degrees <= 360 || degrees > 157.5 && degrees <= 202.5)
                     this.arc_draw.Cursor = Cursors.SizeWE;
-                else if (rad > 67.5 && rad <= 112.5 || rad > 247.5 && rad <= 292.5)
+                else if (degrees > 67.5 && degrees <= 112.5 || degrees > 247.5 && degrees <= 292.5)
                     this.arc_draw.Cursor = Cursors.SizeNS;
-                else if (rad > 22.5 && rad <= 67.5 || rad > 202.5 && rad <= 247.5)
+                else if (degrees > 22.5 && degrees <= 67.5 || degrees > 202.5 && degrees <= 247.5)
                     this.arc_draw.Cursor = Cursors.SizeNWSE;
                 else
                     this.arc_draw.Cursor = Cursors.SizeNESW;
