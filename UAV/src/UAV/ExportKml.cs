@@ -503,30 +503,30 @@ namespace UAV
                     rangcur = rangcur - (int)(rangcur / (2 * Math.PI)) * 2 * Math.PI;
 
 
-                    double flags = 0;
+                    double extraAngle = 0;
                     // Extra angle still needed, after the required climb turns, to reach the exit
                     // bearing. Its sign is flipped for counter-clockwise circles so that "forward"
                     // is always positive.
-                    flags = endBearing * 0.017453292384743690 - (rangcur);
+                    extraAngle = endBearing * 0.017453292384743690 - (rangcur);
 
                     if (direction == -1)//逆时针
                     {
-                        flags = -flags;
+                        extraAngle = -extraAngle;
                     }
 
-                    while (flags > 2 * Math.PI)//防止角度越界
+                    while (extraAngle > 2 * Math.PI)//防止角度越界
                     {
-                        flags -= 2 * Math.PI;
+                        extraAngle -= 2 * Math.PI;
                     }
 
-                    while (flags < 0)
+                    while (extraAngle < 0)
                     {
-                        flags += 2 * Math.PI;
+                        extraAngle += 2 * Math.PI;
                     }
 
                     // The spiral is lengthened until it ends exactly on the exit bearing. It then
                     // continues through any extra MinAngular degrees.
-                    rangreq += flags;
+                    rangreq += extraAngle;
 
                     rangreq = rangreq + minAngular * deg2rad;
 

@@ -54,14 +54,14 @@ namespace UAV
         {
             set
             {
-                List<PointLatLng> lat = new List<PointLatLng>();
+                List<PointLatLng> latLngs = new List<PointLatLng>();
 
                 foreach (UAV.Utilities.PointLatLngAlt info in value)
                 {
-                    lat.Add(info);
+                    latLngs.Add(info);
                 }
                 Points.Clear();
-                Points.AddRange(lat);
+                Points.AddRange(latLngs);
 
                 if (CStaticApp.cdapp.Map != null)
                 {
@@ -127,21 +127,21 @@ namespace UAV
             Path p;
             // Circle radius in metres.
             double AerialSurveyRange = 10000;
-            var pixel = Map.MapProvider.Projection.GetGroundResolution(((int)Map.Zoom), Map.Position.Lat);
+            var groundResolution = Map.MapProvider.Projection.GetGroundResolution(((int)Map.Zoom), Map.Position.Lat);
             // The ground resolution is metres per pixel, so ratio is the radius in pixels; circles
             // are drawn only when that exceeds one pixel.
-            if (AerialSurveyRange > pixel)
+            if (AerialSurveyRange > groundResolution)
             {
                 //计算比率
-                double ratio = AerialSurveyRange / pixel;
+                double ratio = AerialSurveyRange / groundResolution;
                 //取得控件显示范围
-                double left = Map.ActualWidth;
-                double top = Map.ActualHeight;
+                double viewWidth = Map.ActualWidth;
+                double viewHeight = Map.ActualHeight;
 
                 // The view enlarged by one radius on each side; only points inside it get a
                 // circle.
-                var loc1 = Map.FromLocalToLatLng(-1*(int) ratio, (int) (top + ratio));//触摸范围相对坐标数据
-                var loc2 = Map.FromLocalToLatLng((int) (left + ratio), -1*(int) ratio);//触摸范围相对坐标数据
+                var loc1 = Map.FromLocalToLatLng(-1*(int) ratio, (int) (viewHeight + ratio));//触摸范围相对坐标数据
+                var loc2 = Map.FromLocalToLatLng((int) (viewWidth + ratio), -1*(int) ratio);//触摸范围相对坐标数据
                 var originpoint = Map.FromLatLngToLocal(Points[0]);//标点
 
 

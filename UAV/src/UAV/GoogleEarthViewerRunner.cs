@@ -150,9 +150,9 @@ namespace UAV
                                         // file handle to the finalizer.
                                         currentFlightF.Close();
                                     }
-                                    catch (Exception exc95)
+                                    catch (Exception exc)
                                     {
-                                        log.Error(exc95.Message + "\n" + exc95.StackTrace);
+                                        log.Error(exc.Message + "\n" + exc.StackTrace);
                                     }
                                 }
                                 //发送航线KML文件字节
@@ -169,9 +169,9 @@ namespace UAV
                                     }
                                     currentFlightF.Close();
                                 }
-                                catch (Exception exc95)
+                                catch (Exception exc)
                                 {
-                                    log.Error(exc95.Message + "\n" + exc95.StackTrace);
+                                    log.Error(exc.Message + "\n" + exc.StackTrace);
                                 }
                             }
                             //生成飞机位置KML文件
@@ -395,10 +395,8 @@ namespace UAV
                     // Requires line.id from 1 to wayPointList.Count; id 0 reads index -1 and
                     // throws, which makes the method return false.
                     _KmlCirclePoint.Point = CStaticApp.cdapp.Map.Mission.wayPointList[line.id - 1].WayPointPosition;
-                    // The cast binds before the multiply, so only the integer part of
-                    // line.minAngular is scaled by 360.
-                    _KmlCirclePoint.MinAngular = (int)line.minAngular * 360;   //最小偏航角
-                    _KmlCirclePoint.WaypointType = (int)line.lineType;
+                    _KmlCirclePoint.MinAngular = line.minAngular * 360;   //最小偏航角
+                    _KmlCirclePoint.WaypointType = line.lineType;
 
                     // Keys "1".."n" must be consecutive, because later code looks them up by
                     // counting from 1.
@@ -417,7 +415,7 @@ namespace UAV
                 startPoint.MinAngular = 0;   //最小偏航角
                 // Type 1 is drawn as a circle and type 0 as a fixed point, in CalCircleRoute and
                 // calculateLineEndpoints.
-                startPoint.WaypointType = (int)1;
+                startPoint.WaypointType = 1;
 
                 //降落盘旋点
                 KmlCirclePoint landLine = new KmlCirclePoint();
@@ -428,7 +426,7 @@ namespace UAV
                 landLine.Alt = CStaticApp.cdapp.landLine.landingLoiterPointHeight + (CStaticApp.cdapp.landLine.landingLoiterPointHeightType == 0 ? homeAlt : 0);
                 landLine.Point = CStaticApp.cdapp.Map.Mission.homeInfo.LandingLoiterPointPosition;
                 landLine.MinAngular = 0;   //最小偏航角
-                landLine.WaypointType = (int)1;
+                landLine.WaypointType = 1;
 
                 //伞降点
                 KmlCirclePoint parachutePoint = new KmlCirclePoint();

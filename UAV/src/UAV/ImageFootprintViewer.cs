@@ -132,9 +132,7 @@ namespace UAV
             double fovh = 0, fovv = 0;
             getFOVangle(ref fovh, ref fovv);
 
-            List<PointLatLngAlt> FootprintBounder = ImageProjection.calc(point.Point, point.Roll, point.Pitch, point.Yaw, fovh, fovv);
-
-            return FootprintBounder;
+            return ImageProjection.calc(point.Point, point.Roll, point.Pitch, point.Yaw, fovh, fovv);
         }
 
         public void generateCoverageFPAll(List<List<PointLatLngAlt>> footprints)
@@ -181,16 +179,16 @@ namespace UAV
                     // Row index from the grid origin: lat 10.0007 with origin 10.0001 gives row 6.
                     // A cell already at maxoverlap is skipped without the polygon test, so counts
                     // stop at maxoverlap.
-                    int a1 = (int)Math.Round((p.Lat - this.area_minlat) / resolution);
-                    int b1 = (int)Math.Round((p.Lng - this.area_minlng) / resolution);
+                    int latIndex = (int)Math.Round((p.Lat - this.area_minlat) / resolution);
+                    int lngIndex = (int)Math.Round((p.Lng - this.area_minlng) / resolution);
                     // Check if point is already covered to maximum This can speed up the algorithm.
-                    if (image_footprint[a1, b1] < this.maxoverlap)
+                    if (image_footprint[latIndex, lngIndex] < this.maxoverlap)
                     {
                         // Check if point lies within target
                         if (IsPointsInsidePolygon(p, footpring))
                         {
-                            if (a1 < image_footprint.GetLength(0) && b1 < image_footprint.GetLength(1))
-                                image_footprint[a1, b1] += 1;
+                            if (latIndex < image_footprint.GetLength(0) && lngIndex < image_footprint.GetLength(1))
+                                image_footprint[latIndex, lngIndex] += 1;
                         }
                     }
                     tmp_lng += resolution;

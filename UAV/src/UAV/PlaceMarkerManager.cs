@@ -174,8 +174,8 @@ namespace UAV
                 {
                     // If the map has no size yet, both corners stay at the default point,
                     // so only markers exactly at that point count as visible.
-                    PointLatLng topleft = new PointLatLng();
-                    PointLatLng lowright = new PointLatLng();
+                    PointLatLng bottomLeft = new PointLatLng();
+                    PointLatLng topRight = new PointLatLng();
 
                     // The map is read on the UI thread, outside the lock, because the dispatcher
                     // callback below takes the same lock.
@@ -183,11 +183,11 @@ namespace UAV
                     {
                         if (CStaticApp.cdapp.Map != null && CStaticApp.cdapp.Map.ActualWidth > 0 && CStaticApp.cdapp.Map.ActualHeight > 0)
                         {
-                            // Local y = ActualHeight is the bottom edge, so "topleft" holds
-                            // the south-west corner and "lowright" the north-east corner. The
+                            // Local y = ActualHeight is the bottom edge, so "bottomLeft" holds
+                            // the south-west corner and "topRight" the north-east corner. The
                             // range test below relies on this.
-                            topleft = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng(0, (int)CStaticApp.cdapp.Map.ActualHeight);
-                            lowright = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng((int)CStaticApp.cdapp.Map.ActualWidth, 0);
+                            bottomLeft = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng(0, (int)CStaticApp.cdapp.Map.ActualHeight);
+                            topRight = CStaticApp.cdapp.Map.mapControlBase.FromLocalToLatLng((int)CStaticApp.cdapp.Map.ActualWidth, 0);
                         }
                     }), Array.Empty<object>());
 
@@ -205,8 +205,8 @@ namespace UAV
                             {
                                 // The range test does not handle a view that crosses the 180°
                                 // meridian, where west longitude exceeds east.
-                                if (pmd.Location.Lat >= topleft.Lat && pmd.Location.Lat <= lowright.Lat
-                                    && pmd.Location.Lng >= topleft.Lng && pmd.Location.Lng <= lowright.Lng)
+                                if (pmd.Location.Lat >= bottomLeft.Lat && pmd.Location.Lat <= topRight.Lat
+                                    && pmd.Location.Lng >= bottomLeft.Lng && pmd.Location.Lng <= topRight.Lng)
                                     CurrentPlaceMarker.Add(pmd);
                             }
 

@@ -31,9 +31,7 @@ namespace UAV
 
         private static GSize GetTileMatrixMinXY(int zoom)
         {
-            GSize ret = new GSize(0, 0);
-
-            return ret;
+            return new GSize(0, 0);
         }
 
         private static GSize GetTileMatrixMaxXY(int zoom)
@@ -64,9 +62,7 @@ namespace UAV
             GSize tileMatrixMinXY = GetTileMatrixMinXY(zoom);
             GSize tileMatrixMaxXY = GetTileMatrixMaxXY(zoom);
 
-            GSize Size = new GSize((tileMatrixMaxXY.Width - tileMatrixMinXY.Width) + 1, (tileMatrixMaxXY.Height - tileMatrixMinXY.Height) + 1);
-
-            return Size;
+            return new GSize((tileMatrixMaxXY.Width - tileMatrixMinXY.Width) + 1, (tileMatrixMaxXY.Height - tileMatrixMinXY.Height) + 1);
         }
 
         /// <summary>
@@ -119,8 +115,8 @@ namespace UAV
             double mapSizeX = (double)tileMatrixSizePixel.Width;
             double mapSizeY = (double)tileMatrixSizePixel.Height;
 
-            double xx = Clip(x, 0.0, (double)mapSizeX - 1.0d) / mapSizeX - 0.5;
-            double yy = 0.5 - Clip(y, 0.0, (double)mapSizeY - 1.0d) / (double)mapSizeY;
+            double xx = Clip(x, 0.0, mapSizeX - 1.0d) / mapSizeX - 0.5;
+            double yy = 0.5 - Clip(y, 0.0, mapSizeY - 1.0d) / mapSizeY;
 
             ret.Lat = 90 - 360 * Math.Atan(Math.Exp(-yy * 2 * Math.PI)) / Math.PI;
             ret.Lng = 360 * (xx);
@@ -162,7 +158,7 @@ namespace UAV
                 // default threshold becomes about 4.2 pixels at the equator.
                 double grd = GetGroundResolution(list[0].Lat);
 
-                double thr_pixel = ((double)thr_dist) / grd;
+                double thr_pixel = thr_dist / grd;
 
                 pllist.Add(list[0]);
 
@@ -281,7 +277,7 @@ namespace UAV
                 // the whole path.
                 double grd = GetGroundResolution(list[0].Lat);
 
-                double thr_pixel = ((double)thr_dist) / grd;
+                double thr_pixel = thr_dist / grd;
 
                 pllist.Add(list[0]);
 

@@ -615,14 +615,14 @@ namespace UAV.UAV_Class
                 // for example "0" for the first value. DemServerItemClick passes that string on,
                 // and SetSelectedDemServer compares against it, so callers must use the same
                 // numeric form.
-                foreach (var name in Enum.GetValues(typeof(srtm.SRTMSERVER)))
+                foreach (var server in Enum.GetValues(typeof(srtm.SRTMSERVER)))
                 {
-                    string key = Enum.GetName(typeof(srtm.SRTMSERVER), name);
-                    string index = ((int)name).ToString();
+                    string key = Enum.GetName(typeof(srtm.SRTMSERVER), server);
+                    string index = ((int)server).ToString();
                     menuItem = new MenuItem();
                     // The header comes from srtmservername for the value, then gets a Chinese
                     // label unless the culture is en-US.
-                    menuItem.Header = translateServerCH(srtm.srtmservername[(srtm.SRTMSERVER)name]);
+                    menuItem.Header = translateServerCH(srtm.srtmservername[(srtm.SRTMSERVER)server]);
                     menuItem.Tag = index;
                     menuItem.Click += new RoutedEventHandler(DemServerItemClick);
                     menuItem.Style = resourceDictionary["MyMenuItem"] as Style;

@@ -94,19 +94,19 @@ namespace UAV.UAV_Class
             {
 
 
-                System.Management.ManagementClass c1 = new System.Management.ManagementClass("Win32_Processor");
-                System.Management.ManagementObjectCollection os1 = c1.GetInstances();
+                System.Management.ManagementClass processorClass = new System.Management.ManagementClass("Win32_Processor");
+                System.Management.ManagementObjectCollection processors = processorClass.GetInstances();
 
-                foreach (System.Management.ManagementObject mo in os1)
+                foreach (System.Management.ManagementObject mo in processors)
                 {
                     sb.Append(GetPropertyData(mo.Properties));
                 }
-                os1 = null;
-                c1 = null;
+                processors = null;
+                processorClass = null;
             }
-            catch (Exception ex2)
+            catch (Exception ex)
             {
-                string s = ex2.Message;
+                string s = ex.Message;
             }
 
             return sb.ToString();
@@ -196,17 +196,17 @@ namespace UAV.UAV_Class
 
                         if (type != null)
                         {
-                            var mine = Activator.CreateInstance(type);
+                            var packetobj = Activator.CreateInstance(type);
 
-                            MavlinkUtil.ByteArrayToStructure(packet, ref mine, 6);
+                            MavlinkUtil.ByteArrayToStructure(packet, ref packetobj, 6);
 
                             // The decoded message is sent back out on comPort and also queued for
                             // TCP.
-                            CStaticApp.comPort.sendPacket(mine);
+                            CStaticApp.comPort.sendPacket(packetobj);
 
                             lock (DataToServer) //添加解析的数据   
                             {
-                                DataToServer.Add(mine);
+                                DataToServer.Add(packetobj);
                             }
                         }
                     }
