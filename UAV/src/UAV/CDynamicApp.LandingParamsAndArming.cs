@@ -490,11 +490,11 @@ namespace UAV
                     if (res != System.Windows.MessageBoxResult.Yes)
                         continue;
 
-                    TilePrefetcher obj = new TilePrefetcher();
-                    obj.ShowCompleteMessage = true;
+                    TilePrefetcher prefetcher = new TilePrefetcher();
+                    prefetcher.ShowCompleteMessage = true;
                     // Each accepted level starts its own prefetcher on the same visible area. The
                     // last argument is 100.
-                    obj.Start(area, i, mapControl1.mapControlBase.MapProvider, 100);// prefetch
+                    prefetcher.Start(area, i, mapControl1.mapControlBase.MapProvider, 100);// prefetch
                 }
             }
             else
@@ -611,11 +611,11 @@ namespace UAV
                         System.Threading.Thread.Sleep(200);
                     }
                     /* 先监测航点数目是否与航线一致 */
-                    int NMSGtCount = CStaticApp.comPort.getWPCount();
+                    int wpCount = CStaticApp.comPort.getWPCount();
                     // The mission on the flight controller must hold the planned lines plus four
                     // extra items; on any other count the whole mission is deleted and rewritten
                     // before the other checks run.
-                    if (NMSGtCount != LineList.Count + 4)
+                    if (wpCount != LineList.Count + 4)
                     {
                         log.Info("同步飞控与地面站的航点数不一致");
                         send_del_all_waypoint();
@@ -749,7 +749,7 @@ namespace UAV
                 {
                     // Holds the armed state from just before the command, so the warning after
                     // arming is only shown when the aircraft went from disarmed to armed.
-                    bool should_armed = CStaticApp.comPort.MAV.cs.armed; // 是否需要总执行前的解锁状态的记忆，
+                    bool was_armed = CStaticApp.comPort.MAV.cs.armed; // 是否需要总执行前的解锁状态的记忆，
                     bool Success = false;
                     string errStr = "";
                     // Disarming needs armedatstart as well. If the aircraft was disarmed at the
@@ -781,7 +781,7 @@ namespace UAV
                     {
                         // This warning is shown only after a successful change from disarmed to
                         // armed with takeoff mode 0.
-                        if (!should_armed && CStaticApp.comPort.MAV.cs.takeoffmode == 0)
+                        if (!was_armed && CStaticApp.comPort.MAV.cs.takeoffmode == 0)
                         {
                             CustomMessageBox.Show(Properties.Resources.TextWaringAfterArmed, CStaticApp.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
@@ -820,8 +820,8 @@ namespace UAV
             {
                 // This is the inverse of the name: ARMING_REQUIRE greater than 0 gives false, and
                 // 0 gives true. A failed read also gives false.
-                uint ESC_CAL = (uint)CStaticApp.comPort.GetParam("ARMING_REQUIRE");
-                if (ESC_CAL > 0)
+                uint ARMING_REQUIRE = (uint)CStaticApp.comPort.GetParam("ARMING_REQUIRE");
+                if (ARMING_REQUIRE > 0)
                 {
                     return false;
                 }
@@ -844,8 +844,8 @@ namespace UAV
             // nothing.
             for (int i = 0; i < CStaticApp.cdapp.Map.Mission.wayPointList.Count - 1; i++)
             {
-                var planewayPoint0 = UAV.Utilities.PointLatLngAlt.GetDistance(CStaticApp.cdapp.Map.Mission.wayPointList[i].WayPointPosition, CStaticApp.cdapp.Map.Mission.wayPointList[i + 1].WayPointPosition);
-                Voyage = Voyage + planewayPoint0;
+                var legDistance = UAV.Utilities.PointLatLngAlt.GetDistance(CStaticApp.cdapp.Map.Mission.wayPointList[i].WayPointPosition, CStaticApp.cdapp.Map.Mission.wayPointList[i + 1].WayPointPosition);
+                Voyage = Voyage + legDistance;
             }
             // Home to start and home to landing loiter are added whether or not there are
             // waypoints.

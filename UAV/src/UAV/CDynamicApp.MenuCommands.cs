@@ -371,7 +371,7 @@ namespace UAV
             // The first payload byte is 0 when currentWPIndex is 3 or 65534, and 1 otherwise.
             // These are the same two states in which updateQuickBtnState labels the land button
             // "abort landing", so one handler serves both return-and-land and abort.
-            data32_t.data[0] = ((CStaticApp.comPort.MAV.cs.currentWPIndex == 3 ||
+            data32_t.data[0] = ((CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing ||
                                  CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing_center) ? (byte)0 : (byte)1);
             bool result = CStaticApp.comPort.send_data32_report(data32_t);
         }
@@ -648,7 +648,7 @@ namespace UAV
             startLine.radius = radius;
             startLine.direction = direction;
             startLine.altitude = altitude;
-            startLine.commandID = (int)commandID;
+            startLine.commandID = commandID;
             startLine.autoNext = autoNext;
             startLine.action = action;
             startLine.takeoffHeight = takeoffHeight;
@@ -683,7 +683,7 @@ namespace UAV
             landLine.radius = radius;
             landLine.direction = direction;
             landLine.altitude = altitude;
-            landLine.commandID = (int)commandID;
+            landLine.commandID = commandID;
             landLine.autoNext = autoNext;
             landLine.action = action;
             landLine.landpointRadius = landPointRadius;
@@ -750,7 +750,7 @@ namespace UAV
 
                         fileStream = new FileStream((Path.GetDirectoryName(OpenFileDialog.FileName) + Path.DirectorySeparatorChar + Path.GetFileNameWithoutExtension(OpenFileDialog.FileName) + ".log")
                          , FileMode.Open, FileAccess.Read);
-                        StreamReader writer = new StreamReader(fileStream);
+                        StreamReader copyReader = new StreamReader(fileStream);
 
                         // Keeps the first pecentage percent of lines, rounded down. For example,
                         // 1000 lines at 25 gives 250 lines, written to "<name>-25.log" next to the
@@ -760,12 +760,12 @@ namespace UAV
                         {
                             // Each line is written back with a CRLF ending and ASCII encoding,
                             // whatever line endings the source used.
-                            string temp = writer.ReadLine() + "\r\n";
+                            string temp = copyReader.ReadLine() + "\r\n";
                             byte[] data = System.Text.Encoding.ASCII.GetBytes(temp);
                             file.Write(data, 0, data.Length);
                         }
 
-                        writer.Close();
+                        copyReader.Close();
                     }
                 }
             }
@@ -926,13 +926,13 @@ namespace UAV
                     Map.cmd_button7_land.IsActive = false;
                     Map.cmd_button7_land.UserText = Properties.Resources.TextReturnLand;
                 }
-                else if (CStaticApp.comPort.MAV.cs.currentWPIndex == 3 && CStaticApp.comPort.MAV.cs.armed == true && CStaticApp.comPort.MAV.cs.vertical_landing == true)
+                else if (CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing && CStaticApp.comPort.MAV.cs.armed == true && CStaticApp.comPort.MAV.cs.vertical_landing == true)
                 { //飞行器已经接收到“返航并降落”指令，正在执行降落制动
                     Map.cmd_button7_land.IsActive = false;
                     Map.cmd_button7_land.UserText = Properties.Resources.TextAbortLanding;
                 }
-                else if (CStaticApp.comPort.MAV.cs.currentWPIndex == 65534 //正在执行自动降落前的缓冲动作
-                    || CStaticApp.comPort.MAV.cs.currentWPIndex == 3) //正在执行自动降落
+                else if (CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing_center //正在执行自动降落前的缓冲动作
+                    || CStaticApp.comPort.MAV.cs.currentWPIndex == (int)KnownWpNumber.wp_landing) //正在执行自动降落
                 {
                     if (CStaticApp.comPort.MAV.cs.armed == true)
                     {

@@ -30,11 +30,11 @@ namespace UAV
             int linecount = 0;
             // Section selector set by "#" marker lines. It starts at int.MinValue, so data lines
             // before the first marker match no branch and are ignored.
-            int wptesc = int.MinValue;
+            int section = int.MinValue;
             // Stays -1 until the version line is read. After the header check it is always at
             // least 6, unless a later "#...Version" section sets it again.
             int version = -1;
-            bool schansforn = false;
+            bool stopReading = false;
             PointLatLng point;
             List<Utilities.Locationwp> templist = new List<Utilities.Locationwp>();
             List<PointLatLng> temppih = new List<PointLatLng>();
@@ -129,16 +129,16 @@ namespace UAV
                 // from the file are the only ones touched.
                 int listcount = LineList.Count;
                 float currentDistance = 0;
-                AerialSurveyAreaInfo aa = AerialSurveyAreas.DefaultArea();
-                aa.Reset();
+                AerialSurveyAreaInfo area = AerialSurveyAreas.DefaultArea();
+                area.Reset();
                 StrategicPlanningInfo spi = strategicPlanningUI.spinfo;
                 // The planning centre defaults to home here. A StrategicPlanningInfo row later in
                 // the file can replace it.
                 spi.center = mapControl1.Mission.homeInfo.Position;
 
-                // schansforn is never set to true in this method, so the loop only ends at end of
+                // stopReading is never set to true in this method, so the loop only ends at end of
                 // file or at the 1000-row limit.
-                while (schansforn == false && !srw.EndOfStream)
+                while (stopReading == false && !srw.EndOfStream)
                 {
                     string temp = srw.ReadLine();
                     if (String.IsNullOrEmpty(temp)) { continue; }
@@ -148,26 +148,26 @@ namespace UAV
                         // "WayPonitList" must match the file as written, or the waypoint rows are
                         // skipped.
                         if (temp.Contains("Version"))
-                            wptesc = -1;
+                            section = -1;
                         else if (temp.Contains("WayPonitList"))
-                            wptesc = 0;
+                            section = 0;
                         else if (temp.Contains("ResumePoint"))
-                            wptesc = 1;
+                            section = 1;
                         else if (temp.Contains("AerialSurveyPointList"))
-                            wptesc = 2;
+                            section = 2;
                         else if (temp.Contains("AerialSurveyParams"))
-                            wptesc = 3;
+                            section = 3;
                         else if (temp.Contains("AerialSurveyAreaInfo"))
-                            wptesc = 4;
+                            section = 4;
                         else if (temp.Contains("AerialSurveyCameraName"))
-                            wptesc = 5;
+                            section = 5;
                         else if (temp.Contains("StrategicPlanningInfo"))
-                            wptesc = 6;
+                            section = 6;
                         continue;
                     }
                     // A Version section inside the body can overwrite the version from the header.
                     // A later value decides which survey-parameter layout below is used.
-                    if (wptesc == -1)
+                    if (section == -1)
                     {
                         version = int.Parse(temp);
                         continue;
@@ -176,7 +176,7 @@ namespace UAV
                     // Waypoint rows are positional. Row 0 is the takeoff point, row 1 is home, row
                     // 2 holds the landing-loiter settings, and every row after that is a normal
                     // waypoint. Columns are split on tab, space or comma.
-                    if (wptesc == 0) //waypoint mode
+                    if (section == 0) //waypoint mode
                     {
                         String[] words = temp.Split(delimiterChars, StringSplitOptions.RemoveEmptyEntries);
                         if (linecount == 0)
@@ -312,7 +312,7 @@ namespace UAV
                             break;
                         }
                     }
-                    else if (wptesc == 1)
+                    else if (section == 1)
                     {
                         // The trimmed result is discarded. int.Parse accepts the surrounding
                         // whitespace anyway.
@@ -320,14 +320,14 @@ namespace UAV
                         int point_no = int.Parse(temp);
                         resume_point = point_no;
                     }
-                    else if (wptesc == 2)
+                    else if (section == 2)
                     {
                         // Survey polygon vertices are split on spaces only, as latitude then
                         // longitude.
                         var tempStr = temp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        aa.Points.Add(new PointLatLng(double.Parse(tempStr[0]), double.Parse(tempStr[1])));
+                        area.Points.Add(new PointLatLng(double.Parse(tempStr[0]), double.Parse(tempStr[1])));
                     }
-                    else if (wptesc == 3)
+                    else if (section == 3)
                     {
                         var tmp = temp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         
@@ -337,55 +337,55 @@ namespace UAV
                         {
                             if (tmp.Length == 4)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), 0,50,0,0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK,80,80,false,0,false,false,false,0,0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), 0,50,0,0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK,80,80,false,0,false,false,false,0,0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                             else if (tmp.Length == 6)
                             {
-                                bool tt;
+                                bool reverse;
                                 // Both results of TryParse call SetParms the same way, so the
                                 // value in tmp[5] does not change the result.
-                                if (bool.TryParse(tmp[5], out tt))
+                                if (bool.TryParse(tmp[5], out reverse))
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                                 else
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                             }
                             else if (tmp.Length == 5 || tmp.Length == 8)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                             else if (tmp.Length == 10)
                             {
-                                bool vv;
-                                AerialSurveyAreaInfo.SurveyAreaType uu;
-                                if (bool.TryParse(tmp[5], out vv) && Enum.TryParse<AerialSurveyAreaInfo.SurveyAreaType>(tmp[9], out uu))
+                                bool reverse;
+                                AerialSurveyAreaInfo.SurveyAreaType surveyType;
+                                if (bool.TryParse(tmp[5], out reverse) && Enum.TryParse<AerialSurveyAreaInfo.SurveyAreaType>(tmp[9], out surveyType))
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[6]), int.Parse(tmp[7]), int.Parse(tmp[8]), uu, 80, 80, vv, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[6]), int.Parse(tmp[7]), int.Parse(tmp[8]), surveyType, 80, 80, reverse, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                                 else
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                             }
                             else if (tmp.Length == 12)
                             {
-                                bool vv2;
-                                AerialSurveyAreaInfo.SurveyAreaType uu2;
-                                if (bool.TryParse(tmp[5], out vv2) && Enum.TryParse<AerialSurveyAreaInfo.SurveyAreaType>(tmp[9], out uu2))
+                                bool reverse;
+                                AerialSurveyAreaInfo.SurveyAreaType surveyType;
+                                if (bool.TryParse(tmp[5], out reverse) && Enum.TryParse<AerialSurveyAreaInfo.SurveyAreaType>(tmp[9], out surveyType))
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[6]), int.Parse(tmp[7]), int.Parse(tmp[8]), uu2, int.Parse(tmp[10]), int.Parse(tmp[11]), vv2, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[6]), int.Parse(tmp[7]), int.Parse(tmp[8]), surveyType, int.Parse(tmp[10]), int.Parse(tmp[11]), reverse, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                                 else
                                 {
-                                    aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                    area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                                 }
                             }
                             else if (tmp.Length > 4)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), 0, 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), 0, 50, 0, 0, AerialSurveyAreaInfo.SurveyAreaType.BLOCK, 80, 80, false, 0, false, false, false, 0, 0, 65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                             // Column 4 is kept as the photo distance applied to the loaded lines
                             // after reading, for layouts with 5 or more columns.
@@ -399,32 +399,32 @@ namespace UAV
                         {
                             if (tmp.Length == 15)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]),false,0,0,65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]),false,0,0,65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                             else if (tmp.Length == 16)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]),0,0,65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]),0,0,65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                         }
                         else if (version == 2)
                         {
                             if (tmp.Length == 18)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]),65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]),65, AerialSurveyAreaInfo.SurveyImageType.ORTHO, WpfMap.WayPoint.WAYPOINTTYPE.CIRCLE, 10);
                             }
                         }
                         else if (version == 3 || version == 4)
                         {
                             if (tmp.Length == 21)
                             {
-                                aa.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]), int.Parse(tmp[18]), (AerialSurveyAreaInfo.SurveyImageType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyImageType), tmp[19]), (WpfMap.WayPoint.WAYPOINTTYPE)Enum.Parse(typeof(WpfMap.WayPoint.WAYPOINTTYPE), tmp[20]), 10);
+                                area.SetParms(int.Parse(tmp[0]), int.Parse(tmp[1]), int.Parse(tmp[2]), int.Parse(tmp[3]), float.Parse(tmp[4]), int.Parse(tmp[5]), int.Parse(tmp[6]), int.Parse(tmp[7]), (AerialSurveyAreaInfo.SurveyAreaType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyAreaType), tmp[8]), int.Parse(tmp[9]), int.Parse(tmp[10]), bool.Parse(tmp[11]), int.Parse(tmp[12]), bool.Parse(tmp[13]), bool.Parse(tmp[14]), bool.Parse(tmp[15]), int.Parse(tmp[16]), int.Parse(tmp[17]), int.Parse(tmp[18]), (AerialSurveyAreaInfo.SurveyImageType)Enum.Parse(typeof(AerialSurveyAreaInfo.SurveyImageType), tmp[19]), (WpfMap.WayPoint.WAYPOINTTYPE)Enum.Parse(typeof(WpfMap.WayPoint.WAYPOINTTYPE), tmp[20]), 10);
                             }
                         }
                         else if (version >= 5)
                         {
                             if (tmp.Length == 22)
                             {
-                                aa.SetParms(int.Parse(tmp[0]),
+                                area.SetParms(int.Parse(tmp[0]),
                                     int.Parse(tmp[1]), 
                                     int.Parse(tmp[2]), 
                                     int.Parse(tmp[3]), 
@@ -450,25 +450,25 @@ namespace UAV
                             }
                         }
                     }
-                    else if (wptesc == 4)
+                    else if (section == 4)
                     {
                         // Reuses an existing area with this name or registers a new one. It is
                         // then reset and given camera "1" until a camera-name section follows.
-                        aa = AerialSurveyAreas.Find(temp);
-                        if (aa == null)
+                        area = AerialSurveyAreas.Find(temp);
+                        if (area == null)
                         {
-                            aa = new AerialSurveyAreaInfo(temp);
-                            AerialSurveyAreas.Add(aa);
+                            area = new AerialSurveyAreaInfo(temp);
+                            AerialSurveyAreas.Add(area);
                         }
 
-                        aa.Reset();
-                        aa.Camera = AerialCameras.Find("1");
+                        area.Reset();
+                        area.Camera = AerialCameras.Find("1");
                     }
-                    else if (wptesc == 5)
+                    else if (section == 5)
                     {
-                        aa.Camera = AerialCameras.Find(temp);
+                        area.Camera = AerialCameras.Find(temp);
                     }
-                    else if (wptesc == 6)
+                    else if (section == 6)
                     {
                         var tmp = temp.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                         // Only 18-column rows are applied. Other lengths leave the planning info
@@ -485,7 +485,7 @@ namespace UAV
                 inspectionUI.ReloadCurrentArea();
                 strategicPlanningUI.ReloadCurrentArea();
                 // Only runs if a body Version section made the version negative.
-                if (schansforn == false && version < 0)
+                if (stopReading == false && version < 0)
                 {
                     foreach (ModelsM.Line l in LineList)
                     {

@@ -28,9 +28,7 @@ namespace UAV
             packet.type = 3;
             packet.data = new byte[16];
 
-            var ans = CStaticApp.comPort.send_data16(packet);
-
-            return ans;
+            return CStaticApp.comPort.send_data16(packet);
         }
 
         public bool BUT_write()
@@ -118,7 +116,7 @@ namespace UAV
                 ((ProgressReporterDialogue)sender).UpdateProgressAndStatus(0, Properties.Resources.TextUploadingPoints);
                 // Each setWP must be accepted before the next one is sent, because a rejection
                 // throws and leaves a partial mission on the vehicle.
-                ans = port.setWP(home, 0, (MAV_FRAME)landLine.hightType, 0, 1);
+                ans = port.setWP(home, (ushort)KnownWpNumber.wp_home, (MAV_FRAME)landLine.hightType, 0, 1);
                 if (ans != MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
                 {
                     e.Message = "error:Upload home failed  " + Enum.Parse(typeof(MAV_MISSION_RESULT), ans.ToString())?.ToString();
@@ -132,7 +130,7 @@ namespace UAV
                 Takeoff.id = (byte)MAV_CMD.TAKEOFF;
                 Takeoff.p1 = startLine.takeoffAngle;
                 Takeoff.p2 = FlightSetOthers.MinWaypointRadius;
-                ans = port.setWP(Takeoff, 1, (MAV_FRAME)landLine.hightType, 0, 1);
+                ans = port.setWP(Takeoff, (ushort)KnownWpNumber.wp_takeoff, (MAV_FRAME)landLine.hightType, 0, 1);
 
                 if (ans != MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
                 {
@@ -155,7 +153,7 @@ namespace UAV
                            (startLine.action << 4) | (startLine.autoNext) | (startLine.hightType << 3) | (startLine.altitude << 1);
                 Start.p4 = startLine.direction == 1 ? startLine.radius : -startLine.radius;
 
-                ans = port.setWP(Start, 2, (MAV_FRAME)startLine.hightType, 0, 1);
+                ans = port.setWP(Start, (ushort)KnownWpNumber.wp_takeoff_direction, (MAV_FRAME)startLine.hightType, 0, 1);
                 if (ans != MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
                 {
                     e.Message = "error:Upload start failed  " + Enum.Parse(typeof(MAV_MISSION_RESULT), ans.ToString())?.ToString();
@@ -188,7 +186,7 @@ namespace UAV
                 land.lng = double.Parse(landLine.lng);
                 Console.WriteLine("setWP(3) saveWPs");
 
-                ans = port.setWP(land, 3, (MAV_FRAME)landLine.hightType, 0, 1);
+                ans = port.setWP(land, (ushort)KnownWpNumber.wp_landing, (MAV_FRAME)landLine.hightType, 0, 1);
                 if (ans != MAV_MISSION_RESULT.MAV_MISSION_ACCEPTED)
                 {
                     e.Message = "error:Upload land failed  " + Enum.Parse(typeof(MAV_MISSION_RESULT), ans.ToString())?.ToString();
@@ -327,9 +325,7 @@ namespace UAV
             packet.type = 5;
             packet.data = b;
 
-            var ans = CStaticApp.comPort.send_data16(packet);
-
-            return ans;
+            return CStaticApp.comPort.send_data16(packet);
         }
 
 
@@ -371,9 +367,9 @@ namespace UAV
 
             var engine_control = new mavlink_command_long_t();
             engine_control.command = (ushort)MAV_CMD.DO_ENGINE_CONTROL;
-            engine_control.param1 = (float)start_control;
-            engine_control.param2 = (float)cold_start;
-            engine_control.param3 = (float)height_delay;
+            engine_control.param1 = start_control;
+            engine_control.param2 = cold_start;
+            engine_control.param3 = height_delay;
             var ans = CStaticApp.comPort.send_command_long(engine_control);
             if (ans)
             {
@@ -509,9 +505,7 @@ namespace UAV
             packet.type = 13;
             packet.data = b;
 
-            var ans = CStaticApp.comPort.send_data16(packet);
-
-            return ans;
+            return CStaticApp.comPort.send_data16(packet);
         }
 
         private void EnSafeFence_CheckedChanged(object sender, EventArgs e)

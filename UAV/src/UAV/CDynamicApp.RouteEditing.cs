@@ -545,7 +545,7 @@ namespace UAV {
             }
             // A positive id is a 1-based list position sent at sequence position + 3. For example,
             // id 1 goes to slot 4, after home, start and land.
-            int id1 = id;
+            int originalId = id;
             // The id's sign only selects the sequence formula. The list index always comes from
             // its magnitude.
             id = Math.Abs(id) - 1;
@@ -568,8 +568,8 @@ namespace UAV {
             // units back before sending.
             temp.alt = (float)(double.Parse(LineList[id].hight.ToString()) / CurrentState.multiplierdist);
 
-            temp.lat = (double)(double.Parse(LineList[id].lat.ToString()));
-            temp.lng = (double)(double.Parse(LineList[id].lng.ToString()));
+            temp.lat = double.Parse(LineList[id].lat.ToString());
+            temp.lng = double.Parse(LineList[id].lng.ToString());
 
             if (LineList[id].param2 == null)
                 temp.p2 = LineList[id].minAngular;
@@ -595,7 +595,7 @@ namespace UAV {
             try {
                 // For negative ids the sequence number wraps through ushort. For example, id -1
                 // gives -4, which becomes 65532, the same slot updateLoiterPoint uses.
-                result = CStaticApp.comPort.setWP(temp, (ushort)(id1 > 0 ? id + 4 : -id - 4), (MAVLink.MAV_FRAME)LineList[id].hightType);//上传
+                result = CStaticApp.comPort.setWP(temp, (ushort)(originalId > 0 ? id + 4 : -id - 4), (MAVLink.MAV_FRAME)LineList[id].hightType);//上传
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
                 CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
@@ -646,7 +646,7 @@ namespace UAV {
             MAVLink.MAV_MISSION_RESULT ans;
             try {
                 // The start point always goes to slot 2.
-                ans = CStaticApp.comPort.setWP(item, 2, (MAVLink.MAV_FRAME)startLine.hightType);
+                ans = CStaticApp.comPort.setWP(item, (ushort)KnownWpNumber.wp_takeoff_direction, (MAVLink.MAV_FRAME)startLine.hightType);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
                 CustomMessageBox.Show(Properties.Resources.TextUpWpFail);
@@ -751,7 +751,7 @@ namespace UAV {
             try {
                 Console.WriteLine("setWP(3) updateLand");
                 // The landing point always goes to slot 3.
-                ans = CStaticApp.comPort.setWP(item, 3, (MAVLink.MAV_FRAME)landLine.hightType);
+                ans = CStaticApp.comPort.setWP(item, (ushort)KnownWpNumber.wp_landing, (MAVLink.MAV_FRAME)landLine.hightType);
             } catch (Exception ex) {
                 CustomMessageBox.DebugException = ex;
                 CustomMessageBox.Show(Properties.Resources.TextUpWpFail);

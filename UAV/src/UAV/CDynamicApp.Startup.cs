@@ -391,9 +391,9 @@ namespace UAV
 
             if (CStaticApp.getConfig("show_RelCoordsModify_btn") != null)
             {
-                bool show_engine = "true" == CStaticApp.getConfig("show_RelCoordsModify_btn");
-                CStaticApp.cdapp.cMenuWpf.SetShowRelCoordsModify(show_engine);
-                if (show_engine)
+                bool show_rel_coords_modify = "true" == CStaticApp.getConfig("show_RelCoordsModify_btn");
+                CStaticApp.cdapp.cMenuWpf.SetShowRelCoordsModify(show_rel_coords_modify);
+                if (show_rel_coords_modify)
                 {
                     CStaticApp.cdapp.Map.usercmd.row_relCoordsModify.Height = new GridLength(45, GridUnitType.Pixel);
                 }
@@ -747,9 +747,9 @@ namespace UAV
             WPFExportGcsFlightLog wPFExportGcsFlightLog = new WPFExportGcsFlightLog();
             if (wPFExportGcsFlightLog.ShowDialog() == true)
             {
-                System.Windows.Forms.FolderBrowserDialog path = new System.Windows.Forms.FolderBrowserDialog();
-                path.Description = UAV.Properties.Resources.TextExportTo;
-                if (path.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                System.Windows.Forms.FolderBrowserDialog folderDialog = new System.Windows.Forms.FolderBrowserDialog();
+                folderDialog.Description = UAV.Properties.Resources.TextExportTo;
+                if (folderDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     foreach (var item in wPFExportGcsFlightLog.SelectedFiles)
                     {
@@ -757,7 +757,7 @@ namespace UAV
                         {
                             // Existing files with the same name in the target folder are
                             // overwritten.
-                            File.Copy(item, path.SelectedPath + Path.DirectorySeparatorChar + Path.GetFileName(item), true);
+                            File.Copy(item, folderDialog.SelectedPath + Path.DirectorySeparatorChar + Path.GetFileName(item), true);
                         }
                     }
                     CustomMessageBox.Show(UAV.Properties.Resources.TextGCSFlightLogSucceed, CStaticApp.ProductName, double.NaN, System.Windows.Forms.DialogResult.None);
