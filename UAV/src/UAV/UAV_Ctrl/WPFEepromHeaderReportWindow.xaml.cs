@@ -150,10 +150,10 @@ namespace UAV.UAV_Ctrl
             }
             MAVLink.mavlink_data32_t d32 = new MAVLink.mavlink_data32_t();
             d32.type = 11;//重置eeprom
-            bool havepos = CStaticApp.comPort.send_data32_report(d32);
+            bool result = CStaticApp.comPort.send_data32_report(d32);
             // The message appears only when send_data32_report returns true. Otherwise nothing is
             // shown.
-            if (havepos)
+            if (result)
             {
                 CustomMessageBox.Show("重置成功，请重启飞控!", double.NaN, System.Windows.Forms.DialogResult.None);
             }

@@ -116,7 +116,7 @@ namespace UAV.UAV_Ctrl
         {
             // Becomes true as soon as any terrain lookup fails; the fallback resource text is then
             // shown instead of a number.
-            bool enableSRTM = false;
+            bool srtmUnavailable = false;
 
             {
                 System.Collections.Generic.List<double> alts = new System.Collections.Generic.List<double>();
@@ -126,7 +126,7 @@ namespace UAV.UAV_Ctrl
                     var res = srtm.getAltitude(out h, CStaticApp.cdapp.Map.Mission.homeInfo.Position.Lat, CStaticApp.cdapp.Map.Mission.homeInfo.Position.Lng, 0);
                     if (res != srtm.tiletype.valid)
                     {
-                        enableSRTM = true;
+                        srtmUnavailable = true;
                     }
                 }
 
@@ -134,7 +134,7 @@ namespace UAV.UAV_Ctrl
                     var res = srtm.getAltitude(out gh, CStaticApp.cdapp.Map.Mission.startPointInfo.Position.Lat, CStaticApp.cdapp.Map.Mission.startPointInfo.Position.Lng, 0);
                     if (res != srtm.tiletype.valid)
                     {
-                        enableSRTM = true;
+                        srtmUnavailable = true;
                     }
                     else
                     {
@@ -152,7 +152,7 @@ namespace UAV.UAV_Ctrl
                         var res = srtm.getAltitude(out a, CStaticApp.cdapp.Map.Mission.wayPointList[i].WayPointPosition.Lat, CStaticApp.cdapp.Map.Mission.wayPointList[i].WayPointPosition.Lng, 0);
                         if (res != srtm.tiletype.valid)
                         {
-                            enableSRTM = true;
+                            srtmUnavailable = true;
                             break;
                         }
                     }
@@ -171,7 +171,7 @@ namespace UAV.UAV_Ctrl
                 }
                 // Min is reached only when every lookup succeeded, and then the start-point entry
                 // keeps alts non-empty.
-                if (!enableSRTM)
+                if (!srtmUnavailable)
                 {
                     tb_minalt.Text = alts.Min().ToString("0 m");
                 }

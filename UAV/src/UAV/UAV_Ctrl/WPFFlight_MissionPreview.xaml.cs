@@ -96,12 +96,12 @@ namespace UAV.UAV_Ctrl
                 lastupdatetime = DateTime.Now;
 
                 List<FlightRoutePoint> list = new List<FlightRoutePoint>();
-                foreach (ModelsM.Line i in CStaticApp.cdapp.LineList) 
+                foreach (ModelsM.Line line in CStaticApp.cdapp.LineList) 
                 {
                     // Coordinates are parsed with the current culture. Any exception goes to the
                     // catch below and leaves figures not yet assigned at their previous values.
                     // Direction becomes 1 for positive values and -1 for zero or negative.
-                    list.Add(new FlightRoutePoint() { Position = new PointLatLng(double.Parse(i.lat), double.Parse(i.lng)), Radius = i.radius, Direction = i.direction > 0 ? 1 : -1, Alt = i.hight, MinAngular = i.minAngular ,WapointType=i.lineType});
+                    list.Add(new FlightRoutePoint() { Position = new PointLatLng(double.Parse(line.lat), double.Parse(line.lng)), Radius = line.radius, Direction = line.direction > 0 ? 1 : -1, Alt = line.hight, MinAngular = line.minAngular ,WapointType=line.lineType});
                 }
                 // Must run before calSurveyVoyage and calPhotosNum, which read CurrentFlightRoute
                 // at the same indices as LineList.
@@ -159,9 +159,9 @@ namespace UAV.UAV_Ctrl
             ObservableCollection<ModelsM.Line> lineinfo = CStaticApp.cdapp.LineList;
 
             List<GMap.NET.PointLatLng> allpoints = new List<GMap.NET.PointLatLng>();
-            foreach (ModelsM.Line i in lineinfo)
+            foreach (ModelsM.Line line in lineinfo)
             {
-                allpoints.Add(new GMap.NET.PointLatLng(double.Parse(i.lat), double.Parse(i.lng)));
+                allpoints.Add(new GMap.NET.PointLatLng(double.Parse(line.lat), double.Parse(line.lng)));
             }
             double voyage = 0;
             // With no lines the route is home, then start, then landing loiter. Returning here

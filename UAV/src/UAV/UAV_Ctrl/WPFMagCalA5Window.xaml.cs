@@ -206,8 +206,7 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         private void bw_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            string strchangeable_var = (string)e.UserState;
-            caption.Text = strchangeable_var;
+            caption.Text = (string)e.UserState;
         }
 
         /// <summary>

@@ -527,7 +527,7 @@ namespace UAV.UAV_Ctrl
         private int nPercentage;
         void dTimer_Tick(object sender, EventArgs e)
         {
-            dSetProgressBar((int)nPercentage++);
+            dSetProgressBar(nPercentage++);
             if (nPercentage == 100)
             {
                 dTimer.Stop();
@@ -625,11 +625,11 @@ namespace UAV.UAV_Ctrl
             }));
 
         }
-        private void ShowDoneWithError(Exception exception, string doWorkArgs)
+        private void ShowDoneWithError(Exception exception, string errorMessage)
         {
             // Only null falls back to the resource text; an empty ErrorMessage from the exception
             // path is shown as it is.
-            string errMessage = doWorkArgs ?? UAV.Properties.Resources.TextWPFUploadingError;
+            string errMessage = errorMessage ?? UAV.Properties.Resources.TextWPFUploadingError;
             //跨线程
             try
             {

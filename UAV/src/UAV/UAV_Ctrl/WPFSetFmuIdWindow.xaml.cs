@@ -85,19 +85,19 @@ namespace UAV.UAV_Ctrl
         }
         private void PartiallyRoundedRectangle_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Shape a = (Shape)sender;
-            this.SetBottomColor(a, this.colorBottomHover);
+            Shape shape = (Shape)sender;
+            this.SetBottomColor(shape, this.colorBottomHover);
         }
 
         private void PartiallyRoundedRectangle_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Shape a = (Shape)sender;
-            this.SetBottomColor(a, this.colorBottomNormal);
+            Shape shape = (Shape)sender;
+            this.SetBottomColor(shape, this.colorBottomNormal);
         }
         private void PartiallyRoundedRectangle_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
-            Shape a = (Shape)sender;
-            this.SetBottomColor(a, this.colorBottomActived);
+            Shape shape = (Shape)sender;
+            this.SetBottomColor(shape, this.colorBottomActived);
         }
         private void PartiallyRoundedRectangle_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {

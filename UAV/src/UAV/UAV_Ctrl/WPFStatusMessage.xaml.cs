@@ -121,11 +121,11 @@ namespace UAV.UAV_Ctrl
                             // at the target.
                             if (((CStaticApp.comPort.MAV.cs.navWPCurrentStatus & 2) != 2))
                             {
-                                if (WPTarget == 0)
+                                if (WPTarget == (int)KnownWpNumber.wp_home)
                                 {
                                     lblStatusMessage1.Text = "已解锁，未开始执行任务|自动模式";
                                 }
-                                else if (WPTarget == 1)
+                                else if (WPTarget == (int)KnownWpNumber.wp_takeoff)
                                 {
                                     // Adding 0.5 before the int cast rounds positive altitudes to
                                     // the nearest metre: 99.6 shows as 100, 99.4 as 99.
@@ -133,7 +133,7 @@ namespace UAV.UAV_Ctrl
                                                                + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                                                + "m)";
                                 }
-                                else if (WPTarget == 2)
+                                else if (WPTarget == (int)KnownWpNumber.wp_takeoff_direction)
                                 {
                                     // wp_dist is divided by 1000 and printed with two decimals, so
                                     // 1234 becomes "1.23km".
@@ -141,7 +141,7 @@ namespace UAV.UAV_Ctrl
                                         + UAV.Properties.Resources.TextDistance + " "
                                         + (CStaticApp.comPort.MAV.cs.wp_dist * 0.001).ToString("0.00") + "km";
                                 }
-                                else if (WPTarget == 3)
+                                else if (WPTarget == (int)KnownWpNumber.wp_landing)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextLineLand + "，"
                                         + UAV.Properties.Resources.TextDistance + " "
@@ -214,15 +214,15 @@ namespace UAV.UAV_Ctrl
                                         + (int)(CStaticApp.comPort.MAV.cs.alt + CStaticApp.comPort.MAV.cs.alt_error + 0.5)
                                         + "m)";
                                 }
-                                else if (WPTarget == 0)
+                                else if (WPTarget == (int)KnownWpNumber.wp_home)
                                 {
                                     lblStatusMessage1.Text = "已解锁，未开始执行任务|自动模式";
                                 }
-                                else if (WPTarget == 2)
+                                else if (WPTarget == (int)KnownWpNumber.wp_takeoff_direction)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextAtTakeoffPoint;
                                 }
-                                else if (WPTarget == 3)
+                                else if (WPTarget == (int)KnownWpNumber.wp_landing)
                                 {
                                     lblStatusMessage1.Text = UAV.Properties.Resources.TextLineLand;
                                     if (CStaticApp.comPort.MAV.cs.vertical_landing)
@@ -244,7 +244,7 @@ namespace UAV.UAV_Ctrl
                                 // text the branch above left in the label. It is appended only for
                                 // targets 2, 0 and mission points.
                                 if (((CStaticApp.comPort.MAV.cs.navWPCurrentStatus & 4) == 4)
-                                     && (WPTarget == 2 || WPTarget == 0 || (WPTarget >= 4 && WPTarget <= LineList.Count + 3)))
+                                     && (WPTarget == (int)KnownWpNumber.wp_takeoff_direction || WPTarget == (int)KnownWpNumber.wp_home || (WPTarget >= 4 && WPTarget <= LineList.Count + 3)))
                                 {
                                     lblStatusMessage1.Text = lblStatusMessage1.Text + "("
                                         + UAV.Properties.Resources.TextCircleTo
@@ -262,7 +262,7 @@ namespace UAV.UAV_Ctrl
                     {
                         lblStatusMessage1.Text = UAV.Properties.Resources.TextInitializing;
                     }
-                    else if (CStaticApp.comPort.MAV.cs.modeNum == 20)
+                    else if (CStaticApp.comPort.MAV.cs.modeNum == (int)KnownPlaneMode.qland)
                     {
                         if (CStaticApp.comPort.MAV.cs.armed)
                         {

@@ -248,8 +248,7 @@ namespace UAV.UAV_Ctrl
         {
             try
             {
-                double curdoubleValue = double.Parse(tb_content.Text);
-                Value = curdoubleValue;
+                Value = double.Parse(tb_content.Text);
             }
             catch (Exception e1)
             {

@@ -332,7 +332,7 @@ namespace UAV.UAV_Ctrl
             if (Style == System.Windows.Forms.ProgressBarStyle.Marquee)
             {
                 var width = 100;
-                var movement = (int)(width / (50));
+                var movement = width / (50);
 
                 var percent = _percentage + movement;
 
@@ -439,8 +439,8 @@ namespace UAV.UAV_Ctrl
         }
         private void TextBlock_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            var shape = (System.Windows.Controls.TextBlock)sender;
-            SetBottomColor(shape.Name, colorBottomHover);
+            var textblock = (System.Windows.Controls.TextBlock)sender;
+            SetBottomColor(textblock.Name, colorBottomHover);
         }
 
         private void SetBottomColor(System.Windows.Shapes.Shape shape, Color color)
@@ -458,12 +458,12 @@ namespace UAV.UAV_Ctrl
 
         private void SetTextBlockColor(System.Windows.Shapes.Shape shape, Color color)
         {
-            System.Windows.Controls.TextBlock t = null;
+            System.Windows.Controls.TextBlock textblock = null;
             var rectName = shape.Name;
-            if (rectName == "prrCancel" && prrCancel.IsHitTestVisible == true) t = btn;
-            if (t != null)
+            if (rectName == "prrCancel" && prrCancel.IsHitTestVisible == true) textblock = btn;
+            if (textblock != null)
             {
-                t.Foreground = new SolidColorBrush(color);
+                textblock.Foreground = new SolidColorBrush(color);
             }
         }
 

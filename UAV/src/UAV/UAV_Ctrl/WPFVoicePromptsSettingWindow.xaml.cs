@@ -257,8 +257,8 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         private void Window_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            Rect oldRect = new Rect(e.NewSize);
-            RectangleGeometry newRectangleGeometry = new RectangleGeometry(oldRect,8,8);
+            Rect newRect = new Rect(e.NewSize);
+            RectangleGeometry newRectangleGeometry = new RectangleGeometry(newRect,8,8);
             ((Window)sender).Clip = newRectangleGeometry;
         }
     }

@@ -45,7 +45,7 @@ namespace UAV.UAV_Ctrl
         {
             // The last argument is 1 for Append and 0 for Insert. An empty combo passes -1 as the
             // index.
-            CStaticApp.cdapp.Map.addWaypointByRelCoords((double)tb_bearing.Value, (double)tb_distance.Value, cbb_waypointType.SelectedIndex, cbb_waypointIndex.SelectedIndex, this.rbn_append.IsChecked == true);
+            CStaticApp.cdapp.Map.addWaypointByRelCoords(tb_bearing.Value, tb_distance.Value, cbb_waypointType.SelectedIndex, cbb_waypointIndex.SelectedIndex, this.rbn_append.IsChecked == true);
         }
 
         //关闭按钮
@@ -127,7 +127,7 @@ namespace UAV.UAV_Ctrl
                 // Enter adds a waypoint just as OK does. The dialog stays open and the key is not
                 // marked handled.
                 case Key.Return:
-                    CStaticApp.cdapp.Map.addWaypointByRelCoords((double)tb_bearing.Value, (double)tb_distance.Value, cbb_waypointType.SelectedIndex, cbb_waypointIndex.SelectedIndex, this.rbn_append.IsChecked == true);
+                    CStaticApp.cdapp.Map.addWaypointByRelCoords(tb_bearing.Value, tb_distance.Value, cbb_waypointType.SelectedIndex, cbb_waypointIndex.SelectedIndex, this.rbn_append.IsChecked == true);
 
                     break;
             }

@@ -382,7 +382,7 @@ namespace UAV.UAV_Ctrl
             CStaticApp.cdapp.RemoveAllWayPointinLineListAndWayPointList();
             foreach (PointLatLng p in points)
             {
-                ModelsM.Line line = CStaticApp.cdapp.AddLineList(p.Lat.ToString("0.0000000"), p.Lng.ToString("0.0000000"), alt, 16,
+                ModelsM.Line line = CStaticApp.cdapp.AddLineList(p.Lat.ToString("0.0000000"), p.Lng.ToString("0.0000000"), alt, (int)MAVLink.MAV_CMD.WAYPOINT,
                     radius: radius, direction: 1, action: photoDist > 0 ? 1 : 0, photoDist: photoDist, type: lineType);
                 map.addWayPoint(line);
             }

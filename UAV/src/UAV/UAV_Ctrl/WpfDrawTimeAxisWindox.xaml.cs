@@ -175,8 +175,7 @@ namespace UAV.UAV_Ctrl
             // row it started on even if the pointer leaves it.
             if (!mouseLeftDown && !mouseRightDown)
             {
-                int tempindex = getTimeLineHoverIndex(mousepos);
-                timelinehoverindex = tempindex;
+                timelinehoverindex = getTimeLineHoverIndex(mousepos);
             }
 
             if (mouseLeftDown)
@@ -493,9 +492,7 @@ namespace UAV.UAV_Ctrl
         /// </summary>
         private List<TimeLinePoint[]> getFirstUnmatchPoint(int listindex1, int listindex2, int limit_ms)
         {
-            List<TimeLinePoint[]> unmatchlist = getUnmatchPoint(listindex1, listindex2, limit_ms);
-
-            return unmatchlist;
+            return getUnmatchPoint(listindex1, listindex2, limit_ms);
         }
 
         private List<TimeLinePoint[]> getUnmatchPoint(int listindex1, int listindex2, int limit_ms)
