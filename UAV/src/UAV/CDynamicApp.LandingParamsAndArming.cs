@@ -818,7 +818,7 @@ namespace UAV
         {
             try
             {
-                // This is the inverse of the name: ARMING_REQUIRE greater than 0 gives false, and
+                // This is the inverse of the method name: ARMING_REQUIRE greater than 0 gives false, and
                 // 0 gives true. A failed read also gives false.
                 uint ARMING_REQUIRE = (uint)CStaticApp.comPort.GetParam("ARMING_REQUIRE");
                 if (ARMING_REQUIRE > 0)

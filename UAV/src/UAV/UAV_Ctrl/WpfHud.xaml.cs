@@ -272,8 +272,8 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
                     graphicsObject.RotateTransform(-_roll, 0, 0);
                     //绘制俯仰角
-                    int longTick = (int)(this.Width * 0.147);
-                    int shortTick = (int)(this.Width * 0.095);
+                    int longRungHalf = (int)(this.Width * 0.147);
+                    int shortRungHalf = (int)(this.Width * 0.095);
                     // Only rungs from 29° below to 15° above the current pitch are drawn. A rung's
                     // y is horizonY + rungPitch·pitch0, so the rung equal to the pitch lands at y 0. With
                     // pitch0 -3 and pitch 10, the 20 rung sits at -30.
@@ -290,26 +290,26 @@ namespace UAV.UAV_Ctrl
                                 {
                                     if (rungPitch > 0)
                                     {
-                                        graphicsObject.DrawLine(skyPen, this.Width / 2.0F - longTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longTick - halfWidth, horizonY + rungPitch * pitch0);
+                                        graphicsObject.DrawLine(skyPen, this.Width / 2.0F - longRungHalf - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longRungHalf - halfWidth, horizonY + rungPitch * pitch0);
                                     }
                                     else
                                     {
-                                        graphicsObject.DrawLine(groundPen, this.Width / 2.0F - longTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longTick - halfWidth, horizonY + rungPitch * pitch0);
+                                        graphicsObject.DrawLine(groundPen, this.Width / 2.0F - longRungHalf - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + longRungHalf - halfWidth, horizonY + rungPitch * pitch0);
                                     }
                                 }
 
-                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, this.Width / 2.0F - longTick - 25 - halfWidth - (int)(textoffset * 1.7), horizonY + rungPitch * pitch0 - 8 - textoffset);
-                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, -(this.Width / 2.0F - longTick - 0 - halfWidth - (int)(textoffset * 1.7)), horizonY + rungPitch * pitch0 - 8 - textoffset);
+                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, this.Width / 2.0F - longRungHalf - 25 - halfWidth - (int)(textoffset * 1.7), horizonY + rungPitch * pitch0 - 8 - textoffset);
+                                drawstring(rungPitch.ToString().PadLeft(3), font, 6, brush, -(this.Width / 2.0F - longRungHalf - 0 - halfWidth - (int)(textoffset * 1.7)), horizonY + rungPitch * pitch0 - 8 - textoffset);
                             }
                             else
                             {
                                 if (rungPitch > 0)
                                 {
-                                    graphicsObject.DrawLine(skyPen, this.Width / 2.0F - shortTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortTick - halfWidth, horizonY + rungPitch * pitch0);
+                                    graphicsObject.DrawLine(skyPen, this.Width / 2.0F - shortRungHalf - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortRungHalf - halfWidth, horizonY + rungPitch * pitch0);
                                 }
                                 else
                                 {
-                                    graphicsObject.DrawLine(groundPen, this.Width / 2.0F - shortTick - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortTick - halfWidth, horizonY + rungPitch * pitch0);
+                                    graphicsObject.DrawLine(groundPen, this.Width / 2.0F - shortRungHalf - halfWidth, horizonY + rungPitch * pitch0, this.Width / 2.0F + shortRungHalf - halfWidth, horizonY + rungPitch * pitch0);
                                 }
                             }
                         }
@@ -325,9 +325,9 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
                     //绘制roll指针值
                     System.Windows.Point[] points = new System.Windows.Point[3];
-                    longTick = (int)(this.ActualHeight / 66);
+                    longRungHalf = (int)(this.ActualHeight / 66);
                     int centreRadius = (int)(this.Height / 15.0F * 4.9F);
-                    shortTick = longTick + 2;
+                    shortRungHalf = longRungHalf + 2;
                     //还原圆心
                     points[0] = new System.Windows.Point(0, (int)(-halfHeight * 0.6));
                     points[1] = new System.Windows.Point((int)(-halfWidth * 0.04), (int)(-halfHeight * 0.67));
@@ -400,7 +400,7 @@ namespace UAV.UAV_Ctrl
                     graphicsObject.FillPolygon(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 13, 37, 59)), points);
 
                     //绘制飞机中心
-                    System.Windows.Rect rect2 = new System.Windows.Rect(-(longTick * 3 + centreRadius), -(longTick * 3 + centreRadius), (centreRadius + longTick * 3) * 2, (centreRadius + longTick * 3) * 2);
+                    System.Windows.Rect rect2 = new System.Windows.Rect(-(longRungHalf * 3 + centreRadius), -(longRungHalf * 3 + centreRadius), (centreRadius + longRungHalf * 3) * 2, (centreRadius + longRungHalf * 3) * 2);
                     graphicsObject.ResetTransform(1);
                     graphicsObject.TranslateTransform(this.Width / 2.0F, this.Height / 2.0F);
                     System.Windows.Rect rect3 = new System.Windows.Rect(-halfWidth / 2, -halfWidth / 2, halfWidth, halfWidth);

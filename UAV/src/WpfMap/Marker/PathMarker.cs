@@ -25,8 +25,8 @@ namespace WpfMap.Marker
         #region 航线路径计算
         public PathMarker(WayPoint locW, WayPoint locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locW_temp = new Location();
-            Location locQ_temp = new Location();
+            Location exitPoint = new Location();
+            Location entryPoint = new Location();
 
             // Both ends are circles (WayPointType 1), so the segment runs along a tangent shared
             // by the two circles. All geometry is done in map pixels and converted back to lat/lng
@@ -54,17 +54,17 @@ namespace WpfMap.Marker
                 // Location takes (lat, lng), so pixel Y goes in as lat and pixel X as lng. The
                 // results come back the same way, which is why they are read as (lng, lat) when
                 // converted.
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref exitPoint, ref entryPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
                 // 57.2957795 is 180/π, converting radians to degrees. Atan2 is taken in pixel
                 // space, where Y grows downward. A tangent point straight right of the centre
                 // gives 0 + 90 = 90, and one straight below gives 90 + 90 = 180. The result lies
                 // in -90..270, and the int cast truncates toward zero.
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
-                locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                locW_angle = (int)((57.2957795f) * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                 // Angles are written back to the waypoints only when a real tangent exists. On
                 // overlap, the segment instead takes the angles already stored on the waypoints,
                 // so a bad geometry never overwrites them.
@@ -141,14 +141,14 @@ namespace WpfMap.Marker
                 }
                 // The point is passed first and the circle second, together with the circle's own
                 // turn direction, so the tangent point found is where the aircraft leaves locW.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locW_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref exitPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
                 entry_pll = new PointLatLng(locQ.WayPointPosition.Lat, locQ.WayPointPosition.Lng);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
                 // Here the angle is rounded rather than truncated as in the circle-to-circle case.
                 // For example, 134.6 becomes 135 here but 134 there.
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -194,12 +194,12 @@ namespace WpfMap.Marker
                 isOverlap = false;
                 // The turn direction is negated because the circle is now the second argument,
                 // reversing the sense in which the tangent is found.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_later, -locQ.Direction, ref locQ_temp);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_later, -locQ.Direction, ref entryPoint);
                 exit_pll = new PointLatLng(locW.WayPointPosition.Lat, locW.WayPointPosition.Lng);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locQ_angle = Math.Round(57.2957795f * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                locQ_angle = Math.Round(57.2957795f * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                 if (isOverlap == false)
                 {
                     // The point's EndAngle takes the heading of the tangent into locQ's circle.
@@ -260,8 +260,8 @@ namespace WpfMap.Marker
         /// </summary>
         public PathMarker(StartPointInfo locW, WayPoint locQ, MapControlBase m, int num) : base(new List<PointLatLng>())
         {
-            Location locW_temp = new Location();
-            Location locQ_temp = new Location();
+            Location exitPoint = new Location();
+            Location entryPoint = new Location();
             if (locQ.WayPointType == 1)
             {
                 UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(locW.Position);
@@ -278,13 +278,13 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref exitPoint, ref entryPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
-                locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                locW_angle = (int)((57.2957795f) * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -342,12 +342,12 @@ namespace WpfMap.Marker
                 }
                 // The first waypoint is a point here, so the segment leaves the start circle at a
                 // tangent point and ends at the waypoint itself.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref locW_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, locW.Direction, ref exitPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
                 entry_pll = locQ.WayPointPosition;
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -395,8 +395,8 @@ namespace WpfMap.Marker
         /// </summary>
         public PathMarker(StartPointInfo locW, HomeInfo locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locW_temp = new Location();
-            Location locQ_temp = new Location();
+            Location exitPoint = new Location();
+            Location entryPoint = new Location();
             {
                 UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(locW.Position);
                 UAV.coordTransformPoint pq_point_stash_later = UAV.CoordTransform.FromLatLngToPixelDouble(locQ.LandingLoiterPointPosition);
@@ -410,13 +410,13 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref locW_temp, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, locW.Direction, locQ.Direction, ref exitPoint, ref entryPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);
-                locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                locW_angle = (int)((57.2957795f) * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);
+                locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -465,13 +465,13 @@ namespace WpfMap.Marker
         /// <summary>
         /// Segment from the first waypoint back to the home landing-loiter circle. The waypoint is
         /// passed to the tangent routine as the first circle and the loiter circle as the second.
-        /// So locW_temp and locW_angle describe the waypoint side, and locQ_temp and locQ_angle
+        /// So exitPoint and locW_angle describe the waypoint side, and entryPoint and locQ_angle
         /// describe the loiter side.
         /// </summary>
         public PathMarker(HomeInfo locW, WayPoint locQ, MapControlBase m) : base(new List<PointLatLng>())
         {
-            Location locW_temp = new Location();
-            Location locQ_temp = new Location();
+            Location exitPoint = new Location();
+            Location entryPoint = new Location();
             if (locQ.WayPointType == 1)
             {
                 UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(locW.LandingLoiterPointPosition);
@@ -488,13 +488,13 @@ namespace WpfMap.Marker
                 {
                     isOverlap = false;
                 }
-                Draw.calc_entry_exit_point(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_later, radius_pixel_pre, locQ.Direction, locW.Direction, ref locW_temp, ref locQ_temp);
-                exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                Draw.calc_entry_exit_point(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_later, radius_pixel_pre, locQ.Direction, locW.Direction, ref exitPoint, ref entryPoint);
+                exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                 this.Points.Add(exit_pll);
                 this.Points.Add(entry_pll);
-                locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_later.Y, locW_temp.lng - pq_point_stash_later.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
-                locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_pre.Y, locQ_temp.lng - pq_point_stash_pre.X) + 90);
+                locW_angle = (int)((57.2957795f) * Math.Atan2(exitPoint.lat - pq_point_stash_later.Y, exitPoint.lng - pq_point_stash_later.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_pre.Y, entryPoint.lng - pq_point_stash_pre.X) + 90);
                 // Despite the parameter names, the stored locW is the waypoint, because it is the
                 // segment's start.
                 this.locW = locQ;
@@ -539,10 +539,10 @@ namespace WpfMap.Marker
                 isOverlap = false;
                 // The direction is negated because the loiter circle is the second argument, as in
                 // the point-to-circle case.
-                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, -locW.Direction, ref locQ_temp);
+                Draw.calc_point_circlepoint(new Location(pq_point_stash_later.Y, pq_point_stash_later.X), new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), radius_pixel_pre, -locW.Direction, ref entryPoint);
                 exit_pll = new PointLatLng(locQ.WayPointPosition.Lat, locQ.WayPointPosition.Lng);
-                entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
-                locW_angle = Math.Round(57.2957795f * Math.Atan2(locQ_temp.lat - pq_point_stash_pre.Y, locQ_temp.lng - pq_point_stash_pre.X) + 90);
+                entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
+                locW_angle = Math.Round(57.2957795f * Math.Atan2(entryPoint.lat - pq_point_stash_pre.Y, entryPoint.lng - pq_point_stash_pre.X) + 90);
                 if (isOverlap == false)
                 {
                     if (locW.Direction == 1)
@@ -572,8 +572,8 @@ namespace WpfMap.Marker
             {
                 case 0:
                     {
-                        Location locQ_temp = new Location();
-                        Location locW_temp = new Location();
+                        Location entryPoint = new Location();
+                        Location exitPoint = new Location();
 
                         UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.Position); ;
                         UAV.coordTransformPoint pq_point_stash_later = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.LandingLoiterPointPosition); ;
@@ -581,13 +581,13 @@ namespace WpfMap.Marker
                         // matters only when the two latitudes differ noticeably.
                         double radius_pixel_pre = UAV.CoordTransform.FromMeterToPixel(homeInfo.HomeRadius, homeInfo.LandingLoiterPointPosition.Lat);
                         double radius_pixel_later = UAV.CoordTransform.FromMeterToPixel(homeInfo.LandingLoiterPointRadius, homeInfo.Position.Lat);
-                        Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, homeInfo.Direction, homeInfo.Direction, ref locW_temp, ref locQ_temp);
-                        exit_pll = CoordTransform.FromPixelToLatLng(locW_temp.lng, locW_temp.lat);
-                        entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                        Draw.calc_entry_exit_point(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, radius_pixel_later, homeInfo.Direction, homeInfo.Direction, ref exitPoint, ref entryPoint);
+                        exit_pll = CoordTransform.FromPixelToLatLng(exitPoint.lng, exitPoint.lat);
+                        entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                         this.Points.Add(exit_pll);
                         this.Points.Add(entry_pll);
-                        locW_angle = (int)((57.2957795f) * Math.Atan2(locW_temp.lat - pq_point_stash_pre.Y, locW_temp.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
-                        locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                        locW_angle = (int)((57.2957795f) * Math.Atan2(exitPoint.lat - pq_point_stash_pre.Y, exitPoint.lng - pq_point_stash_pre.X) + 90);  // angle = atan(k) = atan((y2-y1)/(x2-x1)) * 57.3 + 90
+                        locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                         this.ZIndex = -1;
                         this.RegenerateShape(m);
                         break;
@@ -597,15 +597,15 @@ namespace WpfMap.Marker
                         UAV.coordTransformPoint pq_point_stash_pre = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.Position); ;
                         UAV.coordTransformPoint pq_point_stash_later = UAV.CoordTransform.FromLatLngToPixelDouble(homeInfo.LandingLoiterPointPosition); ;
                         double radius_pixel_pre = UAV.CoordTransform.FromMeterToPixel(homeInfo.LandingLoiterPointRadius, homeInfo.LandingLoiterPointPosition.Lat);
-                        Location locQ_temp = new Location();
+                        Location entryPoint = new Location();
                         // The home position is a point here, so a single tangent point on the
                         // loiter circle is found.
-                        Draw.calc_point_circlepoint(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, homeInfo.Direction, ref locQ_temp);
+                        Draw.calc_point_circlepoint(new Location(pq_point_stash_pre.Y, pq_point_stash_pre.X), new Location(pq_point_stash_later.Y, pq_point_stash_later.X), radius_pixel_pre, homeInfo.Direction, ref entryPoint);
                         exit_pll = homeInfo.Position;
-                        entry_pll = CoordTransform.FromPixelToLatLng(locQ_temp.lng, locQ_temp.lat);
+                        entry_pll = CoordTransform.FromPixelToLatLng(entryPoint.lng, entryPoint.lat);
                         Points.Add(homeInfo.Position);
                         Points.Add(entry_pll);
-                        locW_angle = locQ_angle = (int)((57.2957795f) * Math.Atan2(locQ_temp.lat - pq_point_stash_later.Y, locQ_temp.lng - pq_point_stash_later.X) + 90);
+                        locW_angle = locQ_angle = (int)((57.2957795f) * Math.Atan2(entryPoint.lat - pq_point_stash_later.Y, entryPoint.lng - pq_point_stash_later.X) + 90);
                         // With Direction 1 the loiter circle's EndAngle is set; otherwise its
                         // StartAngle is set. This is the reverse of how entry angles are assigned
                         // in the other constructors.
