@@ -44,6 +44,13 @@ namespace UAV.Tests
             layer.CalBestRoute();
             Assert.Single(layer.OriginAreas);
             Assert.Single(layer.FinalAreas);
+
+            // each area joins the chain at its current ends: 3 before 1, then 0 before 3
+            layer.OriginAreas.Clear();
+            foreach (var (start, last) in new[] { (20, 15), (12, 0), (6, 12), (3, 13) })
+                layer.OriginAreas.Add(new ElevationAreaWaypointInfo { StartPoint = new PointLatLng(0, start * 0.001), LastPoint = new PointLatLng(0, last * 0.001) });
+            layer.CalBestRoute();
+            Assert.Equal(new[] { 0, 3, 1, 2 }, layer.FinalAreas.ConvertAll(a => layer.OriginAreas.IndexOf(a)));
         }
 
         [Fact]

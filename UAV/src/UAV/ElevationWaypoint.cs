@@ -83,10 +83,12 @@ namespace UAV {
                         if (j2 == left) {
                             already.Add(j1);
                             FinalAreas.Insert(0, OriginAreas[j1]);
+                            left = j1;
                         }
                         else if (j1 == right) {
                             already.Add(j2);
                             FinalAreas.Add(OriginAreas[j2]); 
+                            right = j2;
                         }
                         else {
                             FinalAreas.Clear();
