@@ -61,5 +61,30 @@ namespace UAV.Tests
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void FirmwareDownloadReplacesTheLeftoverOfALongerDownload()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(root, "UAV_firmware"));
+            File.WriteAllText(Path.Combine(root, "UAV_firmware", "UAV_2.0.bin"), "new image");
+            string local = Path.Combine(System.Windows.Forms.Application.StartupPath, "firmware");
+            Directory.CreateDirectory(local);
+            File.WriteAllText(Path.Combine(local, "firmware.tmp"), "a longer image left by a cancelled download");
+            var server = new UpdateServer.UpdateFileServer(root, SettingPort("UpdateUrl"));
+            server.Start();
+            try
+            {
+                var dialog = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(UpdateFirmwareDialog));
+                typeof(UpdateFirmwareDialog).GetMethod("downloadNewVersionFirmware", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dialog, new object[] { "UAV_2.0" });
+                Assert.Equal("new image", File.ReadAllText(Path.Combine(local, "UAV_2.0.bin")));
+            }
+            finally
+            {
+                server.Stop();
+                Directory.Delete(local, true);
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

@@ -368,7 +368,7 @@ namespace UAV
                     byte[] bytes = new byte[1024];
                     long allByte = fileSize;
                     int startByte = 0;
-                    FileStream fileStream = new FileStream(firmwarePath, FileMode.OpenOrCreate, FileAccess.Write);
+                    FileStream fileStream = new FileStream(firmwarePath, FileMode.Create, FileAccess.Write);
                     while (fileSize > 0)
                     {
                         if (cancelRecieved)
@@ -619,7 +619,7 @@ namespace UAV
                          }
                     }
                     
-                    byte[] m_MD5 = UAV.MD5.MD5.EncryptString(ms.GetBuffer(), "PARAM_FILE_KEY");
+                    byte[] m_MD5 = UAV.MD5.MD5.EncryptString(ms.ToArray(), "PARAM_FILE_KEY");
                     bw.Write(m_MD5, 0, m_MD5.Length);
                     return true;
                 }

@@ -264,7 +264,7 @@ namespace UAV.UAV_Ctrl
                     }
 
                     //保存为二进制文件
-                    byte[] en_byte = UAV.MD5.MD5.EncryptString(ms.GetBuffer(), "<CONFIG_FILE_KEY>");
+                    byte[] en_byte = UAV.MD5.MD5.EncryptString(ms.ToArray(), "<CONFIG_FILE_KEY>");
                     write.Write(en_byte, 0, en_byte.Length);
                     CustomMessageBox.Show(UAV.Properties.Resources.TextExportSuccess, double.NaN, DialogResult.None);
                 }
