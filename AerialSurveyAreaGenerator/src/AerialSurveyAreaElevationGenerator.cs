@@ -195,6 +195,10 @@ namespace AerialSurveyAreaGenerator
                         min = value;
                     }
                 }
+                if (max == Int32.MinValue)
+                {
+                    return this.ElevationLayers;
+                }
                 // If the whole relief is smaller than flyalt / scaler, one layer covering the
                 // input polygon is enough. For example, flyalt 376 and scaler 3 give 125 m, so a
                 // 100 m spread skips the native call.
