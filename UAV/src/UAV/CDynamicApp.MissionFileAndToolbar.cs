@@ -71,8 +71,8 @@ namespace UAV
                     string headVerion = srw.ReadLine();
                     if (headVerion != null && headVerion != "")
                     {
-                        // A version line that is not a number throws here. The catch then logs it
-                        // and the mask is hidden, but no message box is shown.
+                        // A version line that is not a number throws here. The catch then logs it,
+                        // reports the file as invalid and the mask is hidden.
                         version = int.Parse(headVerion);
                         if (version < 6)
                         {
@@ -518,6 +518,7 @@ namespace UAV
                 CustomMessageBox.DebugException = ex;
                 log.Error(ex.Message + ex.StackTrace);
                 Console.WriteLine("LoadLogroute:" + ex.Message + "\n" + ex.StackTrace);
+                CustomMessageBox.Show(Properties.Resources.TextInvalidMission);
             }
             // Runs on both success and failure, so the mask never stays up after an exception.
             HideMapMask();
