@@ -97,6 +97,14 @@ namespace UAVMessageBox
             timer.Start();
         }
 
+        private void Window_Closed(object sender, System.EventArgs e)
+        {
+            if (timer != null)
+            {
+                timer.Dispose();
+            }
+        }
+
         private void ImgClose_MouseEnter(object sender, MouseEventArgs e)
         {
             ImgClose.Source = CStaticApp.WPFImageFromName("Message_close_hover", ".png");
